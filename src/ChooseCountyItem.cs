@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ChooseCountyItem : MonoBehaviour
+{
+    public ChooseCountry ChooseCountry;
+    public string CountryCode;
+
+    public void SetCountry()
+    {
+        ChooseCountry.SetCountry(CountryCode);
+    }
+}
