@@ -83,7 +83,7 @@ public class CardValue
         set { _marked = value; }
     }
 
-    public void SetOption(JokerOption option, CardSuit optionSuit) {
+    public void SetOption(JokerOption option, CardSuit optionSuit = CardSuit.I) {
         _option = option;
         _optionSuit = optionSuit;
     }

@@ -107,6 +107,6 @@ public class HallOfFameItemView : MonoBehaviour
         var args = new PopupProfileArgs();
         args.uid = _item.Uid;
 
-        PopupController.instance.ShowPopup(PopupType.UserProfile, args);
+        PopupController.instance.ShowPopup(PopupType.OtherUserProfile, args);
     }
 }

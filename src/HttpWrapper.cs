@@ -1212,11 +1212,11 @@ public class HttpWrapper : MonoBehaviour, IManager
 
         fields.Add("product", product);
         fields.Add("purchase", purchase);
-        // The game_id field is added only for the "eat_game" and "recover_promo" products. For
+        // The game_id field is added only for the "eat_score" and "recover_promo" products. For
         // other products args only appears in the log line.
         if (args != null)
         {
-            if (product.Equals("eat_game") || product.Equals("recover_promo"))
+            if (product.Equals("eat_score") || product.Equals("recover_promo"))
                 fields.Add("game_id", args);
         }
 

@@ -69,6 +69,10 @@ public class MenuWebInterface : MonoBehaviour
                 RiseRoomEventReceived(json);
                 break;
 
+            case "room_start":
+                RiseRoomEventReceived(json);
+                break;
+
             case "ping":
                 break;
 

@@ -182,7 +182,7 @@ public class PlayerHand : AnimationKiller {
 	
 	private void SetMeshState() {
 		foreach (Card card in _cards) {
-			card.CardAnimation.CurrentMeshState = IsMainHand ? CardAnimation.MeshState.Thick : CardAnimation.MeshState.Thin;
+			card.CardAnimation.CurrentMeshState = IsMainHand ? CardAnimation.MeshState.DoubleSided : CardAnimation.MeshState.OneSided;
 			card.CardAnimation.DisableBend();
 		}
 	}
@@ -392,7 +392,7 @@ public class PlayerHand : AnimationKiller {
 			
 			card.IsOpened = true;
 			card.SetValue(cardValue);
-			card.CardAnimation.CurrentMeshState = IsMainHand ? CardAnimation.MeshState.Thick : CardAnimation.MeshState.Thin;
+			card.CardAnimation.CurrentMeshState = IsMainHand ? CardAnimation.MeshState.DoubleSided : CardAnimation.MeshState.OneSided;
 			_cards.Add(card);
 		}
 		

@@ -35,6 +35,15 @@ public enum PopupType
     Warning,
     UserLeaderboardNext,
     UserLeaderboardPrev,
+    LoginError01,
+    LoginError02,
+    LoginError03,
+    PasswordReset,
+    PasswordResetError01,
+    NoCoins,
+    SaveScoreListSuccess,
+    EatGameDescription,
+    EatGameSuccess,
 }
 
 public class PopupArgs

@@ -48,7 +48,7 @@ public class Purchaser : MonoBehaviour, IStoreListener, IInAppManager
     }
 
     /// <summary>
-    /// Extra data for the next consumable purchase; it is kept only for eat_game and recover_promo,
+    /// Extra data for the next consumable purchase; it is kept only for eat_score and recover_promo,
     /// and cleared by other products.
     /// </summary>
     private string _lastArgs;
@@ -233,7 +233,7 @@ public class Purchaser : MonoBehaviour, IStoreListener, IInAppManager
                       args.purchasedProduct.definition.id, purchaseToken));
         
 
-        if (args.purchasedProduct.definition.id.Equals("eat_game") || args.purchasedProduct.definition.id.Equals("recover_promo"))
+        if (args.purchasedProduct.definition.id.Equals("eat_score") || args.purchasedProduct.definition.id.Equals("recover_promo"))
         {
             // These products need their args; when they are missing the transaction stays pending
             // until a later delivery.
@@ -304,7 +304,7 @@ public class Purchaser : MonoBehaviour, IStoreListener, IInAppManager
 
             JDebug.Log(string.Format("Try to restore owned transaction. productid: {0}, token: {1}", product.definition.id, purchaseToken));
 
-            if (product.definition.id.Equals("eat_game") || product.definition.id.Equals("recover_promo"))
+            if (product.definition.id.Equals("eat_score") || product.definition.id.Equals("recover_promo"))
             {
                 if (_lastArgs == null)
                 {

@@ -186,8 +186,7 @@ public class ScoreView : MonoBehaviour
 
     private void ProcessProductPurchased(string productId)
     {
-        // Compares exact strings, including the trailing space in the second product id.
-        if (productId.Equals("eat_score") || productId.Equals("recover_promo "))
+        if (productId.Equals("eat_score") || productId.Equals("recover_promo"))
         {
             Debug.Log("ScoreView ProcessProductPurchased: eat_score");
             // The server call uses the game id current when the purchase finishes, not when it

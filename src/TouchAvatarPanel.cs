@@ -72,7 +72,7 @@ public class TouchAvatarPanel : MonoBehaviour
     {
         PopupProfileArgs args = new PopupProfileArgs();
         args.uid = _uid;
-        PopupController.instance.ShowPopup(PopupType.UserProfile, args);
+        PopupController.instance.ShowPopup(PopupType.OtherUserProfile, args);
         Hide();
     }
 }

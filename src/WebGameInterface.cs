@@ -233,13 +233,13 @@ public class WebGameInterface : GameInterface
     }
 
     /// <summary>
-    /// Chat frames are read as a ChannelErrorDTO and reach the game through ChannelError.
+    /// Chat frames are read as a ChatMessageDTO and reach the game through ChatMessage.
     /// </summary>
     protected void OnChatMessage(JSONNode node)
     {
-        ChannelErrorDTO results = new ChannelErrorDTO(node);
+        ChatMessageDTO results = new ChatMessageDTO(node);
 
-        JokerGame.Instance.ChannelError(results);
+        JokerGame.Instance.ChatMessage(results);
     }
 
     protected void OnChannelError(JSONNode node)
@@ -321,7 +321,7 @@ public class WebGameInterface : GameInterface
         // Only J cards carry the extra option field, and option_suit is added only when it is not
         // None.
         if (cardValue.Suit == CardSuit.J) {
-            if (cardValue.OptionSuit == CardSuitOption.None) {
+            if (cardValue.OptionSuit == CardSuit.I) {
                 // The option enum goes out as its integer, the card id as a string.
                 node["data"] = string.Format("{{\"action\":\"set_trick\",\"trick\":\"{0}\",\"option\":{1}}}", cardValue.Id, (int) cardValue.Option);
             } else {

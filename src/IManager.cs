@@ -1,0 +1,7 @@
+/// <summary>
+/// A manager that Managers sets up once with its arguments.
+/// </summary>
+public interface IManager
+{
+    void Init(ManagerArgs args);
+}

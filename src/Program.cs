@@ -1,0 +1,110 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The start. The project's scene and prefab files are not part of the sources, so this registers
+/// what they hold: the scenes "launch", "main menu" and "game play" and the prefabs that Resources
+/// paths and prefab fields name. References a builder leaves null are filled by the player when
+/// the scene loads; arrays, prefabs and shared references are set here.
+/// </summary>
+public static partial class Program
+{
+    public static void Main(string[] args)
+    {
+        Register();
+        Host.Run("launch");
+    }
+
+    public static void Register()
+    {
+        Host.RegisterScene("launch", BuildLaunch);
+        Host.RegisterScene("main menu", BuildMainMenu);
+        RegisterAudio();
+    }
+
+    private static void BuildLaunch()
+    {
+        Node("Launch").AddComponent<LaunchScreen>();
+    }
+
+    private static void BuildMainMenu()
+    {
+        var canvas = Node("Canvas");
+
+        var menuAnimator = Add<MenuAnimator>(canvas, "Menu");
+        menuAnimator.SplashScreen = Rect(canvas, "SplashScreen");
+        menuAnimator.UserProfile = Rect(canvas, "UserProfile");
+        menuAnimator.Home = Rect(canvas, "Home");
+
+        var authScreen = Add<AuthScreen>(canvas, "AuthScreen");
+        authScreen.gameObject.SetActive(false);
+
+        var initiator = canvas.AddComponent<MenuInitiator>();
+        initiator.MenuAnimator = menuAnimator;
+        initiator.AuthScreen = authScreen.gameObject;
+    }
+
+    /// <summary>
+    /// The audio containers that AudioManager instantiates: a blank clip for each sound the code
+    /// plays.
+    /// </summary>
+    private static void RegisterAudio()
+    {
+        Host.RegisterPrefab("Audio/Sounds", AudioContainer("Sounds", "balloons", "card drop on ace first",
+            "card drop opponent", "card pull on ace", "card put under", "click", "deck center", "deck drop",
+            "deck shuffle", "drop card distribution", "drop card main player", "last trick take", "open profile",
+            "order panel open", "score list close", "score list open", "take card distribution", "take card other",
+            "wave", "gui_window_open", "gui_window_close"));
+        Host.RegisterPrefab("Audio/Music", AudioContainer("Music", "main menu music", "game play music"));
+    }
+
+    private static GameObject AudioContainer(string name, params string[] sounds)
+    {
+        var prefab = Host.NewPrefab(name);
+        var container = prefab.AddComponent<AudioInfoContainer>();
+        container.clips = new AudioClipInfo[sounds.Length];
+        for (int i = 0; i < sounds.Length; i++)
+        {
+            var clip = new AudioClip { name = sounds[i] };
+            container.clips[i] = new AudioClipInfo { name = sounds[i], clips = new[] { clip } };
+        }
+        return prefab;
+    }
+
+    private static GameObject Node(string name, GameObject parent = null)
+    {
+        var node = new GameObject(name);
+        node.AddComponent<RectTransform>();
+        if (parent != null)
+        {
+            node.transform.SetParent(parent.transform, false);
+        }
+        return node;
+    }
+
+    private static T Add<T>(GameObject parent, string name) where T : Component
+    {
+        return Node(name, parent).AddComponent<T>();
+    }
+
+    private static RectTransform Rect(GameObject parent, string name)
+    {
+        return (RectTransform)Node(name, parent).transform;
+    }
+
+    /// <summary>
+    /// Sets a private serialized field, as the inspector does.
+    /// </summary>
+    private static void Set(object target, string field, object value)
+    {
+        var type = target.GetType();
+        FieldInfo info = null;
+        while (info == null && type != null)
+        {
+            info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            type = type.BaseType;
+        }
+        info.SetValue(target, value);
+    }
+}

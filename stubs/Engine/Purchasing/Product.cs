@@ -1,0 +1,26 @@
+// Stand-in for Unity IAP's Product: a registered product and the receipt of its last delivered purchase.
+namespace UnityEngine.Purchasing
+{
+    public class Product
+    {
+        internal Product(ProductDefinition definition)
+        {
+            this.definition = definition;
+            metadata = new ProductMetadata(definition.id);
+            availableToPurchase = true;
+        }
+
+        public ProductDefinition definition { get; private set; }
+
+        public ProductMetadata metadata { get; private set; }
+
+        public bool availableToPurchase { get; private set; }
+
+        public string receipt { get; internal set; }
+
+        public bool hasReceipt
+        {
+            get { return !string.IsNullOrEmpty(receipt); }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for Unity's ScriptableObject: a data asset; Resources.Load fills one from JSON.
+using System;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+
+        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for Unity's Scene: a loaded scene by name.
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        internal Scene(string name, int buildIndex)
+        {
+            this.name = name;
+            this.buildIndex = buildIndex;
+        }
+
+        public string name { get; }
+
+        public int buildIndex { get; }
+
+        public bool IsValid() => name != null;
+    }
+}

@@ -1,0 +1,225 @@
+// Stand-in for the game server's /api/admin paths: test switches for groups, currencies, medals, and finishing or erasing games.
+using System.Text.Json.Nodes;
+
+namespace StandInServer;
+
+public static class AdminEndpoints
+{
+    public static void Map(WebApplication app)
+    {
+        app.MapPost("/api/admin/paid", Paid);
+        app.MapPost("/api/admin/vip", Vip);
+        app.MapPost("/api/admin/coins", Handler.Of((HttpContext context) => Amount(context, (u, amount) => u.Coins = amount)));
+        app.MapPost("/api/admin/chips", Handler.Of((HttpContext context) => Amount(context, (u, amount) => u.Chips = amount)));
+        app.MapPost("/api/admin/medal", Handler.Of(MedalOrBot));
+        app.MapGet("/api/admin/recalculate_podium", Handler.Of(RecalculatePodium));
+        app.MapPost("/api/admin/finish_game", Handler.Of(FinishGame));
+        app.MapPost("/api/admin/eat_game", Handler.Of(EatGame));
+    }
+
+    private static IResult Paid(HttpContext context)
+    {
+        User user = Sessions.Authorize(context);
+        if (user == null)
+        {
+            return Reply.Unauthorized();
+        }
+        lock (Store.Instance.Lock)
+        {
+            Grants.SetGroup(user, "premium", 0);
+            return Reply.Json(new JsonObject { ["group"] = user.Group });
+        }
+    }
+
+    private static IResult Vip(HttpContext context)
+    {
+        User user = Sessions.Authorize(context);
+        if (user == null)
+        {
+            return Reply.Unauthorized();
+        }
+        lock (Store.Instance.Lock)
+        {
+            Grants.SetGroup(user, "vip", 30);
+            return Reply.Json(new JsonObject { ["group"] = user.Group, ["group_until"] = UserJson.Date(user.GroupUntil) });
+        }
+    }
+
+    private static async Task<IResult> Amount(HttpContext context, Action<User, int> set)
+    {
+        User user = Sessions.Authorize(context);
+        if (user == null)
+        {
+            return Reply.Unauthorized();
+        }
+        Fields fields = await Fields.Read(context);
+        int amount;
+        if (!int.TryParse(fields["amount"], out amount) || amount < 0)
+        {
+            return Reply.Error("amount must be a whole number");
+        }
+        lock (Store.Instance.Lock)
+        {
+            set(user, amount);
+            return Reply.Json(new JsonObject { ["coins"] = user.Coins, ["chips"] = user.Chips });
+        }
+    }
+
+    private static async Task<IResult> MedalOrBot(HttpContext context)
+    {
+        User user = Sessions.Authorize(context);
+        if (user == null)
+        {
+            return Reply.Unauthorized();
+        }
+        Fields fields = await Fields.Read(context);
+        Store store = Store.Instance;
+        lock (store.Lock)
+        {
+            if (fields.Has("codename"))
+            {
+                string codename = fields["codename"];
+                if (!store.MedalKinds.Any(k => k.Codename == codename))
+                {
+                    return Reply.Error("medal not found", 404);
+                }
+                Settlement.Award(user, codename);
+                return Reply.Json(new JsonObject { ["medals"] = UserJson.Medals(user.Medals) });
+            }
+            if (fields.Has("type"))
+            {
+                user.AutoPlay = fields.Int("type");
+                return Reply.Json(new JsonObject { ["bot"] = user.AutoPlay });
+            }
+            return Reply.Error("codename or type is required");
+        }
+    }
+
+    private static async Task<IResult> RecalculatePodium(HttpContext context)
+    {
+        User user = Sessions.Authorize(context);
+        if (user == null)
+        {
+            return Reply.Unauthorized();
+        }
+        Fields fields = await Fields.Read(context);
+        Game game = Store.Instance.FindGame(fields["game_id"]);
+        if (game == null)
+        {
+            return Reply.Error("game not found", 404);
+        }
+        if (!game.Settled)
+        {
+            return Reply.Error("game is not finished");
+        }
+        User viewer = fields.Has("user_id") ? Store.Instance.FindUser(fields["user_id"]) ?? user : user;
+        return Reply.Json(Podium.Build(game, viewer));
+    }
+
+    private static async Task<IResult> FinishGame(HttpContext context)
+    {
+        User user = Sessions.Authorize(context);
+        if (user == null)
+        {
+            return Reply.Unauthorized();
+        }
+        Fields fields = await Fields.Read(context);
+        Store store = Store.Instance;
+        Game game = store.FindGame(fields["game_id"]);
+        if (game == null)
+        {
+            return Reply.Error("game not found", 404);
+        }
+        List<JsonObject> rows;
+        try
+        {
+            rows = ParseTable(fields["table"]);
+        }
+        catch (Exception exception) when (exception is System.Text.Json.JsonException || exception is FormatException || exception is InvalidOperationException || exception is ArgumentException)
+        {
+            return Reply.Error("table is not a score table: " + exception.Message);
+        }
+        int expected = game.Short ? 8 : 24;
+        if (rows.Count != expected)
+        {
+            return Reply.Error("table needs " + expected + " rounds, got " + rows.Count);
+        }
+        lock (store.Lock)
+        {
+            if (game.Settled)
+            {
+                return Reply.Error("game is already finished");
+            }
+            if (game.SeatOf(user.Id) == 0 || game.Seats.Skip(1).Any(s => s == null))
+            {
+                return Reply.Error("game is not seated", 403);
+            }
+            game.Table = rows;
+            game.Phase = 24;
+            Settlement.Finish(game);
+        }
+        GameHub.GameFinished(game);
+        return Reply.Json(new JsonObject { ["success"] = true, ["result"] = Places(game) });
+    }
+
+    private static async Task<IResult> EatGame(HttpContext context)
+    {
+        User user = Sessions.Authorize(context);
+        if (user == null)
+        {
+            return Reply.Unauthorized();
+        }
+        Fields fields = await Fields.Read(context);
+        Store store = Store.Instance;
+        Game game = store.FindGame(fields["game_id"]);
+        if (game == null)
+        {
+            return Reply.Error("game not found", 404);
+        }
+        lock (store.Lock)
+        {
+            if (!game.Settled)
+            {
+                return Reply.Error("game is not finished");
+            }
+            if (!Grants.EatGame(game, user))
+            {
+                return Reply.Error("not a player of this game", 403);
+            }
+            return Reply.Json(new JsonObject { ["success"] = true, ["points"] = user.Points });
+        }
+    }
+
+    private static List<JsonObject> ParseTable(string text)
+    {
+        List<JsonObject> rows = new List<JsonObject>();
+        foreach (JsonNode round in JsonNode.Parse(text ?? "").AsArray())
+        {
+            JsonArray order = round["order"].AsArray();
+            JsonArray won = round["won"].AsArray();
+            if (order.Count != 4 || won.Count != 4)
+            {
+                throw new FormatException("each round needs 4 orders and 4 taken counts");
+            }
+            int[] orders = order.Select(Number).ToArray();
+            int[] taken = won.Select(Number).ToArray();
+            rows.Add(Settlement.ScoreRow(orders, taken));
+        }
+        return rows;
+    }
+
+    private static int Number(JsonNode node)
+    {
+        return int.Parse(node.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    private static JsonObject Places(Game game)
+    {
+        JsonObject places = new JsonObject();
+        for (int seat = 1; seat <= 4; seat++)
+        {
+            places[seat.ToString()] = game.Places[seat];
+        }
+        return places;
+    }
+}

@@ -1,0 +1,143 @@
+// Stand-in for the game server's /api/purchase paths: the catalogue, boosters, coin/chip purchases and store receipts.
+using System.Text.Json.Nodes;
+
+namespace StandInServer;
+
+public static class PurchaseEndpoints
+{
+    public static void Map(WebApplication app)
+    {
+        app.MapGet("/api/purchase/list", List);
+        app.MapGet("/api/purchase/boosters", Boosters);
+        app.MapPost("/api/purchase/internal", Handler.Of(Internal));
+        app.MapPost("/api/purchase/google", Handler.Of(Google));
+    }
+
+    private static IResult List(HttpContext context)
+    {
+        Sessions.Authorize(context);
+        Store store = Store.Instance;
+        lock (store.Lock)
+        {
+            JsonArray products = new JsonArray();
+            foreach (Product product in store.Products)
+            {
+                products.Add(new JsonObject
+                {
+                    ["id"] = product.Id,
+                    ["name_rus"] = product.NameRus,
+                    ["codename"] = product.Codename,
+                    ["category"] = product.Category,
+                    ["product_type"] = product.Type,
+                    ["product_size"] = product.Size,
+                    ["price"] = product.Price,
+                    ["currency"] = product.Currency,
+                    ["priority"] = product.Priority
+                });
+            }
+            return Reply.Json(new JsonObject { ["data"] = products });
+        }
+    }
+
+    private static IResult Boosters(HttpContext context)
+    {
+        Sessions.Authorize(context);
+        Store store = Store.Instance;
+        lock (store.Lock)
+        {
+            JsonArray boosters = new JsonArray();
+            foreach (Booster booster in store.Boosters)
+            {
+                boosters.Add(new JsonObject
+                {
+                    ["id"] = booster.Id,
+                    ["codename"] = booster.Codename,
+                    ["limit"] = booster.Limit,
+                    ["time"] = booster.Time,
+                    ["size"] = booster.Size,
+                    ["protect"] = booster.Protect
+                });
+            }
+            return Reply.Json(new JsonObject { ["data"] = boosters });
+        }
+    }
+
+    private static async Task<IResult> Internal(HttpContext context)
+    {
+        User user = Sessions.Authorize(context);
+        if (user == null)
+        {
+            return Reply.Unauthorized();
+        }
+        Fields fields = await Fields.Read(context);
+        Store store = Store.Instance;
+        lock (store.Lock)
+        {
+            Product product = store.FindProduct(fields["product"]);
+            if (product == null)
+            {
+                return Reply.Error("product not found", 404);
+            }
+            if (product.Currency != 1 && product.Currency != 2)
+            {
+                return Reply.Error("product is sold in the store only");
+            }
+            if (product.Type == "desk" && user.Orders.Contains(product.Id))
+            {
+                return Reply.Error("already bought");
+            }
+            int price = (int)Math.Round(product.Price);
+            if (product.Currency == 1)
+            {
+                if (user.Coins < price)
+                {
+                    return Reply.Error("not enough coins", 402);
+                }
+                user.Coins -= price;
+            }
+            else
+            {
+                if (user.Chips < price)
+                {
+                    return Reply.Error("not enough chips", 402);
+                }
+                user.Chips -= price;
+            }
+            user.Orders.Add(product.Id);
+            return Reply.Json(new JsonObject { ["success"] = true, ["product"] = product.Codename, ["coins"] = user.Coins, ["chips"] = user.Chips });
+        }
+    }
+
+    private static async Task<IResult> Google(HttpContext context)
+    {
+        User user = Sessions.Authorize(context);
+        if (user == null)
+        {
+            return Reply.Unauthorized();
+        }
+        Fields fields = await Fields.Read(context);
+        Store store = Store.Instance;
+        Product product = store.FindProduct(fields["product"]);
+        if (product == null)
+        {
+            return Reply.Error("product not found", 404);
+        }
+        if (!fields.Has("purchase"))
+        {
+            return Reply.Error("purchase token is required");
+        }
+        if (!store.Options.StoreReceiptPays)
+        {
+            return Reply.Error("purchase is not paid", 402);
+        }
+        lock (store.Lock)
+        {
+            if (!store.Receipts.Add(fields["purchase"]))
+            {
+                return Reply.Json(new JsonObject { ["success"] = true, ["product"] = product.Codename, ["duplicate"] = true });
+            }
+            Grants.Apply(user, product, fields["game_id"]);
+            return Reply.Json(new JsonObject { ["success"] = true, ["product"] = product.Codename, ["coins"] = user.Coins, ["chips"] = user.Chips, ["group"] = user.Group });
+        }
+    }
+}
