@@ -31,18 +31,82 @@ public static partial class Program
     private static void BuildMainMenu()
     {
         var canvas = Node("Canvas");
-
-        var menuAnimator = Add<MenuAnimator>(canvas, "Menu");
-        menuAnimator.SplashScreen = Rect(canvas, "SplashScreen");
-        menuAnimator.UserProfile = Rect(canvas, "UserProfile");
-        menuAnimator.Home = Rect(canvas, "Home");
-
-        var authScreen = Add<AuthScreen>(canvas, "AuthScreen");
-        authScreen.gameObject.SetActive(false);
+        var menuAnimator = canvas.AddComponent<MenuAnimator>();
+        menuAnimator.SplashScreen = Panel(canvas, "SplashScreen", false);
+        menuAnimator.UserProfile = Panel(canvas, "UserProfile", true);
+        menuAnimator.Home = Panel(canvas, "Home", true);
 
         var initiator = canvas.AddComponent<MenuInitiator>();
         initiator.MenuAnimator = menuAnimator;
-        initiator.AuthScreen = authScreen.gameObject;
+        initiator.AuthScreen = BuildAuthScreen(canvas).gameObject;
+
+        var popups = BuildPopups(canvas, new[] { PopupType.LoginError01, PopupType.LoginError02, PopupType.LoginError03,
+            PopupType.PasswordReset, PopupType.PasswordResetError01 });
+
+        BuildMenuScreens(canvas, menuAnimator, popups);
+        BuildGameMenus(canvas, menuAnimator, popups);
+    }
+
+    /// <summary>
+    /// The rating game, rooms, resume and loading screens of the main menu.
+    /// </summary>
+    private static void BuildGameMenus(GameObject canvas, MenuAnimator menuAnimator, PopupController popups)
+    {
+    }
+
+    /// <summary>
+    /// The sign-up, sign-in and recover panels, hidden until MenuInitiator opens them.
+    /// </summary>
+    private static AuthScreen BuildAuthScreen(GameObject canvas)
+    {
+        var authScreen = Add<AuthScreen>(canvas, "AuthScreen");
+        var animator = authScreen.gameObject.AddComponent<LoginScreenAnimator>();
+        authScreen.LoginScreenAnimator = animator;
+
+        var country = Add<ChooseCountry>(authScreen.gameObject, "CountryRegistration");
+        country.LoginScreenAnimator = animator;
+        country.ListRoot = Rect(country.gameObject, "ListRoot");
+        foreach (var code in new[] { "RUS", "UKR", "BLR", "KAZ", "USA", "DEU" })
+        {
+            var item = Add<ChooseCountyItem>(country.ListRoot.gameObject, code);
+            item.ChooseCountry = country;
+            item.CountryCode = code;
+        }
+        authScreen.CountryRegistration = country;
+        animator.ChooseCountry = (RectTransform)country.transform;
+        country.gameObject.SetActive(false);
+
+        authScreen.gameObject.SetActive(false);
+        return authScreen;
+    }
+
+    /// <summary>
+    /// PopupController with one plain popup for each type; a popup shows its Container when open.
+    /// </summary>
+    private static PopupController BuildPopups(GameObject canvas, PopupType[] types)
+    {
+        var controller = Add<PopupController>(canvas, "Popups");
+        controller.popups = new System.Collections.Generic.List<Popup>();
+        foreach (var type in types)
+        {
+            controller.popups.Add(AddPopup<Popup>(controller.gameObject, type));
+        }
+        return controller;
+    }
+
+    private static T AddPopup<T>(GameObject parent, PopupType type) where T : Popup
+    {
+        var popup = Add<T>(parent, type.ToString());
+        Set(popup, "_type", type);
+        popup.Container = Panel(popup.gameObject, "Container", false);
+        return popup;
+    }
+
+    private static RectTransform Panel(GameObject parent, string name, bool active)
+    {
+        var screen = Rect(parent, name);
+        screen.gameObject.SetActive(active);
+        return screen;
     }
 
     /// <summary>

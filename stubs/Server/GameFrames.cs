@@ -167,7 +167,7 @@ public static class GameFrames
         return new JsonObject { ["type"] = "channel_error", ["error"] = error };
     }
 
-    public static JsonArray UserList(Game game, Store store)
+    private static JsonArray UserList(Game game, Store store)
     {
         JsonArray list = new JsonArray();
         for (int seat = 1; seat <= 4; seat++)
@@ -258,7 +258,7 @@ public static class GameFrames
         return cards;
     }
 
-    public static JsonArray ScoreTable(Game game)
+    private static JsonArray ScoreTable(Game game)
     {
         JsonArray table = new JsonArray();
         foreach (JsonObject row in game.Table)

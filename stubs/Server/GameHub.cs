@@ -117,18 +117,6 @@ public static class GameHub
         }
     }
 
-    public static void ToUser(string gameId, string userId, JsonObject message)
-    {
-        foreach (CableConnection connection in Connections().Where(c => c.User.Id == userId))
-        {
-            string identifier = connection.IdentifierFor(UserChannel, gameId) ?? connection.IdentifierFor(GameChannel, gameId);
-            if (identifier != null)
-            {
-                connection.Send(identifier, message);
-            }
-        }
-    }
-
     internal static void Connected(CableConnection connection)
     {
         lock (_sync)

@@ -3,7 +3,8 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        public float length { get; internal set; } = 1f;
+        /// <summary>Seconds; a blank clip lasts a minute, so music tracks do not end at once.</summary>
+        public float length { get; internal set; } = 60f;
 
         internal static AudioClip Blank(string name) => new AudioClip { name = name };
     }

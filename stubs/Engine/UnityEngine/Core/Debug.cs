@@ -10,6 +10,8 @@ namespace UnityEngine
         /// <summary>Errors and exceptions logged since the last Host.Reset.</summary>
         internal static int ErrorCount;
 
+        private static void CountError() => System.Threading.Interlocked.Increment(ref ErrorCount);
+
         public static bool isDebugBuild => true;
 
         public static void Log(object message) => Write("", message);
@@ -24,7 +26,7 @@ namespace UnityEngine
 
         public static void LogError(object message)
         {
-            ErrorCount++;
+            CountError();
             Write("Error: ", message);
         }
 
@@ -34,7 +36,7 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            ErrorCount++;
+            CountError();
             Write("Exception: ", exception);
         }
 

@@ -39,7 +39,9 @@ namespace UnityEngine
                     bool engineType = allOfEngine && t.Assembly == _engine;
                     foreach (FieldInfo f in t.GetFields(Declared))
                     {
-                        if (f.IsStatic || f.IsLiteral || f.IsNotSerialized)
+#pragma warning disable SYSLIB0050
+                        if (f.IsStatic || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0)
+#pragma warning restore SYSLIB0050
                         {
                             continue;
                         }
@@ -92,7 +94,9 @@ namespace UnityEngine
             {
                 return false;
             }
-            return type.IsSerializable || type.IsDefined(typeof(SerializableAttribute), false) || type == typeof(AnimationCurve);
+#pragma warning disable SYSLIB0050
+            return (type.Attributes & TypeAttributes.Serializable) != 0 || type == typeof(AnimationCurve);
+#pragma warning restore SYSLIB0050
         }
     }
 }

@@ -13,14 +13,18 @@ namespace UnityEngine.SceneManagement
     {
         private const int MaxDepth = 4;
 
-        /// <summary>Fills the components under the roots; "the single one" is looked for among the candidates' objects.</summary>
+        private static HashSet<Component> _builderMade = new HashSet<Component>();
+
+        /// <summary>Fills the components under the roots; "the single one" is looked for among the candidates' objects. Only components that were there before filling began (the builder's) are picked by the parent and single-one rules; the filler's own children are never shared.</summary>
         internal static void Fill(IEnumerable<GameObject> roots, Func<IEnumerable<GameObject>> candidates)
         {
             Queue<(Component component, int depth)> work = new Queue<(Component, int)>();
+            _builderMade = new HashSet<Component>(candidates().SelectMany(go => go._components));
             foreach (GameObject go in roots.SelectMany(r => r.transform.Subtree()).ToList())
             {
                 foreach (Component c in go._components.ToArray())
                 {
+                    _builderMade.Add(c);
                     if (!(c is Transform))
                     {
                         work.Enqueue((c, 0));
@@ -96,7 +100,7 @@ namespace UnityEngine.SceneManagement
             {
                 foreach (Component c in t.gameObject._components)
                 {
-                    if (type.IsInstanceOfType(c) && !ReferenceEquals(c, owner) && Object.IsAlive(c))
+                    if (type.IsInstanceOfType(c) && !ReferenceEquals(c, owner) && Object.IsAlive(c) && _builderMade.Contains(c))
                     {
                         return c;
                     }
@@ -104,7 +108,7 @@ namespace UnityEngine.SceneManagement
             }
             List<Component> inScene = candidates()
                 .SelectMany(go => go._components)
-                .Where(c => type.IsInstanceOfType(c) && !ReferenceEquals(c, owner) && Object.IsAlive(c))
+                .Where(c => type.IsInstanceOfType(c) && !ReferenceEquals(c, owner) && Object.IsAlive(c) && _builderMade.Contains(c))
                 .Take(2)
                 .ToList();
             if (inScene.Count == 1)
