@@ -52,6 +52,83 @@ public static partial class Program
     /// </summary>
     private static void BuildGameMenus(GameObject canvas, MenuAnimator menuAnimator, PopupController popups)
     {
+        canvas.AddComponent<MenuWebInterface>();
+        var loadingScreen = LoadingScreen("LoadingScreen");
+        var loadingScreenWithoutLoading = LoadingScreen("LoadingScreenWithoutLoading");
+
+        menuAnimator.SelectGame = Panel(canvas, "SelectGame", false);
+        var selectGame = menuAnimator.SelectGame.gameObject.AddComponent<SelectGameView>();
+        selectGame.RatingGameRecover = Add<RecoverGameButton>(selectGame.gameObject, "RatingGameRecover");
+        selectGame.RoomGameRecover = Add<RecoverGameButton>(selectGame.gameObject, "RoomGameRecover");
+        selectGame.RatingGameRecover.LoadingScreenWithoutLoading = loadingScreenWithoutLoading;
+        selectGame.RoomGameRecover.LoadingScreenWithoutLoading = loadingScreenWithoutLoading;
+        selectGame.gameObject.AddComponent<RoomMenu>();
+        var ratingGameStart = selectGame.gameObject.AddComponent<RatingGameStart>();
+        ratingGameStart.СrutchPrepareGameButton = Panel(selectGame.gameObject, "PrepareGameButton", false).gameObject;
+        ratingGameStart.СrutchPrepareShortGameButton = Panel(selectGame.gameObject, "PrepareShortGameButton", false).gameObject;
+
+        menuAnimator.PrepareGame = Panel(canvas, "PrepareGame", false);
+        var waiting = menuAnimator.PrepareGame.gameObject.AddComponent<RatingGameWaiting>();
+        waiting.LoadingScreen = loadingScreen;
+        waiting.LoadingScreenWithoutLoading = loadingScreenWithoutLoading;
+        waiting.UserItemViews = Seats<WaitingItem>(waiting.gameObject, "Seat");
+
+        menuAnimator.RoomsWaiting = Panel(canvas, "RoomsWaiting", false);
+        var roomView = menuAnimator.RoomsWaiting.gameObject.AddComponent<RoomView>();
+        roomView.LoadingScreenWithoutLoading = loadingScreenWithoutLoading;
+        roomView.RoomViewItems = Seats<RoomViewItem>(roomView.gameObject, "Seat");
+
+        menuAnimator.RoomsList = Panel(canvas, "RoomsList", false);
+        var roomJoin = menuAnimator.RoomsList.gameObject.AddComponent<RoomJoin>();
+        RulesTabs(roomJoin.gameObject, out roomJoin.ClassicTab, out roomJoin.YardTab, out roomJoin.NegativeTab);
+        var roomItem = Add<RoomJoinItem>(roomJoin.gameObject, "RoomItem");
+        roomItem.Players = Seats<UserItemAvatarView>(roomItem.gameObject, "Player");
+        roomItem.gameObject.SetActive(false);
+        roomJoin.RoomPrefab = roomItem.gameObject;
+
+        menuAnimator.RoomsCreate = Panel(canvas, "RoomsCreate", false);
+        var roomPrepare = menuAnimator.RoomsCreate.gameObject.AddComponent<RoomPrepare>();
+        RulesTabs(roomPrepare.gameObject, out roomPrepare.ClassicTab, out roomPrepare.YardTab, out roomPrepare.NegativeTab);
+
+        popups.popups.Add(AddPopup<PopupJoinRoom>(popups.gameObject, PopupType.JoinRoom));
+        popups.popups.Add(AddPopup<Popup>(popups.gameObject, PopupType.NoCoins));
+    }
+
+    /// <summary>
+    /// A loading screen: a root object that survives the scene change, hidden until LounchLoading;
+    /// its Animator's "show" clip ends with the LoadingGamePlay event.
+    /// </summary>
+    private static LoadingScreenLogic LoadingScreen(string name)
+    {
+        var screen = Node(name).AddComponent<LoadingScreenLogic>();
+        var animator = screen.gameObject.AddComponent<Animator>();
+        var show = new AnimationClip { name = "show", length = 1f };
+        show.AddEvent(new AnimationEvent { time = 1f, functionName = "LoadingGamePlay" });
+        animator.AddClip("show", show);
+        screen.gameObject.SetActive(false);
+        return screen;
+    }
+
+    private static T[] Seats<T>(GameObject parent, string name) where T : Component
+    {
+        var seats = new T[4];
+        for (int i = 0; i < seats.Length; i++)
+        {
+            seats[i] = Add<T>(parent, name + (i + 1));
+        }
+        return seats;
+    }
+
+    /// <summary>
+    /// The Classic, Yard and Negative tabs of one tab group; Classic starts open.
+    /// </summary>
+    private static void RulesTabs(GameObject parent, out TabSwitcher classic, out TabSwitcher yard, out TabSwitcher negative)
+    {
+        var group = Add<TabGroup>(parent, "Tabs");
+        classic = Add<TabSwitcher>(group.gameObject, "ClassicTab");
+        yard = Add<TabSwitcher>(group.gameObject, "YardTab");
+        negative = Add<TabSwitcher>(group.gameObject, "NegativeTab");
+        Set(classic, "_isOpen", true);
     }
 
     /// <summary>
