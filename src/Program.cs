@@ -20,6 +20,7 @@ public static partial class Program
     {
         Host.RegisterScene("launch", BuildLaunch);
         Host.RegisterScene("main menu", BuildMainMenu);
+        RegisterGamePlay();
         RegisterAudio();
     }
 
@@ -45,6 +46,7 @@ public static partial class Program
 
         BuildMenuScreens(canvas, menuAnimator, popups);
         BuildGameMenus(canvas, menuAnimator, popups);
+        BuildDebugTools(canvas);
     }
 
     /// <summary>

@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using Microsoft.AspNetCore.Builder;
 using StandInServer;
 using UnityEngine;
@@ -32,11 +35,36 @@ public sealed class GameRun : IDisposable
         DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataPath);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
+        Fresh();
+    }
+
+    /// <summary>
+    /// A fresh player with the start's scenes, its settings pointed at this run's server, and the
+    /// program's static fields empty as a new process has them.
+    /// </summary>
+    private void Fresh()
+    {
         Host.Reset();
+        foreach (var type in new[] { typeof(Purchaser), typeof(SkusStorage), typeof(MenuWebInterface), typeof(JDebug) })
+        {
+            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            }
+        }
         Program.Register();
-        var settings = Singleton<Managers>.Instance.Settings;
+        var settings = Resources.Load<GameSettings>("Joker/Settings");
         settings.ReleaseHttpHost = Url;
-        settings.ReleaseWsHost = "ws://127.0.0.1:" + port + "/game";
+        settings.ReleaseWsHost = Url.Replace("http://", "ws://") + "/game";
+    }
+
+    /// <summary>
+    /// Quits and starts the program again with the same server and preferences.
+    /// </summary>
+    public void Restart()
+    {
+        Fresh();
+        Start();
     }
 
     public static Managers Managers => Singleton<Managers>.Instance;
@@ -44,9 +72,9 @@ public sealed class GameRun : IDisposable
     /// <summary>
     /// Runs frames until the condition holds, letting the server and the sockets answer.
     /// </summary>
-    public void Until(Func<bool> condition, float seconds = 20f)
+    public void Until(Func<bool> condition, float seconds = 20f, [CallerFilePath] string file = null, [CallerLineNumber] int line = 0)
     {
-        Assert.True(Host.RunUntilReal(condition, seconds), "timed out");
+        Assert.True(Host.RunUntilReal(condition, seconds), "timed out at " + Path.GetFileName(file) + ":" + line);
     }
 
     public void Start()
@@ -54,9 +82,25 @@ public sealed class GameRun : IDisposable
         Host.LoadScene("launch");
     }
 
+    /// <summary>
+    /// Starts the program and signs a new user up through the auth screen, as a user types it.
+    /// </summary>
+    public void SignUp(string name)
+    {
+        Start();
+        Until(() => GameObject.Find("AuthScreen") != null);
+        Host.Execute("type Canvas/AuthScreen/EmailReistrationInput " + name.ToLowerInvariant() + "@mail.example");
+        Host.Execute("type Canvas/AuthScreen/NameReistrationInput " + name);
+        Host.Execute("type Canvas/AuthScreen/PasswordReistrationInput secret123");
+        Host.Execute("send Canvas/AuthScreen Registration");
+        Until(() => Managers.Login.IsSignedIn);
+        Until(() => GameObject.Find("SplashScreen") == null && GameObject.Find("AuthScreen") == null);
+        Host.RunFor(0.5f);
+    }
+
     public void Dispose()
     {
         Host.Reset();
-        Server.StopAsync().GetAwaiter().GetResult();
+        Server.StopAsync(new CancellationTokenSource(TimeSpan.FromSeconds(1)).Token).GetAwaiter().GetResult();
     }
 }

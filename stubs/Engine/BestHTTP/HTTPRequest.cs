@@ -15,6 +15,7 @@ namespace BestHTTP
 
         private readonly Uri _uri;
         private readonly OnRequestFinishedDelegate _callback;
+        private readonly int _generation = Host.Generation;
         private readonly Dictionary<string, string> _headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
         private readonly List<BinaryField> _binaryFields = new List<BinaryField>();
@@ -134,7 +135,7 @@ namespace BestHTTP
                 {
                     _callback(this, response);
                 }
-            });
+            }, _generation);
         }
 
         private HttpRequestMessage BuildMessage()

@@ -24,6 +24,7 @@ namespace BestHTTP.WebSocket
         private readonly ClientWebSocket _socket = new ClientWebSocket();
         private readonly CancellationTokenSource _stop = new CancellationTokenSource();
         private readonly object _sendLock = new object();
+        private readonly int _generation = Host.Generation;
         private Task _sendChain = Task.CompletedTask;
         private volatile bool _closing;
 
@@ -113,7 +114,7 @@ namespace BestHTTP.WebSocket
                 {
                     handler(this);
                 }
-            });
+            }, _generation);
             await ReceiveAsync().ConfigureAwait(false);
             _socket.Dispose();
         }
@@ -174,7 +175,7 @@ namespace BestHTTP.WebSocket
                             {
                                 handler(this, text);
                             }
-                        });
+                        }, _generation);
                     }
                     message.SetLength(0);
                 }
@@ -225,7 +226,7 @@ namespace BestHTTP.WebSocket
                 {
                     handler(this, code, reason);
                 }
-            });
+            }, _generation);
         }
 
         private void RaiseError(Exception ex)
@@ -237,7 +238,7 @@ namespace BestHTTP.WebSocket
                 {
                     handler(this, ex);
                 }
-            });
+            }, _generation);
         }
 
         private static Uri ToSocketUri(Uri uri)

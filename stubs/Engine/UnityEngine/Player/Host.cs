@@ -19,6 +19,7 @@ namespace UnityEngine
         private static bool _running;
         private static float _waitUntil;
         private static Thread _reader;
+        private static int _generation;
 
         /// <summary>Raised once a frame, after every Update and before LateUpdate.</summary>
         public static event Action Ticked;
@@ -48,8 +49,22 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Thread-safe: the work runs on the frame thread at the start of the next frame.</summary>
-        public static void Enqueue(Action work) => _work.Enqueue(work);
+        /// <summary>Thread-safe: the work runs on the frame thread in the next frame, after Start and before Update (where Unity's plug-ins dispatch their callbacks); work queued before a Reset is dropped.</summary>
+        public static void Enqueue(Action work) => Enqueue(work, _generation);
+
+        /// <summary>The count of Resets so far: work queued for an earlier one is dropped.</summary>
+        internal static int Generation => _generation;
+
+        internal static void Enqueue(Action work, int generation)
+        {
+            _work.Enqueue(() =>
+            {
+                if (generation == _generation)
+                {
+                    work();
+                }
+            });
+        }
 
         /// <summary>Loads the scene, then runs frames at about 60 a second until Application.Quit, one typed command a frame.</summary>
         public static void Run(string firstScene)
@@ -101,6 +116,9 @@ namespace UnityEngine
             try
             {
                 Time.Advance(deltaTime);
+                SceneLoader.LoadPending();
+                Lifecycle.QueueTimedDestroys();
+                Lifecycle.RunStarts();
                 while (_work.TryDequeue(out Action work))
                 {
                     try
@@ -112,9 +130,6 @@ namespace UnityEngine
                         Debug.LogException(e);
                     }
                 }
-                SceneLoader.LoadPending();
-                Lifecycle.QueueTimedDestroys();
-                Lifecycle.RunStarts();
                 Lifecycle.RunUpdates("Update");
                 Scheduler.RunInvokes();
                 Scheduler.ResumeAfterUpdate();
@@ -279,6 +294,7 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             Application.Reset();
             Time.Reset();
+            _generation++;
             while (_work.TryDequeue(out _))
             {
             }

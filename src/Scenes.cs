@@ -1,0 +1,381 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The "game play" scene and the table and deck prefabs that GameInitiator loads by the paths
+/// Settings.json names.
+/// </summary>
+public static partial class Program
+{
+    private static readonly string[] SeatNames = { "Bot", "Left", "Top", "Right" };
+
+    private static void RegisterGamePlay()
+    {
+        Host.RegisterScene("game play", BuildGamePlay);
+        Host.RegisterPrefab("Tables/table_green", Host.NewPrefab("table_green").AddComponent<RectTransform>().gameObject);
+        Host.RegisterPrefab("Tables/table_sand", Host.NewPrefab("table_sand").AddComponent<RectTransform>().gameObject);
+        Host.RegisterPrefab("Decks/deck_classic", CardPrefab("deck_classic"));
+        Host.RegisterPrefab("Decks/deck_gold", CardPrefab("deck_gold"));
+    }
+
+    /// <summary>
+    /// A card: the one-sided body (sprite) and the double-sided body (mesh with back and face
+    /// materials), the bend modifier, the projector shadow and the side shadows, and a sprite for
+    /// every card code.
+    /// </summary>
+    private static GameObject CardPrefab(string name)
+    {
+        var prefab = Host.NewPrefab(name);
+        var card = prefab.AddComponent<Card>();
+        var animation = prefab.AddComponent<CardAnimation>();
+        var drag = prefab.AddComponent<CardDrag>();
+        var bend = prefab.AddComponent<MegaBend>();
+        card.BoxCollider = prefab.AddComponent<BoxCollider2D>();
+        card.CardAnimation = animation;
+        animation.Card = card;
+        animation.Bend = bend;
+        drag.Card = card;
+        drag.Bend = bend;
+
+        animation.OneSidedBody = Child(prefab, "OneSidedBody");
+        card.spriteRenderer = animation.OneSidedBody.AddComponent<SpriteRenderer>();
+        animation.DoubleSidedBody = Child(prefab, "DoubleSidedBody");
+        card.DoubleSidedBodyMeshRenderer = animation.DoubleSidedBody.AddComponent<MeshRenderer>();
+        var back = card.DoubleSidedBodyMeshRenderer.material;
+        card.DoubleSidedBodyMeshRenderer.materials = new[] { back, new Material(back) };
+        animation.ShadowProjector = Child(prefab, "ShadowProjector");
+        animation.ShadowProjector.AddComponent<Projector>().material = new Material(back);
+        var shadow = animation.ShadowProjector.AddComponent<CardShadow>();
+        shadow.transformContainer = prefab.transform;
+        shadow.frames = new Texture2D[7];
+        for (int i = 0; i < shadow.frames.Length; i++)
+        {
+            shadow.frames[i] = new Texture2D(64, 64) { name = "shadow " + i };
+        }
+        animation.ShadowLeft = Child(prefab, "ShadowLeft");
+        animation.ShadowRight = Child(prefab, "ShadowRight");
+
+        var codes = new List<string> { CardValue.GetEmptyCode() };
+        foreach (var rank in new[] { "6", "7", "8", "9", "10", "J", "Q", "K", "A" })
+        {
+            foreach (var suit in new[] { "H", "D", "S", "C" })
+            {
+                codes.Add(new CardValue("", 0, rank, suit, 0, 0, "0").GetCode());
+            }
+        }
+        codes.Add(new CardValue("", 0, "5", "J", 0, 0, "0").GetCode());
+        codes.Add(new CardValue("", 0, "5", "J", 1, 0, "0").GetCode());
+        card.CardSprites = new Card.CardSprite[codes.Count];
+        for (int i = 0; i < codes.Count; i++)
+        {
+            var texture = new Texture2D(180, 265) { name = codes[i] };
+            card.CardSprites[i] = new Card.CardSprite { code = codes[i], sprite = Sprite.Create(texture, new Rect(0, 0, 180, 265), new Vector2(0.5f, 0.5f)) };
+        }
+        return prefab;
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    private static void BuildGamePlay()
+    {
+        new GameObject("Main Camera").AddComponent<Camera>();
+        var canvas = Node("Game");
+        var initiator = canvas.AddComponent<GameInitiator>();
+        initiator.PoolSetup = canvas.AddComponent<PoolSetup>();
+        initiator.TablesRoot = Rect(canvas, "TablesRoot");
+        var game = canvas.AddComponent<JokerGame>();
+        initiator.Game = game;
+
+        var popups = BuildPopups(canvas, new[] { PopupType.SaveScoreListSuccess, PopupType.EatGameDescription,
+            PopupType.EatGameSuccess });
+        popups.popups.Add(AddPopup<OtherUserProfile>(popups.gameObject, PopupType.OtherUserProfile));
+        var shop = AddPopup<PopupShop>(popups.gameObject, PopupType.Shop);
+        shop.TabGroup = shop.gameObject.AddComponent<TabGroup>();
+        shop.TabSwitchers = new[] { Add<TabSwitcher>(shop.gameObject, "Coins"), Add<TabSwitcher>(shop.gameObject, "Goods") };
+        popups.popups.Add(shop);
+
+        var scoreView = BuildScoreView(canvas, "ScoreListView");
+        game.ScoreListView = scoreView;
+        game.ScoreListViewShare = BuildScoreView(canvas, "ScoreListViewShare");
+        game.ChatView = BuildChatView(canvas);
+        game.UserMissedBlock = Add<UserMissedBlock>(canvas, "UserMissedBlock");
+        game.UserMissedBlock.ScoreView = scoreView;
+        game.UserMissedBlock.ChatView = game.ChatView;
+
+        game.Players = new PlayerView[4];
+        for (int i = 0; i < 4; i++)
+        {
+            game.Players[i] = BuildPlayer(canvas, (Anchor)i);
+        }
+
+        game.Deck = Add<Deck>(canvas, "Deck");
+        game.Deck.DeckAnimation = game.Deck.gameObject.AddComponent<DeckAnimation>();
+        game.CardsOnTable = Add<CardsOnTable>(canvas, "CardsOnTable");
+        game.LonelyTrump = Add<LonelyTrump>(canvas, "LonelyTrump");
+        game.LonelyTrump.SuitSprites = new Sprite[6];
+        for (int i = 0; i < 6; i++)
+        {
+            game.LonelyTrump.SuitSprites[i] = Sprite.Create(new Texture2D(64, 64) { name = "suit " + (CardSuit)i }, new Rect(0, 0, 64, 64), Vector2.zero);
+        }
+        game.DistributionOnAce = Add<DistributionOnAce>(canvas, "DistributionOnAce");
+        game.DistributionOnAce.CardOnTablePositions = new Transform[4];
+        for (int i = 0; i < 4; i++)
+        {
+            game.DistributionOnAce.CardOnTablePositions[i] = Rect(game.DistributionOnAce.gameObject, SeatNames[i]);
+        }
+        game.PickTrumpSuitPanel = Add<PickTrumpSuitPanel>(canvas, "PickTrumpSuitPanel");
+        game.PickTrumpSuitPanel.gameObject.AddComponent<Animator>();
+        game.OrderPanel = BuildOrderPanel(canvas);
+        game.SelectJokerOptionPanelFirst = Add<SelectJokerOptionPanel>(canvas, "SelectJokerOptionPanelFirst");
+        game.SelectJokerOptionPanel = Add<SelectJokerOptionPanel>(canvas, "SelectJokerOptionPanel");
+        game.LastTrick = Add<LastTrick>(canvas, "LastTrick");
+        game.LastTrick.TableAnimation1 = Add<TableAnimation>(game.LastTrick.gameObject, "TableAnimation1");
+        game.LastTrick.TableAnimation1.gameObject.AddComponent<Animation>();
+        game.LastTrick.TableAnimation2 = Add<TableAnimation>(game.LastTrick.gameObject, "TableAnimation2");
+        game.LastTrick.TableAnimation2.gameObject.AddComponent<Animation>();
+        game.LastTrickHelper = Add<LastTrickHelper>(canvas, "LastTrickHelper");
+        game.DistributionPanel = Add<DistributionPanel>(canvas, "DistributionPanel");
+        game.StatusBar = Add<StatusBar>(canvas, "StatusBar");
+        var message = Host.NewPrefab("StatusMessage");
+        message.AddComponent<RectTransform>();
+        message.AddComponent<StatusBarMessage>();
+        Host.RegisterPrefab("GamePlay/StatusMessage", message);
+        game.StatusBar.StatusMessagePrefab = message;
+
+        game.Podium = BuildPodium(canvas, game);
+        game.PodiumPromoStart = BuildPromo(canvas, "PodiumPromoStart", game);
+        game.PodiumPromoWin = BuildPromo(canvas, "PodiumPromoWin", game);
+        game.PodiumPromoLose = BuildPromo(canvas, "PodiumPromoLose", game);
+    }
+
+    private static PlayerView BuildPlayer(GameObject canvas, Anchor anchor)
+    {
+        var player = Add<PlayerView>(canvas, SeatNames[(int)anchor]);
+        player.Anchor = anchor;
+        player.Hand = Add<PlayerHand>(player.gameObject, "Hand");
+        player.Hand.Anchor = anchor;
+        player.Hand.IsMainHand = anchor == Anchor.Bot;
+        player.Hand.CardsScale = anchor == Anchor.Bot ? 0.547f : 0.3f;
+        player.Hand.CardsBlockWidth = 400f;
+        player.Trick = Add<PlayerTrick>(player.gameObject, "Trick");
+        player.Trick.gameObject.AddComponent<Animator>();
+        player.Timer = Add<FilledTimer>(player.gameObject, "Timer");
+        player.TouchAvatar = Add<TouchAvatarPanel>(player.gameObject, "TouchAvatar");
+        player.TouchAvatar.gameObject.AddComponent<Animator>();
+        return player;
+    }
+
+    private static OrderPanel BuildOrderPanel(GameObject canvas)
+    {
+        var panel = Add<OrderPanel>(canvas, "OrderPanel");
+        panel.Buttons = new Button[10];
+        panel.Digits = new TextMeshProUGUI[10];
+        panel.StopCircles = new GameObject[10];
+        for (int i = 0; i < 10; i++)
+        {
+            panel.Buttons[i] = Add<Button>(panel.gameObject, "Order" + i);
+            panel.Digits[i] = Add<TextMeshProUGUI>(panel.Buttons[i].gameObject, "Digit");
+            panel.Digits[i].text = i == 0 ? "-" : i.ToString();
+            panel.StopCircles[i] = Node("StopCircle", panel.Buttons[i].gameObject);
+        }
+        return panel;
+    }
+
+    /// <summary>
+    /// A score view with the long (31 lines) and short (11 lines) sheets, four points a line.
+    /// </summary>
+    private static ScoreView BuildScoreView(GameObject canvas, string name)
+    {
+        var view = Add<ScoreView>(canvas, name);
+        view.NormalSheet = BuildScoreSheet(view.gameObject, "NormalSheet", 32);
+        view.ShortSheet = BuildScoreSheet(view.gameObject, "ShortSheet", 12);
+        view.SaveScrenshotButton = new[] { Node("SaveScreenshotButton", view.gameObject) };
+        view.SaveScrenshotRealButton = new[] { Node("SaveScreenshotRealButton", view.gameObject) };
+        view.EatScoreButton = new[] { Node("EatScoreButton", view.gameObject) };
+        return view;
+    }
+
+    private static ScoreSheet BuildScoreSheet(GameObject parent, string name, int lines)
+    {
+        var sheet = Add<ScoreSheet>(parent, name);
+        sheet.HiResScreenShots = Add<HiResScreenShots>(sheet.gameObject, "HiResScreenShots");
+        sheet.Names = Labels(sheet.gameObject, "Name", 4);
+        sheet.PlaceNames = Labels(sheet.gameObject, "PlaceName", 4);
+        sheet.PlaceNumbers = new Image[4];
+        sheet.PlaceSprites = new Sprite[4];
+        for (int i = 0; i < 4; i++)
+        {
+            sheet.PlaceNumbers[i] = Add<Image>(sheet.gameObject, "PlaceNumber" + (i + 1));
+            sheet.PlaceSprites[i] = Sprite.Create(new Texture2D(32, 32) { name = "place " + (i + 1) }, new Rect(0, 0, 32, 32), Vector2.zero);
+        }
+        sheet.ScoreLineViews = new List<ScoreLineView>();
+        var container = Rect(sheet.gameObject, "Container");
+        sheet.Container = container;
+        for (int i = 0; i < lines; i++)
+        {
+            var line = Add<ScoreLineView>(container.gameObject, "Line" + (i + 1));
+            line.ScorePoints = new ScorePointView[4];
+            for (int j = 0; j < 4; j++)
+            {
+                line.ScorePoints[j] = Add<ScorePointView>(line.gameObject, "Point" + (j + 1));
+            }
+            sheet.ScoreLineViews.Add(line);
+        }
+        return sheet;
+    }
+
+    private static TextMeshProUGUI[] Labels(GameObject parent, string name, int count)
+    {
+        var labels = new TextMeshProUGUI[count];
+        for (int i = 0; i < count; i++)
+        {
+            labels[i] = Add<TextMeshProUGUI>(parent, name + (i + 1));
+        }
+        return labels;
+    }
+
+    /// <summary>
+    /// The chat: phrases, smiles, gifts and taunts tabs in one tab group, and the destinations with
+    /// a radio item for everyone and one for each other player.
+    /// </summary>
+    private static ChatView BuildChatView(GameObject canvas)
+    {
+        var chat = Add<ChatView>(canvas, "ChatView");
+        chat.TabGroup = chat.gameObject.AddComponent<TabGroup>();
+        var destinations = Add<ChatDestinations>(chat.gameObject, "ChatDestinations");
+        destinations.ToggleGroup = destinations.gameObject.AddComponent<ToggleGroup>();
+        destinations.RadioItems = new ChatRadioItem[4];
+        for (int i = 0; i < 4; i++)
+        {
+            var item = Add<ChatRadioItem>(destinations.gameObject, "Receiver" + i);
+            item.gameObject.AddComponent<Toggle>().group = destinations.ToggleGroup;
+            destinations.RadioItems[i] = item;
+        }
+        destinations.FirstToggle = destinations.RadioItems[0].GetComponent<Toggle>();
+        destinations.SecondToggle = destinations.RadioItems[1].GetComponent<Toggle>();
+        chat.Destinations = destinations;
+
+        var phrase = ChatItemPrefab("Phrase");
+        chat.PhrasesTab = Add<PhrasesChatTab>(chat.gameObject, "PhrasesChatTab");
+        chat.PhrasesTab.PhrasePrefab = phrase;
+        chat.PhrasesTab.TabSwitcher = chat.PhrasesTab.gameObject.AddComponent<ChatTabSwitcher>();
+        chat.SmilesTab = Add<SmilesChatTab>(chat.gameObject, "SmilesChatTab");
+        chat.SmilesTab.SmilePrefab = ChatItemPrefab("Smile");
+        chat.SmilesTab.gameObject.AddComponent<ChatTabSwitcher>();
+        chat.PodarkiTab = Add<GiftChatTab>(chat.gameObject, "PodarkiChatTab");
+        chat.PodarkiTab.PhrasePrefab = phrase;
+        chat.PodarkiTab.TabSwitcher = chat.PodarkiTab.gameObject.AddComponent<ChatTabSwitcher>();
+        chat.IzdevkiTab = Add<GiftChatTab>(chat.gameObject, "IzdevkiChatTab");
+        chat.IzdevkiTab.PhrasePrefab = phrase;
+        chat.IzdevkiTab.TabSwitcher = chat.IzdevkiTab.gameObject.AddComponent<ChatTabSwitcher>();
+        chat.TabPhrases = chat.PhrasesTab.TabSwitcher;
+        chat.TabJokes = chat.PodarkiTab.TabSwitcher;
+        return chat;
+    }
+
+    private static GameObject ChatItemPrefab(string name)
+    {
+        var prefab = Host.NewPrefab(name);
+        prefab.AddComponent<RectTransform>();
+        prefab.AddComponent<PhraseView>();
+        Host.RegisterPrefab("GamePlay/" + name, prefab);
+        return prefab;
+    }
+
+    private static PodiumView BuildPodium(GameObject canvas, JokerGame game)
+    {
+        var podium = Add<PodiumView>(canvas, "PodiumView");
+        podium.Animation = podium.gameObject.AddComponent<Animation>();
+        foreach (var clip in new[] { "podium show", "podium show promo win", "podium show rooms", "podium show score list", "podium hide score list" })
+        {
+            podium.Animation.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
+        }
+        podium.RegularBlocks = Nodes(podium.gameObject, "RegularBlock", 4);
+        podium.PromoBlocks = Nodes(podium.gameObject, "PromoBlock", 4);
+        podium.JumpBlocks = Nodes(podium.gameObject, "JumpBlock", 4);
+        podium.RegularNames = Labels(podium.gameObject, "RegularName", 4);
+        podium.RegularPointsChanges = Labels(podium.gameObject, "RegularPointsChange", 4);
+        podium.RegularPointsChangesMainPlayer = Labels(podium.gameObject, "RegularPointsChangeMainPlayer", 4);
+        podium.PromoNames = Labels(podium.gameObject, "PromoName", 4);
+        podium.PromoViews = new PromoSeriesView[4];
+        for (int i = 0; i < 4; i++)
+        {
+            podium.PromoViews[i] = PromoSeries(podium.gameObject, "PromoView" + (i + 1));
+        }
+        podium.RoomNames = Labels(podium.gameObject, "RoomName", 4);
+        podium.RoomChipsChanges = Labels(podium.gameObject, "RoomChipsChange", 4);
+        podium.JumpNames = Labels(podium.gameObject, "JumpName", 4);
+        podium.JumpLeagueNames = Labels(podium.gameObject, "JumpLeagueName", 4);
+        podium.JumpLeagues = new Image[4];
+        podium.JumpArrows = new Image[4];
+        for (int i = 0; i < 4; i++)
+        {
+            podium.JumpLeagues[i] = Add<Image>(podium.gameObject, "JumpLeague" + (i + 1));
+            podium.JumpArrows[i] = Add<Image>(podium.gameObject, "JumpArrow" + (i + 1));
+        }
+        podium.AchivmentPrefab = AchievementPrefab();
+        var ladderItem = Host.NewPrefab("LadderItem");
+        ladderItem.AddComponent<RectTransform>();
+        ladderItem.AddComponent<PodiumLadderItem>();
+        Host.RegisterPrefab("GamePlay/LadderItem", ladderItem);
+        podium.LadderItemPrefab = ladderItem;
+        podium.ScoreView = game.ScoreListView;
+        podium.ChatView = game.ChatView;
+        podium.UserMissedBlock = game.UserMissedBlock;
+        return podium;
+    }
+
+    private static PodiumPromoWin BuildPromo(GameObject canvas, string name, JokerGame game)
+    {
+        var promo = Add<PodiumPromoWin>(canvas, name);
+        promo.Animation = promo.gameObject.AddComponent<Animation>();
+        promo.ShowClip = new AnimationClip { name = name + " show", length = 1f };
+        promo.HideClip = new AnimationClip { name = name + " hide", length = 1f };
+        promo.Animation.AddClip(promo.ShowClip, promo.ShowClip.name);
+        promo.Animation.AddClip(promo.HideClip, promo.HideClip.name);
+        promo.PromoView = PromoSeries(promo.gameObject, "PromoView");
+        promo.Podium = game.Podium;
+        promo.ScoreView = game.ScoreListView;
+        promo.ChatView = game.ChatView;
+        promo.UserMissedBlock = game.UserMissedBlock;
+        return promo;
+    }
+
+    private static PromoSeriesView PromoSeries(GameObject parent, string name)
+    {
+        var view = Add<PromoSeriesView>(parent, name);
+        view.WinsLegion = Nodes(view.gameObject, "WinLegion", 5);
+        view.LoosesLegion = Nodes(view.gameObject, "LooseLegion", 5);
+        view.NextLegion = Nodes(view.gameObject, "NextLegion", 5);
+        view.WinsDivision = Nodes(view.gameObject, "WinDivision", 3);
+        view.LoosesDivision = Nodes(view.gameObject, "LooseDivision", 3);
+        view.NextDivision = Nodes(view.gameObject, "NextDivision", 3);
+        return view;
+    }
+
+    private static GameObject AchievementPrefab()
+    {
+        var prefab = Host.NewPrefab("Achievement");
+        prefab.AddComponent<RectTransform>();
+        prefab.AddComponent<AchivmentView>();
+        Host.RegisterPrefab("GamePlay/Achievement", prefab);
+        return prefab;
+    }
+
+    private static GameObject[] Nodes(GameObject parent, string name, int count)
+    {
+        var nodes = new GameObject[count];
+        for (int i = 0; i < count; i++)
+        {
+            nodes[i] = Node(name + (i + 1), parent);
+        }
+        return nodes;
+    }
+}
