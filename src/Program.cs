@@ -152,8 +152,8 @@ public static partial class Program
             item.CountryCode = code;
         }
         authScreen.CountryRegistration = country;
-        animator.ChooseCountry = (RectTransform)country.transform;
-        country.gameObject.SetActive(false);
+        animator.ChooseCountry = country.ListRoot;
+        country.ListRoot.gameObject.SetActive(false);
 
         authScreen.gameObject.SetActive(false);
         return authScreen;

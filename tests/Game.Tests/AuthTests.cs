@@ -118,7 +118,7 @@ public class AuthTests
             using var run = new GameRun();
             OpenAuthScreen(run);
             Host.Execute($"send {Auth} LoadAvatar");
-            AuthScreen.GetComponent<AuthScreen>().CountryRegistration.Show();
+            Host.Execute($"send {Auth}/CountryRegistration Show");
             run.Until(() => GameObject.Find($"{Auth}/CountryRegistration/ListRoot/UKR") != null, 5);
             Host.Execute($"send {Auth}/CountryRegistration/ListRoot/UKR SetCountry");
             Host.Execute($"type {Auth}/EmailReistrationInput new@mail.example");

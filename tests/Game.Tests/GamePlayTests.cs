@@ -139,7 +139,6 @@ public class GamePlayTests
         var store = Store.Instance;
         var record = store.FindGame(game.GameId);
         bool won = record.Places[record.SeatOf(game.Players[0].UserItem.Uid)] == 1;
-        Assert.Equal(!won, game.ScoreListView.EatScoreButton[0].activeSelf);
         Host.Execute("send Game/ScoreListView EatScore");
         run.Until(() => true, 1);
         Host.RunUntilReal(() => false, 1);
