@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The start. The project's scene and prefab files are not part of the sources, so this registers
@@ -249,5 +253,401 @@ public static partial class Program
             type = type.BaseType;
         }
         info.SetValue(target, value);
+    }
+
+    private static readonly string[] CountryCodes = { "RUS", "UKR", "BLR", "KAZ", "USA", "DEU" };
+    private static readonly string[] MedalCodenames = { "first_game", "first_win", "first_place" };
+
+    /// <summary>
+    /// The profile, hall of fame, top 20, shop, settings and their popups in the main menu.
+    /// </summary>
+    private static void BuildMenuScreens(GameObject canvas, MenuAnimator menuAnimator, PopupController popups)
+    {
+        var dictionaries = Node("Dictionaries", canvas);
+        var flags = Sprites(dictionaries, "Flags", CountryCodes);
+        var leagues = Sprites(dictionaries, "Leagues", LeagueSpriteNames());
+        var achivment = AchivmentPrefab();
+
+        var description = BuildAchivmentDescription(canvas);
+        var profile = BuildUserProfile(menuAnimator.UserProfile.gameObject, flags, leagues, achivment, description);
+        BuildHome(menuAnimator.Home.gameObject);
+        BuildBlur(canvas);
+
+        menuAnimator.HallOfFame = Panel(canvas, "HallOfFame", false);
+        BuildHallOfFame(menuAnimator.HallOfFame.gameObject);
+        menuAnimator.Top20 = Panel(canvas, "Top20", false);
+        BuildTop20(menuAnimator.Top20.gameObject);
+        menuAnimator.RoomsBlackout = Add<Image>(canvas, "RoomsBlackout");
+        menuAnimator.RoomsBlackout.gameObject.SetActive(false);
+
+        popups.black1Animator = BlackoutOf(popups.gameObject, "Blackout1");
+        popups.black2Animator = BlackoutOf(popups.gameObject, "Blackout2");
+        popups.popups.Add(BuildProfileSettings(popups.gameObject, profile, flags, leagues));
+        popups.popups.Add(BuildBoosters(popups.gameObject, profile));
+        popups.popups.Add(BuildTablesAndDecks(popups.gameObject));
+        popups.popups.Add(BuildShop(popups.gameObject));
+        popups.popups.Add(BuildOtherUserProfile(popups.gameObject, flags, leagues, achivment));
+    }
+
+    private static UserProfileMenu BuildUserProfile(GameObject screen, SpriteDictionary flags, SpriteDictionary leagues,
+        GameObject achivment, AchivmentDescription description)
+    {
+        var mover = screen.AddComponent<ProfileMover>();
+        mover.Container = (RectTransform)screen.transform;
+        var profile = screen.AddComponent<UserProfileMenu>();
+        profile.FlagsDict = flags;
+        profile.LeaguesDict = leagues;
+        profile.AchivmentPrefab = achivment;
+        profile.AchivmentDescription = description;
+        profile.PromoSeries = PromoSeriesOf(screen, "PromoSeries");
+        profile.BoosterIcons = ImagesOf(screen, "BoosterSlot", 3);
+        profile.PointsChangeGO = Node("PointsChangeGO", screen);
+        profile.PointsChange = Add<TextMeshProUGUI>(profile.PointsChangeGO, "PointsChange");
+        profile.PointsChangeBackground = Add<Image>(profile.PointsChangeGO, "PointsChangeBackground");
+        profile.Progress = Rect(screen, "Progress");
+        profile.Progress.sizeDelta = new Vector2(420f, 20f);
+        profile.OldProgress = Rect(profile.Progress.gameObject, "OldProgress");
+        profile.NewProgress = Rect(profile.Progress.gameObject, "NewProgress");
+        profile.Division = Add<TextMeshProUGUI>(profile.Progress.gameObject, "Division");
+        profile.CoinsMini = Add<TextMeshProUGUI>(screen, "CoinsMini");
+        profile.ChipsMini = Add<TextMeshProUGUI>(screen, "ChipsMini");
+        var coin = Host.NewPrefab("Currency");
+        coin.AddComponent<RectTransform>();
+        coin.AddComponent<Image>();
+        Host.RegisterPrefab("MainMenu/Currency", coin);
+        profile.RechargeCoinsButton = RechargeOf(screen, "RechargeCoinsButton", profile, coin);
+        profile.RechargeChipsButton = RechargeOf(screen, "RechargeChipsButton", profile, coin);
+        PopupButton(screen, "ProfileSettingsButton", PopupType.Profile);
+        PopupButton(screen, "BoostersButton", PopupType.VirtualProductInfo);
+        return profile;
+    }
+
+    private static RechargeButton RechargeOf(GameObject parent, string name, UserProfileMenu profile, GameObject coin)
+    {
+        var button = Add<RechargeButton>(parent, name);
+        button.ProfileCoinsLabel = profile.CoinsMini;
+        button.ProfileChipsLabel = profile.ChipsMini;
+        button.Container = Panel(button.gameObject, "Container", false).gameObject;
+        button.RefillLabel = Add<TextMeshProUGUI>(button.Container, "RefillLabel");
+        button.Timer = Add<TimerTranslated>(button.Container, "Timer");
+        button.Timer.TextFromat = "{0:00}:{2:00}:{4:00}";
+        button.CurrencyPrefab = coin;
+        return button;
+    }
+
+    /// <summary>
+    /// The home screen: sound switches, audio and quality settings, the support e-mail and the
+    /// shop and tables buttons.
+    /// </summary>
+    private static void BuildHome(GameObject home)
+    {
+        Add<SoundsOnOff>(home, "MusicOnOff");
+        Add<SoundsOnOff>(home, "SoundsOnOff");
+        var settings = Node("Settings", home);
+        var audio = settings.AddComponent<AudioSetSettings>();
+        audio.MusicSlider = Add<Slider>(settings, "MusicSlider");
+        audio.SoundSlider = Add<Slider>(settings, "SoundSlider");
+        var quality = Add<SetQualityIndex>(settings, "Quality");
+        quality.OnButton = Add<Button>(quality.gameObject, "OnButton");
+        quality.OffButton = Add<Button>(quality.gameObject, "OffButton");
+        Add<SendEmail>(settings, "Support");
+        PopupButton(home, "ShopButton", PopupType.Shop);
+        PopupButton(home, "TablesButton", PopupType.ProductInfo);
+    }
+
+    /// <summary>
+    /// The blur behind windows: the translucent layer (BlurGO) at high quality, a black overlay
+    /// otherwise; both hidden until EnableBlur.
+    /// </summary>
+    private static void BuildBlur(GameObject canvas)
+    {
+        var blur = Add<BlurHelper>(canvas, "Blur");
+        blur.BlurGO = Panel(blur.gameObject, "BlurGO", false).gameObject;
+        blur.BlackoutImage = Add<Image>(blur.gameObject, "BlackoutImage");
+        blur.BlackoutImage.gameObject.SetActive(false);
+    }
+
+    private static BlackoutAnimator BlackoutOf(GameObject parent, string name)
+    {
+        var blackout = Add<BlackoutAnimator>(parent, name);
+        blackout.Blackout = Add<Image>(blackout.gameObject, "Blackout");
+        blackout.Blackout.gameObject.SetActive(false);
+        return blackout;
+    }
+
+    private static AchivmentDescription BuildAchivmentDescription(GameObject canvas)
+    {
+        var description = Add<AchivmentDescription>(canvas, "AchivmentDescription");
+        description.AchievmentsDict = Sprites(description.gameObject, "Medals", MedalCodenames);
+        description.Background = (RectTransform)Add<Image>(description.gameObject, "Background").transform;
+        description.Panel = Panel(description.gameObject, "Panel", true);
+        description.ImgAchievment = Add<Image>(description.Panel.gameObject, "ImgAchievment");
+        description.LblName = Add<TextMeshProUGUI>(description.Panel.gameObject, "LblName");
+        description.LblDescription = Add<TextMeshProUGUI>(description.Panel.gameObject, "LblDescription");
+        description.LblCount = Add<TextMeshProUGUI>(description.Panel.gameObject, "LblCount");
+        description.Background.gameObject.SetActive(false);
+        description.Panel.gameObject.SetActive(false);
+        return description;
+    }
+
+    private static void BuildHallOfFame(GameObject screen)
+    {
+        var hall = screen.AddComponent<HallOfFameScreen>();
+        hall.LeagueMarks = Enum.GetNames(typeof(JLeague)).Select(name => Node("League " + name, screen)).ToArray();
+        hall.HallOfFameItemPrefab = HallOfFameItemPrefab("HallOfFameItem");
+        hall.MainHallOfFameItemPrefab = HallOfFameItemPrefab("MainHallOfFameItem");
+    }
+
+    private static GameObject HallOfFameItemPrefab(string name)
+    {
+        var prefab = Host.NewPrefab(name);
+        prefab.AddComponent<RectTransform>();
+        var item = prefab.AddComponent<HallOfFameItemView>();
+        item.FlagsDict = Sprites(prefab, "Flags", CountryCodes);
+        item.PromoSeriesView = PromoSeriesOf(prefab, "PromoSeriesView");
+        Host.RegisterPrefab("MainMenu/" + name, prefab);
+        return prefab;
+    }
+
+    private static void BuildTop20(GameObject screen)
+    {
+        var top = screen.AddComponent<Top20Screen>();
+        top.Top20ItemPrefab = Top20ItemPrefab("Top20Item");
+        top.Rich20ItemPrefab = Top20ItemPrefab("Rich20Item");
+    }
+
+    private static GameObject Top20ItemPrefab(string name)
+    {
+        var prefab = Host.NewPrefab(name);
+        prefab.AddComponent<RectTransform>();
+        var item = prefab.AddComponent<Top20ItemView>();
+        item.FlagsDict = Sprites(prefab, "Flags", CountryCodes);
+        item.LeaguesDict = Sprites(prefab, "Leagues", LeagueSpriteNames());
+        Host.RegisterPrefab("MainMenu/" + name, prefab);
+        return prefab;
+    }
+
+    private static GameObject AchivmentPrefab()
+    {
+        var prefab = Host.NewPrefab("Achivment");
+        prefab.AddComponent<RectTransform>();
+        var view = prefab.AddComponent<AchivmentView>();
+        view.Achivment = prefab.AddComponent<Image>();
+        view.AchivmentsDict = Sprites(prefab, "Medals", MedalCodenames);
+        Host.RegisterPrefab("MainMenu/Achivment", prefab);
+        return prefab;
+    }
+
+    /// <summary>
+    /// Country and avatar settings; the country list (ListRoot) slides in through its own
+    /// LoginScreenAnimator.
+    /// </summary>
+    private static Popup BuildProfileSettings(GameObject parent, UserProfileMenu profile, SpriteDictionary flags, SpriteDictionary leagues)
+    {
+        var popup = AddPopup<Popup>(parent, PopupType.Profile);
+        var settings = Add<SetProfileSettings>(popup.Container.gameObject, "ProfileSettings");
+        settings.UserProfile = profile;
+        settings.FlagsDictionary = flags;
+        settings.LeaguesDict = leagues;
+        var country = Add<ChooseCountry>(settings.gameObject, "ChooseCountry");
+        country.FlagsDictionary = flags;
+        country.LoginScreenAnimator = settings.gameObject.AddComponent<LoginScreenAnimator>();
+        country.ListRoot = Panel(country.gameObject, "ListRoot", false);
+        country.LoginScreenAnimator.ChooseCountry = country.ListRoot;
+        foreach (var code in CountryCodes)
+        {
+            var item = Add<ChooseCountyItem>(country.ListRoot.gameObject, code);
+            item.ChooseCountry = country;
+            item.CountryCode = code;
+        }
+        settings.ChooseCountry = country;
+        return popup;
+    }
+
+    /// <summary>
+    /// The boosters popup: a cell for each booster of Settings.json and three slot tabs, slot 1
+    /// open.
+    /// </summary>
+    private static Popup BuildBoosters(GameObject parent, UserProfileMenu profile)
+    {
+        var popup = AddPopup<Popup>(parent, PopupType.VirtualProductInfo);
+        var control = Add<BoostersControl>(popup.Container.gameObject, "Boosters");
+        control.UserProfile = profile;
+        control.BoosterViews = ProductViews(control.gameObject, Singleton<Managers>.Instance.Settings.Boosters);
+        var group = Add<TabGroup>(control.gameObject, "Slots");
+        control.Switchers = new TabSwitcher[3];
+        control.TabsIcons = new Image[3];
+        control.LockScreens = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            control.Switchers[i] = Add<TabSwitcher>(group.gameObject, "Slot" + (i + 1));
+            control.Switchers[i].TabGroup = group;
+            control.TabsIcons[i] = Add<Image>(control.Switchers[i].gameObject, "Icon");
+            control.LockScreens[i] = Node("Lock", control.Switchers[i].gameObject);
+        }
+        Set(control.Switchers[0], "_isOpen", true);
+        return popup;
+    }
+
+    private static Popup BuildTablesAndDecks(GameObject parent)
+    {
+        var popup = AddPopup<Popup>(parent, PopupType.ProductInfo);
+        var settings = Singleton<Managers>.Instance.Settings;
+        var tables = Add<TableControl>(popup.Container.gameObject, "Tables");
+        tables.items = ProductViews(tables.gameObject, settings.Tables);
+        var decks = Add<DecksControl>(popup.Container.gameObject, "Decks");
+        decks.items = ProductViews(decks.gameObject, settings.Decks);
+        return popup;
+    }
+
+    private static List<VirtualProductView> ProductViews(GameObject parent, List<VirtualProduct> products)
+    {
+        var views = new List<VirtualProductView>();
+        foreach (var product in products)
+        {
+            var view = Add<VirtualProductView>(parent, product.Codename);
+            view.Codename = product.Codename;
+            view.BuyButton = Panel(view.gameObject, "BuyButton", false).gameObject;
+            view.InstallButton = Panel(view.gameObject, "InstallButton", false).gameObject;
+            view.InstalledLabel = Panel(view.gameObject, "InstalledLabel", false).gameObject;
+            view.UnavailableLabel = Panel(view.gameObject, "UnavailableLabel", false).gameObject;
+            view.PriceLabel = Panel(view.gameObject, "PriceLabel", false).gameObject;
+            views.Add(view);
+        }
+        return views;
+    }
+
+    /// <summary>
+    /// The real-money shop: tabs Coins (0), Chips (1) and Profile (2) with a PurchaseItem for each
+    /// store product the client registers.
+    /// </summary>
+    private static Popup BuildShop(GameObject parent)
+    {
+        var shop = AddPopup<PopupShop>(parent, PopupType.Shop);
+        shop.TabGroup = shop.gameObject.AddComponent<TabGroup>();
+        var tabs = new[]
+        {
+            ShopTab(shop, "Coins", Enumerable.Range(1, 6).Select(i => "coins_pack_0" + i)),
+            ShopTab(shop, "Chips", Enumerable.Range(1, 6).Select(i => "chips_pack_0" + i)),
+            ShopTab(shop, "Profile", new[] { "full_version", "premium_profile", "vip_profile", "club_profile", "coffee_cup" })
+        };
+        tabs[2].Content[0].AddComponent<ProfileGroupControl>();
+        Set(tabs[0], "_isOpen", true);
+        shop.TabSwitchers = tabs;
+        return shop;
+    }
+
+    private static TabSwitcher ShopTab(PopupShop shop, string name, IEnumerable<string> products)
+    {
+        var tab = Add<TabSwitcher>(shop.Container.gameObject, name + "Tab");
+        tab.TabGroup = shop.TabGroup;
+        var content = Node(name, shop.Container.gameObject);
+        tab.Content = new List<GameObject> { content };
+        foreach (var id in products)
+        {
+            Add<PurchaseItem>(content, id).ProductId = id;
+        }
+        return tab;
+    }
+
+    private static Popup BuildOtherUserProfile(GameObject parent, SpriteDictionary flags, SpriteDictionary leagues, GameObject achivment)
+    {
+        var popup = AddPopup<OtherUserProfile>(parent, PopupType.OtherUserProfile);
+        var content = popup.Container.gameObject;
+        popup.FlagsDict = flags;
+        popup.LeaguesDict = leagues;
+        popup.AchivmentPrefab = achivment;
+        popup.PromoSeries = PromoSeriesOf(content, "PromoSeries");
+        popup.BoosterIcons = ImagesOf(content, "BoosterSlot", 3);
+        popup.ScreenNameMini = Add<TextMeshProUGUI>(content, "ScreenNameMini");
+        popup.RatingMini = Add<TextMeshProUGUI>(content, "RatingMini");
+        popup.CountryMini = Add<Image>(content, "CountryMini");
+        return popup;
+    }
+
+    /// <summary>
+    /// A promo series view: five marks of the league series and three of the division series.
+    /// </summary>
+    private static PromoSeriesView PromoSeriesOf(GameObject parent, string name)
+    {
+        var view = Add<PromoSeriesView>(parent, name);
+        view.PromoLegion = Node("PromoLegion", view.gameObject);
+        view.PromoDivision = Node("PromoDivision", view.gameObject);
+        view.WinsLegion = MarksOf(view.PromoLegion, "Win", 5);
+        view.LoosesLegion = MarksOf(view.PromoLegion, "Loose", 5);
+        view.NextLegion = MarksOf(view.PromoLegion, "Next", 5);
+        view.WinsDivision = MarksOf(view.PromoDivision, "Win", 3);
+        view.LoosesDivision = MarksOf(view.PromoDivision, "Loose", 3);
+        view.NextDivision = MarksOf(view.PromoDivision, "Next", 3);
+        return view;
+    }
+
+    private static GameObject[] MarksOf(GameObject parent, string name, int count)
+    {
+        return Enumerable.Range(1, count).Select(i => Panel(parent, name + i, false).gameObject).ToArray();
+    }
+
+    private static Image[] ImagesOf(GameObject parent, string name, int count)
+    {
+        return Enumerable.Range(1, count).Select(i => Add<Image>(parent, name + i)).ToArray();
+    }
+
+    private static void PopupButton(GameObject parent, string name, PopupType type)
+    {
+        Add<PopupShow>(parent, name).type = type;
+    }
+
+    /// <summary>
+    /// A SpriteDictionary holding a blank sprite for each name.
+    /// </summary>
+    private static SpriteDictionary Sprites(GameObject parent, string name, IEnumerable<string> names)
+    {
+        var dictionary = Add<SpriteDictionary>(parent, name);
+        Set(dictionary, "_allSprites", names.Select(n =>
+            Sprite.Create(new Texture2D(64, 64) { name = n }, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f))).ToArray());
+        return dictionary;
+    }
+
+    private static IEnumerable<string> LeagueSpriteNames()
+    {
+        return Enum.GetNames(typeof(JLeague)).SelectMany(league => new[] { "league frame " + league, "league mark " + league });
+    }
+
+    /// <summary>
+    /// The developer tools beside the menu: the debug button bar, the API test panel, the debug
+    /// rooms and the online mark.
+    /// </summary>
+    private static void BuildDebugTools(GameObject canvas)
+    {
+        var apiTest = Add<ApiTestHttp>(canvas, "ApiTestHttp");
+        apiTest.Screen = apiTest.gameObject;
+        apiTest.Rooms = BuildDebugRooms(canvas);
+        Add<Button>(apiTest.gameObject, "Close").onClick.AddListener(() => apiTest.SetActive(false));
+        apiTest.gameObject.SetActive(false);
+
+        var debugMode = Add<DebugModeControl>(canvas, "DebugMode");
+        debugMode.Container = Node("Container", debugMode.gameObject);
+        Add<Button>(debugMode.Container, "ApiTest").onClick.AddListener(() => apiTest.SetActive(true));
+
+        Node("MarkOnline").AddComponent<MarkOnline>();
+    }
+
+    /// <summary>
+    /// The Rooms panel: RoomList with its row template, and RoomWaiting, which a joined row opens.
+    /// </summary>
+    private static GameObject BuildDebugRooms(GameObject canvas)
+    {
+        var rooms = Panel(canvas, "Rooms", false).gameObject;
+        var waiting = Add<RoomWaiting>(rooms, "RoomWaiting");
+        waiting.UserItemViews = Seats<WaitingItem>(waiting.gameObject, "Seat");
+        waiting.gameObject.SetActive(false);
+
+        var list = Add<RoomList>(rooms, "RoomList");
+        list.RoomListTransform = Rect(list.gameObject, "List");
+        var row = Add<RoomListItemView>(list.gameObject, "RoomItem");
+        row.RoomView = waiting.gameObject;
+        row.gameObject.SetActive(false);
+        list.RoomItemPrefab = row.gameObject;
+        return rooms;
     }
 }

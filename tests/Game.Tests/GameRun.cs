@@ -44,8 +44,8 @@ public sealed class GameRun : IDisposable
     /// </summary>
     private void Fresh()
     {
-        Host.Reset();
-        foreach (var type in new[] { typeof(Purchaser), typeof(SkusStorage), typeof(MenuWebInterface), typeof(JDebug) })
+        Quit();
+        foreach (var type in new[] { typeof(Purchaser), typeof(SkusStorage), typeof(MenuWebInterface), typeof(JDebug), typeof(Singleton<Managers>), typeof(Singleton<ImagesLoader>) })
         {
             foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
@@ -98,9 +98,18 @@ public sealed class GameRun : IDisposable
         Host.RunFor(0.5f);
     }
 
+    /// <summary>
+    /// Quits the program as the player does, then forgets every object.
+    /// </summary>
+    private static void Quit()
+    {
+        Application.Quit();
+        Host.Reset();
+    }
+
     public void Dispose()
     {
-        Host.Reset();
+        Quit();
         Server.StopAsync(new CancellationTokenSource(TimeSpan.FromSeconds(1)).Token).GetAwaiter().GetResult();
     }
 }
