@@ -7,23 +7,18 @@ public static class AdminEndpoints
 {
     public static void Map(WebApplication app)
     {
-        app.MapPost("/api/admin/paid", Paid);
-        app.MapPost("/api/admin/vip", Vip);
-        app.MapPost("/api/admin/coins", Handler.Of((HttpContext context) => Amount(context, (u, amount) => u.Coins = amount)));
-        app.MapPost("/api/admin/chips", Handler.Of((HttpContext context) => Amount(context, (u, amount) => u.Chips = amount)));
-        app.MapPost("/api/admin/medal", Handler.Of(MedalOrBot));
-        app.MapGet("/api/admin/recalculate_podium", Handler.Of(RecalculatePodium));
-        app.MapPost("/api/admin/finish_game", Handler.Of(FinishGame));
-        app.MapPost("/api/admin/eat_game", Handler.Of(EatGame));
+        app.MapPost("/api/admin/paid", Handler.Signed(Paid));
+        app.MapPost("/api/admin/vip", Handler.Signed(Vip));
+        app.MapPost("/api/admin/coins", Handler.Signed((user, fields) => Amount(user, fields, (u, amount) => u.Coins = amount)));
+        app.MapPost("/api/admin/chips", Handler.Signed((user, fields) => Amount(user, fields, (u, amount) => u.Chips = amount)));
+        app.MapPost("/api/admin/medal", Handler.Signed(MedalOrBot));
+        app.MapGet("/api/admin/recalculate_podium", Handler.Signed(MatchEndpoints.GetPodium));
+        app.MapPost("/api/admin/finish_game", Handler.Signed(FinishGame));
+        app.MapPost("/api/admin/eat_game", Handler.Signed(EatGame));
     }
 
-    private static IResult Paid(HttpContext context)
+    private static IResult Paid(User user)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
         lock (Store.Instance.Lock)
         {
             Grants.SetGroup(user, "premium", 0);
@@ -31,13 +26,8 @@ public static class AdminEndpoints
         }
     }
 
-    private static IResult Vip(HttpContext context)
+    private static IResult Vip(User user)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
         lock (Store.Instance.Lock)
         {
             Grants.SetGroup(user, "vip", 30);
@@ -45,14 +35,8 @@ public static class AdminEndpoints
         }
     }
 
-    private static async Task<IResult> Amount(HttpContext context, Action<User, int> set)
+    private static IResult Amount(User user, Fields fields, Action<User, int> set)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         int amount;
         if (!int.TryParse(fields["amount"], out amount) || amount < 0)
         {
@@ -65,14 +49,8 @@ public static class AdminEndpoints
         }
     }
 
-    private static async Task<IResult> MedalOrBot(HttpContext context)
+    private static IResult MedalOrBot(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         Store store = Store.Instance;
         lock (store.Lock)
         {
@@ -95,35 +73,8 @@ public static class AdminEndpoints
         }
     }
 
-    private static async Task<IResult> RecalculatePodium(HttpContext context)
+    private static IResult FinishGame(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
-        Game game = Store.Instance.FindGame(fields["game_id"]);
-        if (game == null)
-        {
-            return Reply.Error("game not found", 404);
-        }
-        if (!game.Settled)
-        {
-            return Reply.Error("game is not finished");
-        }
-        User viewer = fields.Has("user_id") ? Store.Instance.FindUser(fields["user_id"]) ?? user : user;
-        return Reply.Json(Podium.Build(game, viewer));
-    }
-
-    private static async Task<IResult> FinishGame(HttpContext context)
-    {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         Store store = Store.Instance;
         Game game = store.FindGame(fields["game_id"]);
         if (game == null)
@@ -162,14 +113,8 @@ public static class AdminEndpoints
         return Reply.Json(new JsonObject { ["success"] = true, ["result"] = Places(game) });
     }
 
-    private static async Task<IResult> EatGame(HttpContext context)
+    private static IResult EatGame(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         Store store = Store.Instance;
         Game game = store.FindGame(fields["game_id"]);
         if (game == null)

@@ -11,8 +11,8 @@ public static class AuthEndpoints
         app.MapPost("/auth/sign_in", Handler.Of(SignIn));
         app.MapGet("/auth/validate_token", Validate);
         app.MapPost("/auth/password", Handler.Of(ResetPassword));
-        app.MapPut("/auth", Handler.Of(Update));
-        app.MapPatch("/auth", Handler.Of(Update));
+        app.MapPut("/auth", Handler.SignedAsync(Update));
+        app.MapPatch("/auth", Handler.SignedAsync(Update));
     }
 
     private static async Task<IResult> SignUp(HttpContext context)
@@ -133,14 +133,8 @@ public static class AuthEndpoints
         return Reply.Json(new JsonObject { ["success"] = true, ["message"] = "An email has been sent to '" + email + "' containing instructions for resetting your password." });
     }
 
-    private static async Task<IResult> Update(HttpContext context)
+    private static async Task<IResult> Update(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         string password = fields["password"];
         if (password != null && (password.Length < 6 || (fields["password_confirmation"] != null && fields["password_confirmation"] != password)))
         {

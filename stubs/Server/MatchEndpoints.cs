@@ -7,20 +7,14 @@ public static class MatchEndpoints
 {
     public static void Map(WebApplication app)
     {
-        app.MapGet("/api/game/prepare_game", Handler.Of(Prepare));
-        app.MapGet("/api/game/recover", Handler.Of(Recover));
-        app.MapGet("/api/game/podium", Handler.Of(GetPodium));
-        app.MapGet("/api/game/list", List);
+        app.MapGet("/api/game/prepare_game", Handler.Signed(Prepare));
+        app.MapGet("/api/game/recover", Handler.Signed(Recover));
+        app.MapGet("/api/game/podium", Handler.Signed(GetPodium));
+        app.MapGet("/api/game/list", Handler.Signed(List));
     }
 
-    private static async Task<IResult> Prepare(HttpContext context)
+    private static IResult Prepare(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         Store store = Store.Instance;
         int rules = fields.Int("type", 2);
         if (rules < 1 || rules > 3)
@@ -63,14 +57,8 @@ public static class MatchEndpoints
         }
     }
 
-    private static async Task<IResult> Recover(HttpContext context)
+    private static IResult Recover(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         Game game = Store.Instance.FindGame(fields["game_id"]);
         if (game == null)
         {
@@ -83,14 +71,8 @@ public static class MatchEndpoints
         return Reply.Text(GameHub.Recover(game, user).ToString());
     }
 
-    private static async Task<IResult> GetPodium(HttpContext context)
+    public static IResult GetPodium(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         Game game = Store.Instance.FindGame(fields["game_id"]);
         if (game == null)
         {
@@ -104,12 +86,8 @@ public static class MatchEndpoints
         return Reply.Json(Podium.Build(game, viewer));
     }
 
-    private static IResult List(HttpContext context)
+    private static IResult List(User user)
     {
-        if (Sessions.Authorize(context) == null)
-        {
-            return Reply.Unauthorized();
-        }
         Store store = Store.Instance;
         lock (store.Lock)
         {

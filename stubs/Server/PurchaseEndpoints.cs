@@ -9,67 +9,56 @@ public static class PurchaseEndpoints
     {
         app.MapGet("/api/purchase/list", List);
         app.MapGet("/api/purchase/boosters", Boosters);
-        app.MapPost("/api/purchase/internal", Handler.Of(Internal));
-        app.MapPost("/api/purchase/google", Handler.Of(Google));
+        app.MapPost("/api/purchase/internal", Handler.Signed(Internal));
+        app.MapPost("/api/purchase/google", Handler.Signed(Google));
     }
 
     private static IResult List(HttpContext context)
     {
-        Sessions.Authorize(context);
-        Store store = Store.Instance;
-        lock (store.Lock)
+        return Catalogue(context, store => store.Products.Select(product => new JsonObject
         {
-            JsonArray products = new JsonArray();
-            foreach (Product product in store.Products)
-            {
-                products.Add(new JsonObject
-                {
-                    ["id"] = product.Id,
-                    ["name_rus"] = product.NameRus,
-                    ["codename"] = product.Codename,
-                    ["category"] = product.Category,
-                    ["product_type"] = product.Type,
-                    ["product_size"] = product.Size,
-                    ["price"] = product.Price,
-                    ["currency"] = product.Currency,
-                    ["priority"] = product.Priority
-                });
-            }
-            return Reply.Json(new JsonObject { ["data"] = products });
-        }
+            ["id"] = product.Id,
+            ["name_rus"] = product.NameRus,
+            ["codename"] = product.Codename,
+            ["category"] = product.Category,
+            ["product_type"] = product.Type,
+            ["product_size"] = product.Size,
+            ["price"] = product.Price,
+            ["currency"] = product.Currency,
+            ["priority"] = product.Priority
+        }));
     }
 
     private static IResult Boosters(HttpContext context)
     {
+        return Catalogue(context, store => store.Boosters.Select(booster => new JsonObject
+        {
+            ["id"] = booster.Id,
+            ["codename"] = booster.Codename,
+            ["limit"] = booster.Limit,
+            ["time"] = booster.Time,
+            ["size"] = booster.Size,
+            ["protect"] = booster.Protect
+        }));
+    }
+
+    private static IResult Catalogue(HttpContext context, Func<Store, IEnumerable<JsonObject>> rows)
+    {
         Sessions.Authorize(context);
         Store store = Store.Instance;
         lock (store.Lock)
         {
-            JsonArray boosters = new JsonArray();
-            foreach (Booster booster in store.Boosters)
+            JsonArray data = new JsonArray();
+            foreach (JsonObject row in rows(store))
             {
-                boosters.Add(new JsonObject
-                {
-                    ["id"] = booster.Id,
-                    ["codename"] = booster.Codename,
-                    ["limit"] = booster.Limit,
-                    ["time"] = booster.Time,
-                    ["size"] = booster.Size,
-                    ["protect"] = booster.Protect
-                });
+                data.Add(row);
             }
-            return Reply.Json(new JsonObject { ["data"] = boosters });
+            return Reply.Json(new JsonObject { ["data"] = data });
         }
     }
 
-    private static async Task<IResult> Internal(HttpContext context)
+    private static IResult Internal(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         Store store = Store.Instance;
         lock (store.Lock)
         {
@@ -108,14 +97,8 @@ public static class PurchaseEndpoints
         }
     }
 
-    private static async Task<IResult> Google(HttpContext context)
+    private static IResult Google(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         Store store = Store.Instance;
         Product product = store.FindProduct(fields["product"]);
         if (product == null)

@@ -8,34 +8,28 @@ public static class Recharge
     public static JsonObject Coins(User user, bool claim)
     {
         ServerOptions options = Store.Instance.Options;
-        lock (Store.Instance.Lock)
-        {
-            int diff = 0;
-            if (claim && Ready(user.CoinsRechargedAt) && user.Coins < options.CoinsMax)
-            {
-                int before = user.Coins;
-                user.Coins = Math.Min(options.CoinsMax, user.Coins + options.CoinsRefill);
-                diff = user.Coins - before;
-                user.CoinsRechargedAt = DateTime.UtcNow;
-            }
-            return Answer(user.Coins, diff, user.CoinsRechargedAt, options.CoinsRefill, options.CoinsMax);
-        }
+        return Refill(ref user.Coins, ref user.CoinsRechargedAt, claim, options.CoinsRefill, options.CoinsMax);
     }
 
     public static JsonObject Chips(User user, bool claim)
     {
         ServerOptions options = Store.Instance.Options;
+        return Refill(ref user.Chips, ref user.ChipsRechargedAt, claim, options.ChipsRefill, options.ChipsMax);
+    }
+
+    private static JsonObject Refill(ref int amount, ref DateTime rechargedAt, bool claim, int refill, int max)
+    {
         lock (Store.Instance.Lock)
         {
             int diff = 0;
-            if (claim && Ready(user.ChipsRechargedAt) && user.Chips < options.ChipsMax)
+            if (claim && Ready(rechargedAt) && amount < max)
             {
-                int before = user.Chips;
-                user.Chips = Math.Min(options.ChipsMax, user.Chips + options.ChipsRefill);
-                diff = user.Chips - before;
-                user.ChipsRechargedAt = DateTime.UtcNow;
+                int before = amount;
+                amount = Math.Min(max, amount + refill);
+                diff = amount - before;
+                rechargedAt = DateTime.UtcNow;
             }
-            return Answer(user.Chips, diff, user.ChipsRechargedAt, options.ChipsRefill, options.ChipsMax);
+            return Answer(amount, diff, rechargedAt, refill, max);
         }
     }
 

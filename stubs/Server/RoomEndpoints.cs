@@ -7,25 +7,19 @@ public static class RoomEndpoints
 {
     public static void Map(WebApplication app)
     {
-        app.MapPost("/api/room/prepare", Handler.Of(Prepare));
-        app.MapGet("/api/room/list", List);
-        app.MapGet("/api/room/view", Handler.Of(View));
-        app.MapPost("/api/room/join", Handler.Of(Join));
-        app.MapPost("/api/room/start", Handler.Of(Start));
-        app.MapPost("/api/room/kick", Handler.Of(Kick));
-        app.MapPost("/api/room/drop", Handler.Of(Drop));
-        app.MapPost("/api/room/leave", Handler.Of(Leave));
-        app.MapPost("/api/room/ready", Handler.Of(Ready));
+        app.MapPost("/api/room/prepare", Handler.Signed(Prepare));
+        app.MapGet("/api/room/list", Handler.Signed(List));
+        app.MapGet("/api/room/view", Handler.Signed(View));
+        app.MapPost("/api/room/join", Handler.Signed(Join));
+        app.MapPost("/api/room/start", Handler.Signed(Start));
+        app.MapPost("/api/room/kick", Handler.Signed(Kick));
+        app.MapPost("/api/room/drop", Handler.Signed(Drop));
+        app.MapPost("/api/room/leave", Handler.Signed(Leave));
+        app.MapPost("/api/room/ready", Handler.Signed(Ready));
     }
 
-    private static async Task<IResult> Prepare(HttpContext context)
+    private static IResult Prepare(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         int rules = fields.Int("type", 1);
         int bid = fields.Int("bid", -1);
         if (rules < 1 || rules > 3)
@@ -79,12 +73,8 @@ public static class RoomEndpoints
         }
     }
 
-    private static IResult List(HttpContext context)
+    private static IResult List(User user)
     {
-        if (Sessions.Authorize(context) == null)
-        {
-            return Reply.Unauthorized();
-        }
         Store store = Store.Instance;
         lock (store.Lock)
         {
@@ -97,19 +87,11 @@ public static class RoomEndpoints
         }
     }
 
-    private static async Task<IResult> View(HttpContext context)
+    private static IResult View(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
+        return InRoom(fields, room =>
         {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
-        Store store = Store.Instance;
-        lock (store.Lock)
-        {
-            Room room = store.FindRoom(fields["room_id"]);
-            if (room == null || room.Find(room.MasterId) == null)
+            if (room.Find(room.MasterId) == null)
             {
                 return Reply.Error("room not found", 404);
             }
@@ -118,27 +100,14 @@ public static class RoomEndpoints
                 return Reply.Error("not in the room", 403);
             }
             return Reply.Json(RoomJson(room));
-        }
+        }, null);
     }
 
-    private static async Task<IResult> Join(HttpContext context)
+    private static IResult Join(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
-        Store store = Store.Instance;
-        Room room;
         bool joined = false;
-        lock (store.Lock)
+        return InRoom(fields, room =>
         {
-            room = store.FindRoom(fields["room_id"]);
-            if (room == null)
-            {
-                return Reply.Error("room not found", 404);
-            }
             if (room.Find(user.Id) == null)
             {
                 if (room.Started)
@@ -161,39 +130,29 @@ public static class RoomEndpoints
                 SyncSeats(room);
                 joined = true;
             }
-        }
-        if (joined)
+            return null;
+        }, room =>
         {
-            GameHub.RoomEvent(room, "room_join", user.Id);
-        }
-        return Reply.Json(new JsonObject { ["room"] = room.Id, ["game"] = room.GameId, ["master"] = room.MasterId });
+            if (joined)
+            {
+                GameHub.RoomEvent(room, "room_join", user.Id);
+            }
+            return Reply.Json(new JsonObject { ["room"] = room.Id, ["game"] = room.GameId, ["master"] = room.MasterId });
+        });
     }
 
-    private static async Task<IResult> Start(HttpContext context)
+    private static IResult Start(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
+        Game game = null;
+        return InRoom(fields, room =>
         {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
-        Store store = Store.Instance;
-        Room room;
-        Game game;
-        lock (store.Lock)
-        {
-            room = store.FindRoom(fields["room_id"]);
-            if (room == null)
-            {
-                return Reply.Error("room not found", 404);
-            }
             if (room.MasterId != user.Id)
             {
                 return Reply.Error("only the master starts the game", 403);
             }
             if (room.Started)
             {
-                return Reply.Json(new JsonObject { ["success"] = true, ["game"] = room.GameId });
+                return Started(room);
             }
             if (room.Players.Count < 4 || room.Players.Any(p => !p.Ready))
             {
@@ -201,30 +160,20 @@ public static class RoomEndpoints
             }
             room.Started = true;
             SyncSeats(room);
-            game = store.FindGame(room.GameId);
-        }
-        GameHub.StartRoomGame(room, game);
-        return Reply.Json(new JsonObject { ["success"] = true, ["game"] = room.GameId });
+            game = Store.Instance.FindGame(room.GameId);
+            return null;
+        }, room =>
+        {
+            GameHub.StartRoomGame(room, game);
+            return Started(room);
+        });
     }
 
-    private static async Task<IResult> Kick(HttpContext context)
+    private static IResult Kick(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
-        Store store = Store.Instance;
-        Room room;
         string kicked = fields["user_id"];
-        lock (store.Lock)
+        return InRoom(fields, room =>
         {
-            room = store.FindRoom(fields["room_id"]);
-            if (room == null)
-            {
-                return Reply.Error("room not found", 404);
-            }
             if (room.MasterId != user.Id)
             {
                 return Reply.Error("only the master kicks", 403);
@@ -240,28 +189,18 @@ public static class RoomEndpoints
             }
             room.Players.Remove(player);
             SyncSeats(room);
-        }
-        GameHub.RoomEvent(room, "room_kick", kicked);
-        return Reply.Ok();
+            return null;
+        }, room =>
+        {
+            GameHub.RoomEvent(room, "room_kick", kicked);
+            return Reply.Ok();
+        });
     }
 
-    private static async Task<IResult> Drop(HttpContext context)
+    private static IResult Drop(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
+        return InRoom(fields, room =>
         {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
-        Store store = Store.Instance;
-        Room room;
-        lock (store.Lock)
-        {
-            room = store.FindRoom(fields["room_id"]);
-            if (room == null)
-            {
-                return Reply.Error("room not found", 404);
-            }
             if (room.MasterId != user.Id)
             {
                 return Reply.Error("only the master drops the room", 403);
@@ -271,29 +210,18 @@ public static class RoomEndpoints
                 return Reply.Error("game already started");
             }
             Remove(room);
-        }
-        GameHub.RoomEvent(room, "user_disconnected", user.Id);
-        return Reply.Ok();
+            return null;
+        }, room =>
+        {
+            GameHub.RoomEvent(room, "user_disconnected", user.Id);
+            return Reply.Ok();
+        });
     }
 
-    private static async Task<IResult> Leave(HttpContext context)
+    private static IResult Leave(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
+        return InRoom(fields, room =>
         {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
-        Store store = Store.Instance;
-        Room room;
-        bool dropped;
-        lock (store.Lock)
-        {
-            room = store.FindRoom(fields["room_id"]);
-            if (room == null)
-            {
-                return Reply.Error("room not found", 404);
-            }
             RoomPlayer player = room.Find(user.Id);
             if (player == null)
             {
@@ -304,8 +232,7 @@ public static class RoomEndpoints
                 return Reply.Error("game already started");
             }
             room.Players.Remove(player);
-            dropped = user.Id == room.MasterId || room.Players.All(p => IsBot(p.UserId));
-            if (dropped)
+            if (user.Id == room.MasterId || room.Players.All(p => IsBot(p.UserId)))
             {
                 Remove(room);
             }
@@ -313,30 +240,20 @@ public static class RoomEndpoints
             {
                 SyncSeats(room);
             }
-        }
-        GameHub.RoomEvent(room, "room_leave", user.Id);
-        GameHub.RoomEvent(room, "user_disconnected", user.Id);
-        return Reply.Ok();
+            return null;
+        }, room =>
+        {
+            GameHub.RoomEvent(room, "room_leave", user.Id);
+            GameHub.RoomEvent(room, "user_disconnected", user.Id);
+            return Reply.Ok();
+        });
     }
 
-    private static async Task<IResult> Ready(HttpContext context)
+    private static IResult Ready(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
-        Store store = Store.Instance;
-        Room room;
         List<User> bots = new List<User>();
-        lock (store.Lock)
+        return InRoom(fields, room =>
         {
-            room = store.FindRoom(fields["room_id"]);
-            if (room == null)
-            {
-                return Reply.Error("room not found", 404);
-            }
             RoomPlayer player = room.Find(user.Id);
             if (player == null)
             {
@@ -345,21 +262,49 @@ public static class RoomEndpoints
             player.Ready = true;
             if (!room.Started && room.Players.All(p => p.Ready) && room.Players.Count < 4)
             {
-                bots = store.PickBots(4 - room.Players.Count, room.Players.Select(p => p.UserId));
+                bots = Store.Instance.PickBots(4 - room.Players.Count, room.Players.Select(p => p.UserId));
                 foreach (User bot in bots)
                 {
                     room.Players.Add(new RoomPlayer { UserId = bot.Id, Ready = true });
                 }
                 SyncSeats(room);
             }
-        }
-        GameHub.RoomEvent(room, "ready", user.Id);
-        foreach (User bot in bots)
+            return null;
+        }, room =>
         {
-            GameHub.RoomEvent(room, "room_join", bot.Id);
-            GameHub.RoomEvent(room, "ready", bot.Id);
+            GameHub.RoomEvent(room, "ready", user.Id);
+            foreach (User bot in bots)
+            {
+                GameHub.RoomEvent(room, "room_join", bot.Id);
+                GameHub.RoomEvent(room, "ready", bot.Id);
+            }
+            return Reply.Ok();
+        });
+    }
+
+    private static IResult InRoom(Fields fields, Func<Room, IResult> locked, Func<Room, IResult> after)
+    {
+        Store store = Store.Instance;
+        Room room;
+        lock (store.Lock)
+        {
+            room = store.FindRoom(fields["room_id"]);
+            if (room == null)
+            {
+                return Reply.Error("room not found", 404);
+            }
+            IResult answer = locked(room);
+            if (answer != null)
+            {
+                return answer;
+            }
         }
-        return Reply.Ok();
+        return after(room);
+    }
+
+    private static IResult Started(Room room)
+    {
+        return Reply.Json(new JsonObject { ["success"] = true, ["game"] = room.GameId });
     }
 
     private static JsonObject RoomJson(Room room)

@@ -7,31 +7,27 @@ public static class UserEndpoints
 {
     public static void Map(WebApplication app)
     {
-        app.MapGet("/api/users/top", Top);
-        app.MapGet("/api/users/rich", Rich);
-        app.MapGet("/api/users/hall", Handler.Of(Hall));
-        app.MapGet("/api/users/info", Info);
-        app.MapGet("/api/users/rating", Handler.Of(Rating));
-        app.MapGet("/api/users/preferences", GetPreferences);
-        app.MapPost("/api/users/preferences", Handler.Of(SetPreferences));
-        app.MapGet("/api/users/current_games", CurrentGames);
-        app.MapGet("/api/users/coins", (HttpContext context) => Currency(context, u => Recharge.Coins(u, false)));
-        app.MapGet("/api/users/chips", (HttpContext context) => Currency(context, u => Recharge.Chips(u, false)));
-        app.MapGet("/api/users/recharge_coins", (HttpContext context) => Currency(context, u => Recharge.Coins(u, true)));
-        app.MapGet("/api/users/recharge_chips", (HttpContext context) => Currency(context, u => Recharge.Chips(u, true)));
-        app.MapGet("/api/users/boosters", Boosters);
-        app.MapPost("/api/users/booster", Handler.Of(ActivateBooster));
-        app.MapGet("/api/users/orders", Orders);
-        app.MapPost("/api/users/country", Handler.Of(Country));
-        app.MapPost("/api/users/avatar", Handler.Of(Avatar));
+        app.MapGet("/api/users/top", Handler.Signed(Top));
+        app.MapGet("/api/users/rich", Handler.Signed(Rich));
+        app.MapGet("/api/users/hall", Handler.Signed(Hall));
+        app.MapGet("/api/users/info", Handler.Signed(Info));
+        app.MapGet("/api/users/rating", Handler.Signed(Rating));
+        app.MapGet("/api/users/preferences", Handler.Signed(GetPreferences));
+        app.MapPost("/api/users/preferences", Handler.Signed(SetPreferences));
+        app.MapGet("/api/users/current_games", Handler.Signed(CurrentGames));
+        app.MapGet("/api/users/coins", Handler.Signed(user => Reply.Json(Recharge.Coins(user, false))));
+        app.MapGet("/api/users/chips", Handler.Signed(user => Reply.Json(Recharge.Chips(user, false))));
+        app.MapGet("/api/users/recharge_coins", Handler.Signed(user => Reply.Json(Recharge.Coins(user, true))));
+        app.MapGet("/api/users/recharge_chips", Handler.Signed(user => Reply.Json(Recharge.Chips(user, true))));
+        app.MapGet("/api/users/boosters", Handler.Signed(Boosters));
+        app.MapPost("/api/users/booster", Handler.Signed(ActivateBooster));
+        app.MapGet("/api/users/orders", Handler.Signed(Orders));
+        app.MapPost("/api/users/country", Handler.Signed(Country));
+        app.MapPost("/api/users/avatar", Handler.SignedAsync(Avatar));
     }
 
-    private static IResult Top(HttpContext context)
+    private static IResult Top(User user)
     {
-        if (Sessions.Authorize(context) == null)
-        {
-            return Reply.Unauthorized();
-        }
         lock (Store.Instance.Lock)
         {
             IEnumerable<User> users = Store.Instance.Users.OrderByDescending(u => Ladder.Step(u)).ThenByDescending(u => u.Points).ThenBy(u => u.Id).Take(20);
@@ -39,12 +35,8 @@ public static class UserEndpoints
         }
     }
 
-    private static IResult Rich(HttpContext context)
+    private static IResult Rich(User user)
     {
-        if (Sessions.Authorize(context) == null)
-        {
-            return Reply.Unauthorized();
-        }
         lock (Store.Instance.Lock)
         {
             IEnumerable<User> users = Store.Instance.Users.OrderByDescending(u => u.Coins).ThenBy(u => u.Id).Take(20);
@@ -52,14 +44,8 @@ public static class UserEndpoints
         }
     }
 
-    private static async Task<IResult> Hall(HttpContext context)
+    private static IResult Hall(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         lock (Store.Instance.Lock)
         {
             string league = fields.Has("league") ? fields["league"] : user.League;
@@ -72,27 +58,16 @@ public static class UserEndpoints
         }
     }
 
-    private static IResult Info(HttpContext context)
+    private static IResult Info(User user)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
         lock (Store.Instance.Lock)
         {
             return Reply.Json(UserJson.Info(user));
         }
     }
 
-    private static async Task<IResult> Rating(HttpContext context)
+    private static IResult Rating(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         User target = fields.Has("user_id") ? Store.Instance.FindUser(fields["user_id"]) : user;
         if (target == null)
         {
@@ -104,27 +79,16 @@ public static class UserEndpoints
         }
     }
 
-    private static IResult GetPreferences(HttpContext context)
+    private static IResult GetPreferences(User user)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
         lock (Store.Instance.Lock)
         {
             return Reply.Json(new JsonObject { ["data"] = user.Preferences });
         }
     }
 
-    private static async Task<IResult> SetPreferences(HttpContext context)
+    private static IResult SetPreferences(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         if (fields["data"] == null)
         {
             return Reply.Error("data is required");
@@ -136,13 +100,8 @@ public static class UserEndpoints
         }
     }
 
-    private static IResult CurrentGames(HttpContext context)
+    private static IResult CurrentGames(User user)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
         lock (Store.Instance.Lock)
         {
             JsonArray games = new JsonArray();
@@ -161,37 +120,16 @@ public static class UserEndpoints
         }
     }
 
-    private static IResult Currency(HttpContext context, Func<User, JsonObject> answer)
+    private static IResult Boosters(User user)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        return Reply.Json(answer(user));
-    }
-
-    private static IResult Boosters(HttpContext context)
-    {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
         lock (Store.Instance.Lock)
         {
             return Reply.Json(new JsonObject { ["data"] = UserJson.Boosters(user) });
         }
     }
 
-    private static async Task<IResult> ActivateBooster(HttpContext context)
+    private static IResult ActivateBooster(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         lock (Store.Instance.Lock)
         {
             UserBooster booster = user.Boosters.FirstOrDefault(b => b.Id == fields["booster"]);
@@ -234,13 +172,8 @@ public static class UserEndpoints
         }
     }
 
-    private static IResult Orders(HttpContext context)
+    private static IResult Orders(User user)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
         lock (Store.Instance.Lock)
         {
             JsonArray orders = new JsonArray();
@@ -252,14 +185,8 @@ public static class UserEndpoints
         }
     }
 
-    private static async Task<IResult> Country(HttpContext context)
+    private static IResult Country(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         string name = (fields["name"] ?? "").Trim().ToUpperInvariant();
         if (name.Length != 3 || !name.All(char.IsLetter))
         {
@@ -272,14 +199,8 @@ public static class UserEndpoints
         }
     }
 
-    private static async Task<IResult> Avatar(HttpContext context)
+    private static async Task<IResult> Avatar(User user, Fields fields)
     {
-        User user = Sessions.Authorize(context);
-        if (user == null)
-        {
-            return Reply.Unauthorized();
-        }
-        Fields fields = await Fields.Read(context);
         IFormFile image = fields.File("image");
         if (image == null || image.Length == 0)
         {
