@@ -14,18 +14,20 @@ using Xunit;
 public class GamePlayTests
 {
     /// <summary>
-    /// Signs up, prepares a short rating game and subscribes its channels as the menu does, then
+    /// Signs up, lets the test set the user's server record, prepares a rating game (short unless
+    /// told) and subscribes its channels as the menu does, then
     /// loads "game play" once the server starts the game.
     /// </summary>
-    internal static GameRun EnterGame(ServerOptions options)
+    internal static GameRun EnterGame(ServerOptions options, bool shortGame = true, Action<User> before = null)
     {
         options.BotDelay = TimeSpan.FromMilliseconds(20);
         var run = new GameRun(options);
         var managers = GameRun.Managers;
         managers.Login.SignUp(LoginType.ep, "Tester", "tester@example.com", "secret12", "RUS");
         run.Until(() => managers.Login.IsSignedIn && managers.WsWrapper.IsConnectionOpen);
+        before?.Invoke(Store.Instance.FindUserByEmail("tester@example.com"));
         string gameId = null;
-        managers.HttpWrapper.PrepareGame(2, true, (ok, dto) => gameId = dto.GameId);
+        managers.HttpWrapper.PrepareGame(2, shortGame, (ok, dto) => gameId = dto.GameId);
         run.Until(() => gameId != null);
         managers.Preferences.GameId = gameId;
         bool started = false;
@@ -36,6 +38,13 @@ public class GamePlayTests
         Host.LoadScene("game play");
         run.Until(() => JokerGame.Instance != null && JokerGame.Instance.Players[0].UserItem.Uid != null);
         return run;
+    }
+
+    /// <summary>The server's socket of a user, as the stand-in hub keeps it.</summary>
+    private static CableConnection Socket(string uid)
+    {
+        var connections = (System.Collections.Generic.List<CableConnection>)typeof(GameHub).GetField("_connections", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return connections.ToArray().Last(c => c.User.Id == uid);
     }
 
     internal static Card[] Hand(JokerGame game)
@@ -165,5 +174,82 @@ public class GamePlayTests
         Host.Execute("send Game/UserMissedBlock OnClickRecover");
         run.Until(() => !game.UserMissedBlock.GamePlayBlock.activeSelf);
         Assert.False(game.Players[0].OfflineLock.activeSelf);
+    }
+
+    [Theory]
+    [InlineData("start", 1)]
+    [InlineData("win", 1)]
+    [InlineData("lose", 4)]
+    [InlineData("rooms", 1)]
+    [InlineData("podium", 4)]
+    public void FinishedGameShowsThePanelItsOutcomeCallsFor(string outcome, int place)
+    {
+        using var run = EnterGame(new ServerOptions { TurnTimeout = TimeSpan.FromSeconds(60) }, false, user =>
+        {
+            user.Points = outcome == "start" ? Ladder.Max(user) - 1 : user.Points;
+            if (outcome == "win" || outcome == "lose")
+            {
+                user.PromoGame = true;
+                user.PromoTotal = 3;
+                user.PromoWin = outcome == "win" ? 1 : 0;
+                user.PromoLoose = 1 - user.PromoWin;
+                user.PromoHistory.Add(user.PromoWin);
+            }
+        });
+        var game = JokerGame.Instance;
+        var record = Store.Instance.FindGame(game.GameId);
+        record.Type = outcome == "rooms" ? GameCodes.PrivacyRoom : record.Type;
+        Host.Execute("send Game FinishGame " + place);
+        string shown = null;
+        run.Until(() => (shown = game.Podium.Animation.IsPlaying("podium show") ? "podium"
+            : game.Podium.Animation.IsPlaying("podium show rooms") ? "rooms"
+            : game.PodiumPromoStart.Animation.isPlaying ? "start"
+            : game.PodiumPromoWin.Animation.isPlaying ? "win"
+            : game.PodiumPromoLose.Animation.isPlaying ? "lose" : null) != null);
+        Assert.Equal(outcome, shown);
+        Assert.Equal(place, record.Places[record.SeatOf(game.Players[0].UserItem.Uid)]);
+    }
+
+    [Fact]
+    public void DroppedSocketComesBackResubscribedAndRefreshesTheGame()
+    {
+        using var run = EnterGame(new ServerOptions { TurnTimeout = TimeSpan.FromSeconds(60) });
+        var game = JokerGame.Instance;
+        string uid = game.Players[0].UserItem.Uid;
+        int confirmed = 0, updates = 0;
+        GameRun.Managers.WsWrapper.MessageReceived += message =>
+        {
+            confirmed += message.Contains("confirm_subscription") ? 1 : 0;
+            updates += message.Contains("\"update_game\"") ? 1 : 0;
+        };
+        game.Players[2].ScreenNameText.text = "";
+        Socket(uid).Abort();
+        run.Until(() => confirmed == 2 && updates > 0 && game.Players[2].ScreenNameText.text != "");
+        Assert.NotNull(Socket(uid).IdentifierFor(GameHub.GameChannel, game.GameId));
+    }
+
+    [Fact]
+    public void LeavingUnsubscribesAndTheMenuRefreshesTheProfileWithoutTheSplash()
+    {
+        using var run = new GameRun(new ServerOptions { TurnTimeout = TimeSpan.FromSeconds(60) });
+        run.SignUp("Leo");
+        Host.Execute("send Canvas MainMenuToSelectGame");
+        run.Until(() => GameObject.Find("Canvas/SelectGame") != null);
+        Host.RunFor(0.5f);
+        Host.Execute("send Canvas/SelectGame PrepareNewGameShort");
+        run.Until(() => JokerGame.Instance != null && JokerGame.Instance.Players[0].UserItem.Uid != null, 40);
+        string uid = JokerGame.Instance.Players[0].UserItem.Uid, gameId = JokerGame.Instance.GameId;
+        Store.Instance.FindUser(uid).Points = 1234;
+        var socket = Socket(uid);
+        var channels = new[] { GameHub.GameChannel, GameHub.UserChannel };
+        Assert.All(channels, channel => Assert.NotNull(socket.IdentifierFor(channel, gameId)));
+
+        Host.Execute("send Game ExitToMainMenu");
+        run.Until(() => SceneManager.GetActiveScene().name == "main menu");
+        var profile = UnityEngine.Object.FindObjectOfType<UserProfileMenu>();
+        run.Until(() => profile.Points.text == "1234");
+        Assert.Equal("Leo", profile.ScreenNameMini.text);
+        Assert.Null(GameObject.Find("SplashScreen"));
+        Assert.All(channels, channel => Assert.Null(socket.IdentifierFor(channel, gameId)));
     }
 }
