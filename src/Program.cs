@@ -77,18 +77,18 @@ public static partial class Program
         var waiting = menuAnimator.PrepareGame.gameObject.AddComponent<RatingGameWaiting>();
         waiting.LoadingScreen = loadingScreen;
         waiting.LoadingScreenWithoutLoading = loadingScreenWithoutLoading;
-        waiting.UserItemViews = Seats<WaitingItem>(waiting.gameObject, "Seat");
+        waiting.UserItemViews = Row<WaitingItem>(waiting.gameObject, "Seat", 4);
 
         menuAnimator.RoomsWaiting = Panel(canvas, "RoomsWaiting", false);
         var roomView = menuAnimator.RoomsWaiting.gameObject.AddComponent<RoomView>();
         roomView.LoadingScreenWithoutLoading = loadingScreenWithoutLoading;
-        roomView.RoomViewItems = Seats<RoomViewItem>(roomView.gameObject, "Seat");
+        roomView.RoomViewItems = Row<RoomViewItem>(roomView.gameObject, "Seat", 4);
 
         menuAnimator.RoomsList = Panel(canvas, "RoomsList", false);
         var roomJoin = menuAnimator.RoomsList.gameObject.AddComponent<RoomJoin>();
         RulesTabs(roomJoin.gameObject, out roomJoin.ClassicTab, out roomJoin.YardTab, out roomJoin.NegativeTab);
         var roomItem = Add<RoomJoinItem>(roomJoin.gameObject, "RoomItem");
-        roomItem.Players = Seats<UserItemAvatarView>(roomItem.gameObject, "Player");
+        roomItem.Players = Row<UserItemAvatarView>(roomItem.gameObject, "Player", 4);
         roomItem.gameObject.SetActive(false);
         roomJoin.RoomPrefab = roomItem.gameObject;
 
@@ -115,14 +115,12 @@ public static partial class Program
         return screen;
     }
 
-    private static T[] Seats<T>(GameObject parent, string name) where T : Component
+    /// <summary>
+    /// Children name1..nameN, each with a T: the arrays the code indexes.
+    /// </summary>
+    private static T[] Row<T>(GameObject parent, string name, int count) where T : Component
     {
-        var seats = new T[4];
-        for (int i = 0; i < seats.Length; i++)
-        {
-            seats[i] = Add<T>(parent, name + (i + 1));
-        }
-        return seats;
+        return Enumerable.Range(1, count).Select(i => Add<T>(parent, name + i)).ToArray();
     }
 
     /// <summary>
@@ -300,7 +298,7 @@ public static partial class Program
         profile.AchivmentPrefab = achivment;
         profile.AchivmentDescription = description;
         profile.PromoSeries = PromoSeriesOf(screen, "PromoSeries");
-        profile.BoosterIcons = ImagesOf(screen, "BoosterSlot", 3);
+        profile.BoosterIcons = Row<Image>(screen, "BoosterSlot", 3);
         profile.PointsChangeGO = Node("PointsChangeGO", screen);
         profile.PointsChange = Add<TextMeshProUGUI>(profile.PointsChangeGO, "PointsChange");
         profile.PointsChangeBackground = Add<Image>(profile.PointsChangeGO, "PointsChangeBackground");
@@ -558,7 +556,7 @@ public static partial class Program
         popup.LeaguesDict = leagues;
         popup.AchivmentPrefab = achivment;
         popup.PromoSeries = PromoSeriesOf(content, "PromoSeries");
-        popup.BoosterIcons = ImagesOf(content, "BoosterSlot", 3);
+        popup.BoosterIcons = Row<Image>(content, "BoosterSlot", 3);
         popup.ScreenNameMini = Add<TextMeshProUGUI>(content, "ScreenNameMini");
         popup.RatingMini = Add<TextMeshProUGUI>(content, "RatingMini");
         popup.CountryMini = Add<Image>(content, "CountryMini");
@@ -582,14 +580,9 @@ public static partial class Program
         return view;
     }
 
-    private static GameObject[] MarksOf(GameObject parent, string name, int count)
+    private static GameObject[] MarksOf(GameObject parent, string name, int count, bool active = false)
     {
-        return Enumerable.Range(1, count).Select(i => Panel(parent, name + i, false).gameObject).ToArray();
-    }
-
-    private static Image[] ImagesOf(GameObject parent, string name, int count)
-    {
-        return Enumerable.Range(1, count).Select(i => Add<Image>(parent, name + i)).ToArray();
+        return Enumerable.Range(1, count).Select(i => Panel(parent, name + i, active).gameObject).ToArray();
     }
 
     private static void PopupButton(GameObject parent, string name, PopupType type)
@@ -639,7 +632,7 @@ public static partial class Program
     {
         var rooms = Panel(canvas, "Rooms", false).gameObject;
         var waiting = Add<RoomWaiting>(rooms, "RoomWaiting");
-        waiting.UserItemViews = Seats<WaitingItem>(waiting.gameObject, "Seat");
+        waiting.UserItemViews = Row<WaitingItem>(waiting.gameObject, "Seat", 4);
         waiting.gameObject.SetActive(false);
 
         var list = Add<RoomList>(rooms, "RoomList");

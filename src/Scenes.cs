@@ -206,8 +206,8 @@ public static partial class Program
     {
         var sheet = Add<ScoreSheet>(parent, name);
         sheet.HiResScreenShots = Add<HiResScreenShots>(sheet.gameObject, "HiResScreenShots");
-        sheet.Names = Labels(sheet.gameObject, "Name", 4);
-        sheet.PlaceNames = Labels(sheet.gameObject, "PlaceName", 4);
+        sheet.Names = Row<TextMeshProUGUI>(sheet.gameObject, "Name", 4);
+        sheet.PlaceNames = Row<TextMeshProUGUI>(sheet.gameObject, "PlaceName", 4);
         sheet.PlaceNumbers = new Image[4];
         sheet.PlaceSprites = new Sprite[4];
         for (int i = 0; i < 4; i++)
@@ -229,16 +229,6 @@ public static partial class Program
             sheet.ScoreLineViews.Add(line);
         }
         return sheet;
-    }
-
-    private static TextMeshProUGUI[] Labels(GameObject parent, string name, int count)
-    {
-        var labels = new TextMeshProUGUI[count];
-        for (int i = 0; i < count; i++)
-        {
-            labels[i] = Add<TextMeshProUGUI>(parent, name + (i + 1));
-        }
-        return labels;
     }
 
     /// <summary>
@@ -297,22 +287,22 @@ public static partial class Program
         {
             podium.Animation.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
         }
-        podium.RegularBlocks = Nodes(podium.gameObject, "RegularBlock", 4);
-        podium.PromoBlocks = Nodes(podium.gameObject, "PromoBlock", 4);
-        podium.JumpBlocks = Nodes(podium.gameObject, "JumpBlock", 4);
-        podium.RegularNames = Labels(podium.gameObject, "RegularName", 4);
-        podium.RegularPointsChanges = Labels(podium.gameObject, "RegularPointsChange", 4);
-        podium.RegularPointsChangesMainPlayer = Labels(podium.gameObject, "RegularPointsChangeMainPlayer", 4);
-        podium.PromoNames = Labels(podium.gameObject, "PromoName", 4);
+        podium.RegularBlocks = MarksOf(podium.gameObject, "RegularBlock", 4, true);
+        podium.PromoBlocks = MarksOf(podium.gameObject, "PromoBlock", 4, true);
+        podium.JumpBlocks = MarksOf(podium.gameObject, "JumpBlock", 4, true);
+        podium.RegularNames = Row<TextMeshProUGUI>(podium.gameObject, "RegularName", 4);
+        podium.RegularPointsChanges = Row<TextMeshProUGUI>(podium.gameObject, "RegularPointsChange", 4);
+        podium.RegularPointsChangesMainPlayer = Row<TextMeshProUGUI>(podium.gameObject, "RegularPointsChangeMainPlayer", 4);
+        podium.PromoNames = Row<TextMeshProUGUI>(podium.gameObject, "PromoName", 4);
         podium.PromoViews = new PromoSeriesView[4];
         for (int i = 0; i < 4; i++)
         {
-            podium.PromoViews[i] = PromoSeries(podium.gameObject, "PromoView" + (i + 1));
+            podium.PromoViews[i] = PromoSeriesOf(podium.gameObject, "PromoView" + (i + 1));
         }
-        podium.RoomNames = Labels(podium.gameObject, "RoomName", 4);
-        podium.RoomChipsChanges = Labels(podium.gameObject, "RoomChipsChange", 4);
-        podium.JumpNames = Labels(podium.gameObject, "JumpName", 4);
-        podium.JumpLeagueNames = Labels(podium.gameObject, "JumpLeagueName", 4);
+        podium.RoomNames = Row<TextMeshProUGUI>(podium.gameObject, "RoomName", 4);
+        podium.RoomChipsChanges = Row<TextMeshProUGUI>(podium.gameObject, "RoomChipsChange", 4);
+        podium.JumpNames = Row<TextMeshProUGUI>(podium.gameObject, "JumpName", 4);
+        podium.JumpLeagueNames = Row<TextMeshProUGUI>(podium.gameObject, "JumpLeagueName", 4);
         podium.JumpLeagues = new Image[4];
         podium.JumpArrows = new Image[4];
         for (int i = 0; i < 4; i++)
@@ -320,7 +310,7 @@ public static partial class Program
             podium.JumpLeagues[i] = Add<Image>(podium.gameObject, "JumpLeague" + (i + 1));
             podium.JumpArrows[i] = Add<Image>(podium.gameObject, "JumpArrow" + (i + 1));
         }
-        podium.AchivmentPrefab = AchievementPrefab();
+        podium.AchivmentPrefab = AchivmentPrefab();
         var ladderItem = Host.NewPrefab("LadderItem");
         ladderItem.AddComponent<RectTransform>();
         ladderItem.AddComponent<PodiumLadderItem>();
@@ -340,42 +330,11 @@ public static partial class Program
         promo.HideClip = new AnimationClip { name = name + " hide", length = 1f };
         promo.Animation.AddClip(promo.ShowClip, promo.ShowClip.name);
         promo.Animation.AddClip(promo.HideClip, promo.HideClip.name);
-        promo.PromoView = PromoSeries(promo.gameObject, "PromoView");
+        promo.PromoView = PromoSeriesOf(promo.gameObject, "PromoView");
         promo.Podium = game.Podium;
         promo.ScoreView = game.ScoreListView;
         promo.ChatView = game.ChatView;
         promo.UserMissedBlock = game.UserMissedBlock;
         return promo;
-    }
-
-    private static PromoSeriesView PromoSeries(GameObject parent, string name)
-    {
-        var view = Add<PromoSeriesView>(parent, name);
-        view.WinsLegion = Nodes(view.gameObject, "WinLegion", 5);
-        view.LoosesLegion = Nodes(view.gameObject, "LooseLegion", 5);
-        view.NextLegion = Nodes(view.gameObject, "NextLegion", 5);
-        view.WinsDivision = Nodes(view.gameObject, "WinDivision", 3);
-        view.LoosesDivision = Nodes(view.gameObject, "LooseDivision", 3);
-        view.NextDivision = Nodes(view.gameObject, "NextDivision", 3);
-        return view;
-    }
-
-    private static GameObject AchievementPrefab()
-    {
-        var prefab = Host.NewPrefab("Achievement");
-        prefab.AddComponent<RectTransform>();
-        prefab.AddComponent<AchivmentView>();
-        Host.RegisterPrefab("GamePlay/Achievement", prefab);
-        return prefab;
-    }
-
-    private static GameObject[] Nodes(GameObject parent, string name, int count)
-    {
-        var nodes = new GameObject[count];
-        for (int i = 0; i < count; i++)
-        {
-            nodes[i] = Node(name + (i + 1), parent);
-        }
-        return nodes;
     }
 }
