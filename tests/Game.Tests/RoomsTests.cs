@@ -163,24 +163,46 @@ public class RoomsTests
         return info.RoomId;
     }
 
-    [Fact]
-    public void CreatedRoomStartsWhenFourAreReadyAndMasterKicksAndDrops()
+    private static Room CreateRoom(GameRun run, string master)
     {
-        using var run = new GameRun();
-        run.SignUp("Master");
+        run.SignUp(master);
         Open(run, "SelectGameToRoomCreate", "RoomsCreate");
         Host.Execute("type Canvas/RoomsCreate/RoomName Den");
         Host.Execute("send Canvas/RoomsCreate/Bid SetValue 200");
         Host.Execute("send Canvas/RoomsCreate Prepare");
         run.Until(() => Active("Canvas/RoomsWaiting"));
         var room = Store.Instance.Rooms.Single();
-        Assert.Equal(("Den", 200), (room.Name, room.Bid));
+        Assert.Equal(("Den", 200, 1), (room.Name, room.Bid, room.Rules));
+        return room;
+    }
+
+    [Fact]
+    public void CreatedRoomStartsWhenFourAreReady()
+    {
+        using var run = new GameRun();
+        var room = CreateRoom(run, "Master");
 
         var view = Object.FindObjectOfType<RoomView>();
         Host.Execute("send Canvas/RoomsWaiting Ready");
         run.Until(() => view.RoomViewItems.All(item => item.ScreenNameLabel.text != ""));
         run.Until(() => SceneManager.GetActiveScene().name == "game play", 30f);
         Assert.True(room.Started);
+    }
+
+    [Fact]
+    public void MasterKicksAPlayerThenDropsTheRoom()
+    {
+        using var run = new GameRun();
+        var room = CreateRoom(run, "Master");
+        Post(OtherPlayer(run, "dora"), "/api/room/join", new Dictionary<string, string> { ["room_id"] = room.Id });
+        var view = Object.FindObjectOfType<RoomView>();
+        run.Until(() => view.RoomViewItems[1].ScreenNameLabel.text == "dora");
+        Host.RunFor(1f);
+
+        Host.Execute("send Canvas/RoomsWaiting/Seat2 Kick");
+        run.Until(() => room.Players.Count == 1 && view.RoomViewItems[1].EmptyState.activeSelf);
+        Host.Execute("send Canvas/RoomsWaiting Drop");
+        run.Until(() => Store.Instance.FindRoom(room.Id) == null && !Active("Canvas/RoomsWaiting"));
     }
 
     [Fact]
