@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A MonoBehaviour of which one instance lives for the whole run: Instance finds it, or makes its
-/// object on first use and keeps it across scenes. Once the application is quitting it answers
-/// null, so OnDestroy handlers do not bring it back.
+/// object on first use and keeps it across scenes. It is destroyed only when the application quits;
+/// from then on it answers null, so OnDestroy handlers that run later do not bring it back.
 /// </summary>
 public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 {
@@ -32,7 +32,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
         }
     }
 
-    private void OnApplicationQuit()
+    private void OnDestroy()
     {
         _applicationIsQuitting = true;
     }

@@ -30,16 +30,6 @@ public class AuthTests
         run.Until(() => Application.loadedLevelName == "main menu" && AuthScreen.activeInHierarchy, 10);
     }
 
-    private static void Restart(GameRun run)
-    {
-        Host.Reset();
-        Program.Register();
-        var settings = Resources.Load<GameSettings>("Joker/Settings");
-        settings.ReleaseHttpHost = run.Url;
-        settings.ReleaseWsHost = run.Url.Replace("http:", "ws:") + "/game";
-        run.Start();
-    }
-
     private static void SignIn(string email, string password)
     {
         Host.Execute($"type {Auth}/EmailLoginInput {email}");
@@ -88,13 +78,13 @@ public class AuthTests
         SignIn("ann@mail.example", "secret123");
         run.Until(() => GameRun.Managers.Login.IsSignedIn && !AuthScreen.activeSelf);
 
-        Restart(run);
+        run.Restart();
         run.Until(() => Application.loadedLevelName == "main menu" && GameRun.Managers.Login.IsSignedIn);
         run.Until(() => !GameObject.Find("Canvas").transform.Find("SplashScreen").gameObject.activeSelf, 10);
         Assert.False(AuthScreen.activeSelf);
 
         user.Tokens.Clear();
-        Restart(run);
+        run.Restart();
         run.Until(() => Application.loadedLevelName == "main menu" && GameRun.Managers.Login.IsSignedIn);
         Assert.Single(user.Tokens);
         Host.RunFor(3);
@@ -102,7 +92,7 @@ public class AuthTests
 
         user.Password = "changed123";
         user.Tokens.Clear();
-        Restart(run);
+        run.Restart();
         run.Until(() => Application.loadedLevelName == "main menu" && AuthScreen.activeSelf, 15);
         Assert.False(GameRun.Managers.Login.IsSignedIn);
     }
