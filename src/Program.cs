@@ -116,6 +116,18 @@ public static partial class Program
     }
 
     /// <summary>
+    /// A UI prefab that holds a T, kept at a Resources path as the project's prefab files are.
+    /// </summary>
+    private static T UiPrefab<T>(string path) where T : Component
+    {
+        var prefab = Host.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
+        prefab.AddComponent<RectTransform>();
+        var component = prefab.AddComponent<T>();
+        Host.RegisterPrefab(path, prefab);
+        return component;
+    }
+
+    /// <summary>
     /// Children name1..nameN, each with a T: the arrays the code indexes.
     /// </summary>
     private static T[] Row<T>(GameObject parent, string name, int count) where T : Component
@@ -309,10 +321,7 @@ public static partial class Program
         profile.Division = Add<TextMeshProUGUI>(profile.Progress.gameObject, "Division");
         profile.CoinsMini = Add<TextMeshProUGUI>(screen, "CoinsMini");
         profile.ChipsMini = Add<TextMeshProUGUI>(screen, "ChipsMini");
-        var coin = Host.NewPrefab("Currency");
-        coin.AddComponent<RectTransform>();
-        coin.AddComponent<Image>();
-        Host.RegisterPrefab("MainMenu/Currency", coin);
+        var coin = UiPrefab<Image>("MainMenu/Currency").gameObject;
         profile.RechargeCoinsButton = RechargeOf(screen, "RechargeCoinsButton", profile, coin);
         profile.RechargeChipsButton = RechargeOf(screen, "RechargeChipsButton", profile, coin);
         PopupButton(screen, "ProfileSettingsButton", PopupType.Profile);

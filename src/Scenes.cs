@@ -143,11 +143,7 @@ public static partial class Program
         game.LastTrickHelper = Add<LastTrickHelper>(canvas, "LastTrickHelper");
         game.DistributionPanel = Add<DistributionPanel>(canvas, "DistributionPanel");
         game.StatusBar = Add<StatusBar>(canvas, "StatusBar");
-        var message = Host.NewPrefab("StatusMessage");
-        message.AddComponent<RectTransform>();
-        message.AddComponent<StatusBarMessage>();
-        Host.RegisterPrefab("GamePlay/StatusMessage", message);
-        game.StatusBar.StatusMessagePrefab = message;
+        game.StatusBar.StatusMessagePrefab = UiPrefab<StatusBarMessage>("GamePlay/StatusMessage").gameObject;
 
         game.Podium = BuildPodium(canvas, game);
         game.PodiumPromoStart = BuildPromo(canvas, "PodiumPromoStart", game);
@@ -208,11 +204,10 @@ public static partial class Program
         sheet.HiResScreenShots = Add<HiResScreenShots>(sheet.gameObject, "HiResScreenShots");
         sheet.Names = Row<TextMeshProUGUI>(sheet.gameObject, "Name", 4);
         sheet.PlaceNames = Row<TextMeshProUGUI>(sheet.gameObject, "PlaceName", 4);
-        sheet.PlaceNumbers = new Image[4];
+        sheet.PlaceNumbers = Row<Image>(sheet.gameObject, "PlaceNumber", 4);
         sheet.PlaceSprites = new Sprite[4];
         for (int i = 0; i < 4; i++)
         {
-            sheet.PlaceNumbers[i] = Add<Image>(sheet.gameObject, "PlaceNumber" + (i + 1));
             sheet.PlaceSprites[i] = Sprite.Create(new Texture2D(32, 32) { name = "place " + (i + 1) }, new Rect(0, 0, 32, 32), Vector2.zero);
         }
         sheet.ScoreLineViews = new List<ScoreLineView>();
@@ -221,11 +216,7 @@ public static partial class Program
         for (int i = 0; i < lines; i++)
         {
             var line = Add<ScoreLineView>(container.gameObject, "Line" + (i + 1));
-            line.ScorePoints = new ScorePointView[4];
-            for (int j = 0; j < 4; j++)
-            {
-                line.ScorePoints[j] = Add<ScorePointView>(line.gameObject, "Point" + (j + 1));
-            }
+            line.ScorePoints = Row<ScorePointView>(line.gameObject, "Point", 4);
             sheet.ScoreLineViews.Add(line);
         }
         return sheet;
@@ -252,12 +243,12 @@ public static partial class Program
         destinations.SecondToggle = destinations.RadioItems[1].GetComponent<Toggle>();
         chat.Destinations = destinations;
 
-        var phrase = ChatItemPrefab("Phrase");
+        var phrase = UiPrefab<PhraseView>("GamePlay/Phrase").gameObject;
         chat.PhrasesTab = Add<PhrasesChatTab>(chat.gameObject, "PhrasesChatTab");
         chat.PhrasesTab.PhrasePrefab = phrase;
         chat.PhrasesTab.TabSwitcher = chat.PhrasesTab.gameObject.AddComponent<ChatTabSwitcher>();
         chat.SmilesTab = Add<SmilesChatTab>(chat.gameObject, "SmilesChatTab");
-        chat.SmilesTab.SmilePrefab = ChatItemPrefab("Smile");
+        chat.SmilesTab.SmilePrefab = UiPrefab<PhraseView>("GamePlay/Smile").gameObject;
         chat.SmilesTab.gameObject.AddComponent<ChatTabSwitcher>();
         chat.PodarkiTab = Add<GiftChatTab>(chat.gameObject, "PodarkiChatTab");
         chat.PodarkiTab.PhrasePrefab = phrase;
@@ -268,15 +259,6 @@ public static partial class Program
         chat.TabPhrases = chat.PhrasesTab.TabSwitcher;
         chat.TabJokes = chat.PodarkiTab.TabSwitcher;
         return chat;
-    }
-
-    private static GameObject ChatItemPrefab(string name)
-    {
-        var prefab = Host.NewPrefab(name);
-        prefab.AddComponent<RectTransform>();
-        prefab.AddComponent<PhraseView>();
-        Host.RegisterPrefab("GamePlay/" + name, prefab);
-        return prefab;
     }
 
     private static PodiumView BuildPodium(GameObject canvas, JokerGame game)
@@ -303,19 +285,10 @@ public static partial class Program
         podium.RoomChipsChanges = Row<TextMeshProUGUI>(podium.gameObject, "RoomChipsChange", 4);
         podium.JumpNames = Row<TextMeshProUGUI>(podium.gameObject, "JumpName", 4);
         podium.JumpLeagueNames = Row<TextMeshProUGUI>(podium.gameObject, "JumpLeagueName", 4);
-        podium.JumpLeagues = new Image[4];
-        podium.JumpArrows = new Image[4];
-        for (int i = 0; i < 4; i++)
-        {
-            podium.JumpLeagues[i] = Add<Image>(podium.gameObject, "JumpLeague" + (i + 1));
-            podium.JumpArrows[i] = Add<Image>(podium.gameObject, "JumpArrow" + (i + 1));
-        }
+        podium.JumpLeagues = Row<Image>(podium.gameObject, "JumpLeague", 4);
+        podium.JumpArrows = Row<Image>(podium.gameObject, "JumpArrow", 4);
         podium.AchivmentPrefab = AchivmentPrefab();
-        var ladderItem = Host.NewPrefab("LadderItem");
-        ladderItem.AddComponent<RectTransform>();
-        ladderItem.AddComponent<PodiumLadderItem>();
-        Host.RegisterPrefab("GamePlay/LadderItem", ladderItem);
-        podium.LadderItemPrefab = ladderItem;
+        podium.LadderItemPrefab = UiPrefab<PodiumLadderItem>("GamePlay/LadderItem").gameObject;
         podium.ScoreView = game.ScoreListView;
         podium.ChatView = game.ChatView;
         podium.UserMissedBlock = game.UserMissedBlock;
