@@ -115,7 +115,7 @@ public static class PurchaseEndpoints
         }
         lock (store.Lock)
         {
-            if (!store.Receipts.Add(fields["purchase"]))
+            if (!store.Receipts.TryAdd(fields["purchase"], fields["game_id"]))
             {
                 return Reply.Json(new JsonObject { ["success"] = true, ["product"] = product.Codename, ["duplicate"] = true });
             }

@@ -27,7 +27,7 @@ public class Store
     public List<Product> Products { get; } = new List<Product>();
     public List<Booster> Boosters { get; } = new List<Booster>();
     public List<MedalKind> MedalKinds { get; } = new List<MedalKind>();
-    public HashSet<string> Receipts { get; } = new HashSet<string>();
+    public Dictionary<string, string> Receipts { get; } = new Dictionary<string, string>();
 
     public string NewId(string prefix)
     {

@@ -154,7 +154,8 @@ public class GamePlayTests
         Assert.False(PopupController.instance.GetPopup(PopupType.EatGameSuccess).IsOpen);
         StoreTestHooks.PayNextPurchase("eat-token-1");
         Host.Execute("send Game/ScoreListView EatScore");
-        run.Until(() => store.Receipts.Contains("eat-token-1"));
+        run.Until(() => store.Receipts.ContainsKey("eat-token-1"));
+        Assert.Equal(game.GameId, store.Receipts["eat-token-1"]);
         if (!won)
         {
             run.Until(() => PopupController.instance.GetPopup(PopupType.EatGameSuccess).IsOpen);

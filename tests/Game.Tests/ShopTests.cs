@@ -92,7 +92,7 @@ public class ShopTests
         StoreTestHooks.PayNextPurchase("token-coins");
         Host.Execute("send Canvas/Popups/Shop/Container/Coins/coins_pack_01 PurchuseConsumableProduct");
         run.Until(() => Text("Canvas/UserProfile/CoinsMini") == "200");
-        Assert.Contains("token-coins", Store.Instance.Receipts);
+        Assert.Contains("token-coins", Store.Instance.Receipts.Keys);
 
         Host.RunFor(0.5f);
         Host.Execute("send Canvas/Popups/Shop Hide");
