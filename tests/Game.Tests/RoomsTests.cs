@@ -181,12 +181,15 @@ public class RoomsTests
     {
         using var run = new GameRun();
         var room = CreateRoom(run, "Master");
+        var events = new List<string>();
+        MenuWebInterface.RoomEventReceivedEvent += roomEvent => events.Add(roomEvent.Type);
 
         var view = Object.FindObjectOfType<RoomView>();
         Host.Execute("send Canvas/RoomsWaiting Ready");
         run.Until(() => view.RoomViewItems.All(item => item.ScreenNameLabel.text != ""));
         run.Until(() => SceneManager.GetActiveScene().name == "game play", 30f);
         Assert.True(room.Started);
+        Assert.Contains("room_start", events);
     }
 
     [Fact]
