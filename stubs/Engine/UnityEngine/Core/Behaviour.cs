@@ -23,5 +23,7 @@ namespace UnityEngine
         }
 
         public bool isActiveAndEnabled => _enableCalled;
+
+        public override string Describe() => GUI.LabelsOf(this);
     }
 }

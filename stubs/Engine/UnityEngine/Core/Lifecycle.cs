@@ -151,12 +151,13 @@ namespace UnityEngine
             }
         }
 
-        internal static void RunUpdates(string message)
+        internal static void RunUpdates(string message, Action<Behaviour> before = null)
         {
             foreach (Behaviour b in _behaviours.ToArray())
             {
                 if (b._enableCalled && b._started && Object.IsAlive(b))
                 {
+                    before?.Invoke(b);
                     Call(b, message);
                 }
             }

@@ -1,4 +1,6 @@
-// Stand-in for Unity's Renderer: a component that would draw, with materials and an enabled switch.
+// Stand-in for Unity's Renderer: a component that would draw, with materials and an enabled switch; `show` names the textures it would draw.
+using System.Linq;
+
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -23,6 +25,12 @@ namespace UnityEngine
         {
             get { return _materials; }
             set { _materials = value ?? new Material[0]; }
+        }
+
+        public override string Describe()
+        {
+            string[] textures = _materials.Where(m => m != null && m.mainTexture != null).Select(m => m.mainTexture.name).ToArray();
+            return textures.Length > 0 ? "texture " + string.Join(", ", textures) : null;
         }
     }
 }

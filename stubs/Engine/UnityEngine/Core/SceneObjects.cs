@@ -68,23 +68,49 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The object at a path of names from a root joined by '/', active ones first.</summary>
+        /// <summary>The object at a path of names from a root joined by '/', active ones first; a step "name[n]" is the n-th active sibling of that name, counted from 1.</summary>
         internal static GameObject FindByPath(string path, bool includeInactive)
         {
-            string[] parts = path.Split('/', 2);
-            foreach (GameObject root in Roots().OrderBy(r => r.activeSelf ? 0 : 1))
+            Transform found = Walk(Roots().Select(r => r.transform), path.Split('/'), 0, includeInactive);
+            return found != null ? found.gameObject : null;
+        }
+
+        private static Transform Walk(IEnumerable<Transform> level, string[] parts, int index, bool includeInactive)
+        {
+            string part = parts[index];
+            IEnumerable<Transform> candidates;
+            int open = part.LastIndexOf('[');
+            if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out int number))
             {
-                if (root.name != parts[0])
+                string name = part.Substring(0, open);
+                candidates = level.Where(t => t.name == name && t.gameObject.activeSelf).Skip(number - 1).Take(1);
+            }
+            else
+            {
+                candidates = level.Where(t => t.name == part).OrderBy(t => t.gameObject.activeSelf ? 0 : 1);
+            }
+            foreach (Transform candidate in candidates.ToList())
+            {
+                Transform found = index == parts.Length - 1
+                    ? (includeInactive || candidate.gameObject.activeInHierarchy ? candidate : null)
+                    : Walk(candidate._children, parts, index + 1, includeInactive);
+                if (found != null)
                 {
-                    continue;
-                }
-                Transform found = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                if (found != null && (includeInactive || found.gameObject.activeInHierarchy))
-                {
-                    return found.gameObject;
+                    return found;
                 }
             }
             return null;
+        }
+
+        /// <summary>The number (from 1) of an active object among its active siblings of the same name, or 0 when its name is its own.</summary>
+        internal static int SiblingNumber(GameObject go)
+        {
+            if (go.transform._parent == null)
+            {
+                return 0;
+            }
+            List<Transform> same = go.transform._parent._children.Where(t => t.name == go.name && t.gameObject.activeSelf).ToList();
+            return same.Count > 1 ? same.IndexOf(go.transform) + 1 : 0;
         }
 
         internal static void Clear()

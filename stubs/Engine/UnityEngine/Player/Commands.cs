@@ -1,4 +1,4 @@
-// Stand-in for touch input: the typed commands show, type, send, wait and quit, run against the live objects.
+// Stand-in for touch input: the typed commands show, type, send, drag, wait and quit, run against the live objects.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,6 +26,8 @@ namespace UnityEngine
                     return Type(rest);
                 case "send":
                     return Send(rest);
+                case "drag":
+                    return Drag(rest);
                 case "wait":
                     if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
                     {
@@ -37,7 +39,7 @@ namespace UnityEngine
                     Application.Quit();
                     return "";
                 default:
-                    return "commands: show [path] | type <path> <text> | send <path> <Method> [arg] | wait <seconds> | quit";
+                    return "commands: show [path] | type <path> <text> | send <path> <Method> [arg] | drag <path> <dx> <dy> | wait <seconds> | quit";
             }
         }
 
@@ -71,6 +73,11 @@ namespace UnityEngine
         private static void Describe(GameObject go, int depth, StringBuilder text)
         {
             text.Append(' ', depth * 2).Append(go.name);
+            int number = SceneObjects.SiblingNumber(go);
+            if (number > 0)
+            {
+                text.Append('[').Append(number).Append(']');
+            }
             foreach (Component c in go._components.ToArray())
             {
                 string shown;
@@ -101,7 +108,7 @@ namespace UnityEngine
         {
             if (!SplitPath(args, out GameObject target, out string text))
             {
-                return "not found: " + args;
+                return Missing(args);
             }
             ITypeTarget field = target.GetComponents<Component>().OfType<ITypeTarget>().FirstOrDefault();
             if (field == null)
@@ -114,7 +121,11 @@ namespace UnityEngine
 
         private static string Send(string args)
         {
-            if (!SplitPath(args, out GameObject target, out string rest) || rest.Length == 0)
+            if (!SplitPath(args, out GameObject target, out string rest))
+            {
+                return Missing(args);
+            }
+            if (rest.Length == 0)
             {
                 return "usage: send <path> <Method> [arg]";
             }
@@ -126,6 +137,58 @@ namespace UnityEngine
                 return $"no receiver for {method} at {target.name}";
             }
             return "";
+        }
+
+        /// <summary>
+        /// A touch that presses on the object's screen point, moves by dx, dy pixels and lets go:
+        /// OnMouseDown, OnMouseDrag at each step and OnMouseUp, with Input.mousePosition set, as
+        /// Unity sends them to a collider under the pointer.
+        /// </summary>
+        private static string Drag(string args)
+        {
+            if (!SplitPath(args, out GameObject target, out string rest))
+            {
+                return Missing(args);
+            }
+            string[] moves = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (moves.Length != 2 || !float.TryParse(moves[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+                || !float.TryParse(moves[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy))
+            {
+                return "usage: drag <path> <dx> <dy>";
+            }
+            if (target.GetComponent<Collider2D>() == null)
+            {
+                return "nothing to drag at " + target.name;
+            }
+            Camera camera = Camera.main;
+            Vector3 start = camera != null ? camera.WorldToScreenPoint(target.transform.position) : target.transform.position;
+            start.z = 0f;
+            Input.mousePosition = start;
+            target.Deliver("OnMouseDown", null, false);
+            const int steps = 4;
+            for (int i = 1; i <= steps; i++)
+            {
+                Input.mousePosition = start + new Vector3(dx, dy, 0f) * i / steps;
+                target.Deliver("OnMouseDrag", null, false);
+            }
+            target.Deliver("OnMouseUp", null, false);
+            return "";
+        }
+
+        /// <summary>What show answers for the path that starts the arguments: inactive, or not found.</summary>
+        private static string Missing(string args)
+        {
+            string path = args.StartsWith("\"") && args.IndexOf('"', 1) > 0 ? args.Substring(1, args.IndexOf('"', 1) - 1) : args;
+            string[] words = path.Split(' ');
+            for (int n = words.Length; n >= 1; n--)
+            {
+                string prefix = string.Join(" ", words.Take(n));
+                if (SceneObjects.FindByPath(prefix, true) != null)
+                {
+                    return prefix + " is inactive";
+                }
+            }
+            return "not found: " + words[0];
         }
 
         /// <summary>Splits "path rest": a quoted path, or the longest run of words that names an active object.</summary>

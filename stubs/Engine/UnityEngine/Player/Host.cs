@@ -135,6 +135,7 @@ namespace UnityEngine
                 Scheduler.ResumeAfterUpdate();
                 RaiseTicked();
                 Lifecycle.RunUpdates("LateUpdate");
+                GUI.Draw();
                 Scheduler.ResumeAtEndOfFrame();
                 Lifecycle.ProcessDestroyQueue();
                 SceneLoader.LoadPending();

@@ -1,10 +1,11 @@
-// Stand-in for Unity UI's Slider: a clamped value raising onValueChanged.
+// Stand-in for Unity UI's Slider: a clamped value raising onValueChanged; `type` moves it.
 using System;
+using System.Globalization;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public class Slider : Selectable
+    public class Slider : Selectable, ITypeTarget
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float>
@@ -47,6 +48,15 @@ namespace UnityEngine.UI
         }
 
         public void SetValueWithoutNotify(float input) => _value = Mathf.Clamp(input, minValue, maxValue);
+
+        /// <summary>A finger moving the handle: sets the typed value and raises onValueChanged.</summary>
+        public void Type(string text)
+        {
+            if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float typed))
+            {
+                value = typed;
+            }
+        }
 
         public override string Describe() => $"value {_value:0.###}" + InteractableText();
     }
