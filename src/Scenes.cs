@@ -160,6 +160,10 @@ public static partial class Program
         player.Hand.IsMainHand = anchor == Anchor.Bot;
         player.Hand.CardsScale = anchor == Anchor.Bot ? 0.547f : 0.3f;
         player.Hand.CardsBlockWidth = 400f;
+        if (anchor == Anchor.Bot)
+        {
+            player.Hand.transform.localPosition = new Vector3(0f, -490f, 0f);
+        }
         player.Trick = Add<PlayerTrick>(player.gameObject, "Trick");
         player.Trick.gameObject.AddComponent<Animator>();
         player.Timer = Add<FilledTimer>(player.gameObject, "Timer");

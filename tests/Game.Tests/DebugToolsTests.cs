@@ -31,6 +31,7 @@ public class DebugToolsTests
     public void ApiTestPanelOpensInDebugModeAndWritesRepliesToOutput()
     {
         using var run = DebugRun("Debby");
+        Assert.Contains("label \"Online\"", Host.Execute("show MarkOnline"));
         Assert.Null(GameObject.Find(Panel));
         Host.Execute("send Canvas/DebugMode/Container/ApiTest Press");
         Assert.NotNull(GameObject.Find(Panel));

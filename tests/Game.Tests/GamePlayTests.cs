@@ -54,7 +54,7 @@ public class GamePlayTests
 
     private sealed class Player
     {
-        public bool Ordered, Played, Joker, TrumpPicked, LastTrickSeen, SheetSeen;
+        public bool Ordered, Played, PutBack, Joker, TrumpPicked, LastTrickSeen, SheetSeen;
         public string Screenshot;
 
         /// <summary>One user action when the game asks for one: an order, a trump, a card, a joker option.</summary>
@@ -86,12 +86,14 @@ public class GamePlayTests
                 var card = Hand(game).OrderByDescending(c => c.Value.Suit == CardSuit.J).FirstOrDefault(c => c.IsValid && !c.IsAnimated);
                 if (card != null)
                 {
-                    Input.mousePosition = card.transform.position;
-                    card.gameObject.SendMessage("OnMouseDown");
-                    Input.mousePosition = card.transform.position + new Vector3(0, 400, 0);
-                    card.gameObject.SendMessage("OnMouseDrag");
-                    card.gameObject.SendMessage("OnMouseUp");
-                    Played = true;
+                    var hand = card.transform.parent;
+                    var siblings = hand.Cast<Transform>().Where(t => t.name == card.name && t.gameObject.activeSelf).ToList();
+                    string path = $"Game/Bot/Hand/CardsContainer/{card.name}[{siblings.IndexOf(card.transform) + 1}]";
+                    Assert.Contains(card.Value.GetCode(), Host.Execute("show " + path));
+                    Host.Execute($"drag {path} 0 {(PutBack ? 400 : 20)}");
+                    Assert.Equal(PutBack, card.transform.parent != hand || !card.IsValid);
+                    Played |= PutBack;
+                    PutBack = true;
                 }
             }
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: parameters kept by name; a trigger or state with a registered clip plays it and sends its events.
+// Stand-in for Unity's Animator: parameters kept by name; a trigger or state with a registered clip plays it and sends its events; `show` prints the state.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,6 +12,8 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, AnimationClip> _clips = new Dictionary<string, AnimationClip>();
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+        [System.NonSerialized]
+        private readonly HashSet<string> _triggers = new HashSet<string>();
         private ClipPlayer _player;
 
         private ClipPlayer Player => _player ??= new ClipPlayer(this);
@@ -27,6 +29,7 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             _parameters[name] = true;
+            _triggers.Add(name);
             PlayRegistered(name);
         }
 
@@ -77,6 +80,26 @@ namespace UnityEngine
 
         private void Update() => Player.Advance(Time.deltaTime);
 
-        public override string Describe() => Player.Playing ? "playing " + Player.Name : null;
+        /// <summary>What the screen would show of the state: the clip playing, each bool that is on and each int that is not 0.</summary>
+        public override string Describe()
+        {
+            List<string> shown = new List<string>();
+            if (Player.Playing)
+            {
+                shown.Add("playing " + Player.Name);
+            }
+            foreach (KeyValuePair<string, object> parameter in _parameters)
+            {
+                if (parameter.Value is bool on && on && !_triggers.Contains(parameter.Key))
+                {
+                    shown.Add(parameter.Key);
+                }
+                else if (parameter.Value is int number && number != 0)
+                {
+                    shown.Add(parameter.Key + " " + number);
+                }
+            }
+            return shown.Count > 0 ? string.Join(", ", shown) : null;
+        }
     }
 }
