@@ -83,7 +83,9 @@ public class GamePlayTests
             }
             else
             {
-                var card = Hand(game).OrderByDescending(c => c.Value.Suit == CardSuit.J).FirstOrDefault(c => c.IsValid && !c.IsAnimated);
+                float restY = game.Players[0].Hand.CardsCenter.position.y;
+                var card = Hand(game).OrderByDescending(c => c.Value.Suit == CardSuit.J)
+                    .FirstOrDefault(c => c.IsValid && !c.IsAnimated && Math.Abs(c.transform.position.y - restY) < 1f);
                 if (card != null)
                 {
                     var hand = card.transform.parent;
