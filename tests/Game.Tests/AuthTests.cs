@@ -1,4 +1,7 @@
 using System.IO;
+using System.Linq;
+using StbImageSharp;
+using StbImageWriteSharp;
 using StandInServer;
 using UnityEngine;
 using Xunit;
@@ -101,7 +104,11 @@ public class AuthTests
     public void SignUpWithCountryAndAvatarStoresProfileAndConnects()
     {
         string png = Path.Combine(Path.GetTempPath(), "avatar-" + System.Guid.NewGuid().ToString("N") + ".png");
-        File.WriteAllBytes(png, new Texture2D(4, 4).EncodeToPNG());
+        byte[] picked = Enumerable.Repeat(new byte[] { 40, 120, 200 }, 16).SelectMany(p => p).ToArray();
+        using (var file = File.Create(png))
+        {
+            new ImageWriter().WritePng(picked, 4, 4, StbImageWriteSharp.ColorComponents.RedGreenBlue, file);
+        }
         System.Environment.SetEnvironmentVariable("PICK_IMAGE", png);
         try
         {
@@ -119,7 +126,10 @@ public class AuthTests
             run.Until(() => GameRun.Managers.Login.IsSignedIn && GameRun.Managers.WsWrapper.IsConnectionOpen);
             var user = Store.Instance.FindUserByEmail("new@mail.example");
             Assert.Equal(("Neo", "UKR", "password1"), (user.ScreenName, user.Country, user.Password));
-            Assert.NotEqual("0", user.Photo);
+            var stored = ImageResult.FromMemory(File.ReadAllBytes(Path.Combine(Store.Instance.Options.UploadsPath, Path.GetFileName(user.Photo))), StbImageSharp.ColorComponents.RedGreenBlue);
+            Assert.Equal((4, 4), (stored.Width, stored.Height));
+            Assert.All(stored.Data.Zip(picked), p => Assert.InRange(p.First - p.Second, -8, 8));
+            run.Until(() => Object.FindObjectOfType<UserProfileMenu>().Avatar.CurrentSprite?.texture.width == 4, 5);
             var profile = GameRun.Managers.Preferences.UserProfile;
             Assert.Equal((user.Id, "Neo", "UKR"), (profile.Uid, profile.ScreenName, profile.Country));
             run.Until(() => !AuthScreen.activeSelf, 5);
