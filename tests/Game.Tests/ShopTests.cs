@@ -85,6 +85,7 @@ public class ShopTests
         using var run = NewRun(new ServerOptions { StoreReceiptPays = true });
         var user = SignIn(run);
         Host.Execute("send Canvas/Home/ShopButton Show");
+        Assert.Equal("55 RUB", Text("Canvas/Popups/Shop/Container/Coins/coins_pack_01/CostLabel"));
         Host.Execute("send Canvas/Popups/Shop/Container/Coins/coins_pack_01 PurchuseConsumableProduct");
         Host.RunFor(1);
         Assert.Equal((100, 0), (user.Coins, Store.Instance.Receipts.Count));

@@ -1,5 +1,9 @@
-// Stand-in for the store behind Unity IAP: a billing service that answers every purchase unpaid unless a test armed a payment.
+// Stand-in for the store behind Unity IAP: a billing service that prices products from its list (prices.csv) and answers every purchase unpaid unless a test armed a payment.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
@@ -15,10 +19,11 @@ namespace UnityEngine.Purchasing
         internal BillingStore(IStoreListener listener, IEnumerable<ProductDefinition> definitions)
         {
             _listener = listener;
+            Dictionary<string, ProductMetadata> prices = ReadPrices();
             var products = new List<Product>();
             foreach (ProductDefinition definition in definitions)
             {
-                products.Add(new Product(definition));
+                products.Add(new Product(definition, prices.GetValueOrDefault(definition.id) ?? new ProductMetadata(definition.id, 0m, string.Empty)));
             }
             this.products = new ProductCollection(products.ToArray());
         }
@@ -68,6 +73,22 @@ namespace UnityEngine.Purchasing
             {
                 Host.Enqueue(() => callback(true));
             }
+        }
+
+        // The store's price list: a header line, then product id, price and currency a line.
+        private static Dictionary<string, ProductMetadata> ReadPrices()
+        {
+            var prices = new Dictionary<string, ProductMetadata>();
+            using (StreamReader reader = new StreamReader(typeof(BillingStore).Assembly.GetManifestResourceStream("UnityEngine.Purchasing.prices.csv")))
+            {
+                string[] lines = reader.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+                foreach (string line in lines.Skip(1))
+                {
+                    string[] fields = line.Split(',');
+                    prices[fields[0]] = new ProductMetadata(fields[0], decimal.Parse(fields[1], CultureInfo.InvariantCulture), fields[2]);
+                }
+            }
+            return prices;
         }
 
         // Unity IAP's Google Play receipt: Payload holds a JSON string whose "json" member is the purchase data, itself a JSON string.

@@ -3,10 +3,10 @@ namespace UnityEngine.Purchasing
 {
     public class Product
     {
-        internal Product(ProductDefinition definition)
+        internal Product(ProductDefinition definition, ProductMetadata metadata)
         {
             this.definition = definition;
-            metadata = new ProductMetadata(definition.id);
+            this.metadata = metadata;
             availableToPurchase = true;
         }
 

@@ -1,14 +1,14 @@
-// Stand-in for Unity IAP's ProductMetadata: store texts and price; the stand-in store has no price list, so they are plain.
+// Stand-in for Unity IAP's ProductMetadata: the store's price and currency of a product; its texts are plain.
 namespace UnityEngine.Purchasing
 {
     public class ProductMetadata
     {
-        internal ProductMetadata(string title)
+        internal ProductMetadata(string title, decimal price, string currencyCode)
         {
             localizedTitle = title;
             localizedDescription = string.Empty;
-            isoCurrencyCode = string.Empty;
-            localizedPrice = 0m;
+            isoCurrencyCode = currencyCode;
+            localizedPrice = price;
         }
 
         public decimal localizedPrice { get; private set; }
