@@ -148,7 +148,8 @@ public static partial class Program
     }
 
     /// <summary>
-    /// The sign-up, sign-in and recover panels, hidden until MenuInitiator opens them.
+    /// The sign-up, sign-in and recover panels, hidden until MenuInitiator opens them; sign-up
+    /// open as LoginScreenAnimator starts, the valid/invalid marks off until a Validate call.
     /// </summary>
     private static AuthScreen BuildAuthScreen(GameObject canvas)
     {
@@ -168,6 +169,12 @@ public static partial class Program
         authScreen.CountryRegistration = country;
         animator.ChooseCountry = country.ListRoot;
         country.ListRoot.gameObject.SetActive(false);
+        animator.LoginContainer = Panel(authScreen.gameObject, "LoginContainer", false);
+        animator.RecoverContainer = Panel(authScreen.gameObject, "RecoverContainer", false);
+        foreach (var mark in new[] { "EmailValid", "EmailInvalid", "NameValid", "NameInvalid", "PasswordValid", "PasswordInvalid" })
+        {
+            Set(authScreen, mark, Panel(authScreen.gameObject, mark, false).gameObject);
+        }
 
         authScreen.gameObject.SetActive(false);
         return authScreen;

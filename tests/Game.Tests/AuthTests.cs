@@ -171,6 +171,7 @@ public class AuthTests
         var login = Child("LoginContainer");
         var registration = Child("RegistrationContainer");
         var recover = Child("RecoverContainer");
+        Assert.Equal((true, false, false), (registration.activeSelf, login.activeSelf, recover.activeSelf));
 
         Host.Execute($"send {Auth} ShowLogin");
         run.Until(() => login.activeSelf && !registration.activeSelf && !recover.activeSelf, 5);
@@ -192,6 +193,7 @@ public class AuthTests
             ("NameReistrationInput", "ValidateName", "EditingStartName", "NameValid", "NameInvalid", "1bad", "Good"),
             ("PasswordReistrationInput", "ValidatePass", "EditingStartPassword", "PasswordValid", "PasswordInvalid", "short", "longenough"),
         };
+        Assert.DoesNotContain(cases, c => Child(c.Item4).activeSelf || Child(c.Item5).activeSelf);
         foreach (var (field, validate, editing, valid, invalid, bad, good) in cases)
         {
             Host.Execute($"type {Auth}/{field} {bad}");
