@@ -361,6 +361,8 @@ public static partial class Program
         var audio = settings.AddComponent<AudioSetSettings>();
         audio.MusicSlider = Add<Slider>(settings, "MusicSlider");
         audio.SoundSlider = Add<Slider>(settings, "SoundSlider");
+        audio.MusicSlider.onValueChanged.AddListener(value => audio.SetMusicVolume());
+        audio.SoundSlider.onValueChanged.AddListener(value => audio.SetSoundVolume());
         var quality = Add<SetQualityIndex>(settings, "Quality");
         quality.OnButton = Add<Button>(quality.gameObject, "OnButton");
         quality.OffButton = Add<Button>(quality.gameObject, "OffButton");

@@ -206,10 +206,11 @@ public class MenuTests
         var audio = GameRun.Managers.Audio;
         bool music = audio.MusicEnabled;
 
-        Get<Slider>("Canvas/Home/Settings/MusicSlider").value = 0.25f;
-        Host.Execute("send Canvas/Home/Settings SetMusicVolume");
+        Host.Execute("type Canvas/Home/Settings/MusicSlider 0.25");
+        Host.Execute("type Canvas/Home/Settings/SoundSlider 0.5");
         Host.Execute("send Canvas/Home/MusicOnOff SwitchMusic");
-        Assert.Equal((0.25f, !music), (GameRun.Managers.Preferences.MusicVolume, GameRun.Managers.Preferences.MusicEnabled));
+        var preferences = GameRun.Managers.Preferences;
+        Assert.Equal((0.25f, 0.5f, !music), (preferences.MusicVolume, preferences.SoundVolume, preferences.MusicEnabled));
         Assert.Equal(music ? "soundOff" : "soundOn", Get<Image>("Canvas/Home/MusicOnOff/image").sprite.name);
 
         Host.Execute("send Canvas/Home/Settings/Quality On");
