@@ -456,7 +456,9 @@ public static partial class Program
 
     /// <summary>
     /// Country and avatar settings; the country list (ListRoot) slides in through its own
-    /// LoginScreenAnimator.
+    /// LoginScreenAnimator. The picker shares the settings' CountryImage and sits beside the
+    /// Container, so its Start (the default flag) runs at scene load, before the settings show the
+    /// user's.
     /// </summary>
     private static Popup BuildProfileSettings(GameObject parent, UserProfileMenu profile, SpriteDictionary flags, SpriteDictionary leagues)
     {
@@ -465,8 +467,9 @@ public static partial class Program
         settings.UserProfile = profile;
         settings.FlagsDictionary = flags;
         settings.LeaguesDict = leagues;
-        var country = Add<ChooseCountry>(settings.gameObject, "ChooseCountry");
+        var country = Add<ChooseCountry>(popup.gameObject, "ChooseCountry");
         country.FlagsDictionary = flags;
+        country.CountryImage = settings.CountryImage = Add<Image>(settings.gameObject, "CountryImage");
         country.LoginScreenAnimator = settings.gameObject.AddComponent<LoginScreenAnimator>();
         country.ListRoot = Panel(country.gameObject, "ListRoot", false);
         country.LoginScreenAnimator.ChooseCountry = country.ListRoot;

@@ -176,14 +176,16 @@ public class MenuTests
         try
         {
             using var run = new GameRun();
-            var user = SignIn(run);
+            var user = SignIn(run, u => u.Country = "USA");
             const string settings = "Canvas/Popups/Profile/Container/ProfileSettings";
+            const string country = "Canvas/Popups/Profile/ChooseCountry";
             Host.Execute("send " + Profile + "/ProfileSettingsButton Show");
-            Assert.Equal("RUS", Get<Image>(settings + "/CountryImage").sprite.name);
+            Host.RunFor(0.1f);
+            Assert.Equal("USA", Get<Image>(settings + "/CountryImage").sprite.name);
 
-            Host.Execute("send " + settings + "/ChooseCountry Show");
-            run.Until(() => Active(settings + "/ChooseCountry/ListRoot/DEU"), 5);
-            Host.Execute("send " + settings + "/ChooseCountry/ListRoot/DEU SetCountry");
+            Host.Execute("send " + country + " Show");
+            run.Until(() => Active(country + "/ListRoot/DEU"), 5);
+            Host.Execute("send " + country + "/ListRoot/DEU SetCountry");
             run.Until(() => user.Country == "DEU" && Get<Image>(settings + "/CountryImage").sprite.name == "DEU");
             Host.Execute("send " + settings + " PickPhoto");
             run.Until(() => user.Photo != "0");
