@@ -101,16 +101,22 @@ public static partial class Program
     }
 
     /// <summary>
-    /// A loading screen: a root object that survives the scene change, hidden until LounchLoading;
-    /// its Animator's "show" clip ends with the LoadingGamePlay event.
+    /// A loading screen: a root object that survives the scene change, hidden until LounchLoading.
+    /// Its Animator's "show" clip runs the progress to 100, loads the scene (LoadingGamePlay), then
+    /// calls HideLoadingScreen; the "hide" clip ends with OnHideLoadingScreenComplete.
     /// </summary>
     private static LoadingScreenLogic LoadingScreen(string name)
     {
         var screen = Node(name).AddComponent<LoadingScreenLogic>();
         var animator = screen.gameObject.AddComponent<Animator>();
-        var show = new AnimationClip { name = "show", length = 1f };
+        var show = new AnimationClip { name = "show" };
+        show.SetCurve("", typeof(LoadingScreenLogic), "ProgressBarValue", AnimationCurve.Linear(0f, 0f, 1f, 100f));
         show.AddEvent(new AnimationEvent { time = 1f, functionName = "LoadingGamePlay" });
+        show.AddEvent(new AnimationEvent { time = 1.5f, functionName = "HideLoadingScreen" });
         animator.AddClip("show", show);
+        var hide = new AnimationClip { name = "hide" };
+        hide.AddEvent(new AnimationEvent { time = 0.5f, functionName = "OnHideLoadingScreenComplete" });
+        animator.AddClip("hide", hide);
         screen.gameObject.SetActive(false);
         return screen;
     }

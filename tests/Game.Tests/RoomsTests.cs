@@ -78,6 +78,7 @@ public class RoomsTests
         run.Until(() => seats.All(seat => seat.ScreenName.text != ""));
         Assert.Contains("Rita", seats.Select(seat => seat.ScreenName.text));
         run.Until(() => SceneManager.GetActiveScene().name == "game play", 30f);
+        run.Until(() => GameObject.Find("LoadingScreen") == null);
         Assert.True(Store.Instance.FindGame(GameRun.Managers.Preferences.GameId).Short);
     }
 

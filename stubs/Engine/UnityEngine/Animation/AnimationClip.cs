@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// A clip's length is the latest curve key or event time unless set; the setter is a stand-in seam for clips that the
-    /// start registers without curves (e.g. a loading screen's "show" that ends by an event).
+    /// start registers without curves (e.g. the podium's clips, which only take time).
     /// </summary>
     public sealed class AnimationClip : Object
     {
