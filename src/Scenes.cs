@@ -10,6 +10,7 @@ using UnityEngine.UI;
 public static partial class Program
 {
     private static readonly string[] SeatNames = { "Bot", "Left", "Top", "Right" };
+    private static readonly string[] SmileCodenames = { "smile_happy", "smile_sad" };
 
     private static void RegisterGamePlay()
     {
@@ -165,6 +166,8 @@ public static partial class Program
         player.Timer = Add<FilledTimer>(player.gameObject, "Timer");
         player.TouchAvatar = Add<TouchAvatarPanel>(player.gameObject, "TouchAvatar");
         player.TouchAvatar.gameObject.AddComponent<Animator>();
+        player.BalloonSmileAnimator = Add<BalloonSmileAnimator>(player.gameObject, "BalloonSmileAnimator");
+        player.BalloonSmileAnimator.Smiles = Sprites(player.BalloonSmileAnimator.gameObject, "Smiles", SmileCodenames);
         return player;
     }
 
@@ -248,7 +251,9 @@ public static partial class Program
         chat.PhrasesTab.PhrasePrefab = phrase;
         chat.PhrasesTab.TabSwitcher = chat.PhrasesTab.gameObject.AddComponent<ChatTabSwitcher>();
         chat.SmilesTab = Add<SmilesChatTab>(chat.gameObject, "SmilesChatTab");
-        chat.SmilesTab.SmilePrefab = UiPrefab<PhraseView>("GamePlay/Smile").gameObject;
+        var smile = UiPrefab<PhraseView>("GamePlay/Smile");
+        smile.Smiles = Sprites(smile.gameObject, "Smiles", SmileCodenames);
+        chat.SmilesTab.SmilePrefab = smile.gameObject;
         chat.SmilesTab.gameObject.AddComponent<ChatTabSwitcher>();
         chat.PodarkiTab = Add<GiftChatTab>(chat.gameObject, "PodarkiChatTab");
         chat.PodarkiTab.PhrasePrefab = phrase;

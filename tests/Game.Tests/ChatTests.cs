@@ -26,6 +26,11 @@ public class ChatTests
         run.Until(() => balloon.TextMesh2.text.Trim() == "Привет");
         Assert.Equal(game.Players[1].UserItem.ScreenName + ":", balloon.TextMesh1.text);
 
+        Host.Execute("send Game/ChatView/SmilesChatTab/Grid1/Smile(Clone) OnClick");
+        var smile = game.Players[0].BalloonSmileAnimator;
+        run.Until(() => smile.Smile.sprite != null);
+        Assert.Equal("smile_happy", smile.Smile.sprite.name);
+
         Store.Instance.FindUser(game.Players[0].UserItem.Uid).Coins = 0;
         var rose = GameRun.Managers.ProductList.ProductList.Podarki.First(p => p.codename == "gift_rose");
         game.SendChatMessage(rose, game.Players[2].UserItem.Position);
