@@ -309,7 +309,7 @@ public static partial class Program
         popups.popups.Add(BuildBoosters(popups.gameObject, profile));
         popups.popups.Add(BuildTablesAndDecks(popups.gameObject));
         popups.popups.Add(BuildShop(popups.gameObject));
-        popups.popups.Add(BuildOtherUserProfile(popups.gameObject, flags, leagues, achivment));
+        popups.popups.Add(BuildOtherUserProfile(popups.gameObject, flags, leagues, achivment, description));
     }
 
     private static UserProfileMenu BuildUserProfile(GameObject screen, SpriteDictionary flags, SpriteDictionary leagues,
@@ -318,20 +318,14 @@ public static partial class Program
         var mover = screen.AddComponent<ProfileMover>();
         mover.Container = (RectTransform)screen.transform;
         var profile = screen.AddComponent<UserProfileMenu>();
+        profile.Avatar = Add<SpriteNormalizer>(screen, "Avatar");
         profile.FlagsDict = flags;
         profile.LeaguesDict = leagues;
         profile.AchivmentPrefab = achivment;
         profile.AchivmentDescription = description;
         profile.PromoSeries = PromoSeriesOf(screen, "PromoSeries");
         profile.BoosterIcons = Row<Image>(screen, "BoosterSlot", 3);
-        profile.PointsChangeGO = Node("PointsChangeGO", screen);
-        profile.PointsChange = Add<TextMeshProUGUI>(profile.PointsChangeGO, "PointsChange");
-        profile.PointsChangeBackground = Add<Image>(profile.PointsChangeGO, "PointsChangeBackground");
-        profile.Progress = Rect(screen, "Progress");
-        profile.Progress.sizeDelta = new Vector2(420f, 20f);
-        profile.OldProgress = Rect(profile.Progress.gameObject, "OldProgress");
-        profile.NewProgress = Rect(profile.Progress.gameObject, "NewProgress");
-        profile.Division = Add<TextMeshProUGUI>(profile.Progress.gameObject, "Division");
+        PointsViews(profile, screen);
         profile.CoinsMini = Add<TextMeshProUGUI>(screen, "CoinsMini");
         profile.ChipsMini = Add<TextMeshProUGUI>(screen, "ChipsMini");
         var coin = UiPrefab<Image>("MainMenu/Currency").gameObject;
@@ -340,6 +334,24 @@ public static partial class Program
         PopupButton(screen, "ProfileSettingsButton", PopupType.Profile);
         PopupButton(screen, "BoostersButton", PopupType.VirtualProductInfo);
         return profile;
+    }
+
+    /// <summary>
+    /// A profile card's points change (PointsChange and its background under PointsChangeGO) and
+    /// division bar (OldProgress, NewProgress and Division under Progress), set by field name.
+    /// </summary>
+    private static void PointsViews(Component card, GameObject parent)
+    {
+        var change = Node("PointsChangeGO", parent);
+        Set(card, "PointsChangeGO", change);
+        Set(card, "PointsChange", Add<TextMeshProUGUI>(change, "PointsChange"));
+        Set(card, "PointsChangeBackground", Add<Image>(change, "PointsChangeBackground"));
+        var progress = Rect(parent, "Progress");
+        progress.sizeDelta = new Vector2(420f, 20f);
+        Set(card, "Progress", progress);
+        Set(card, "OldProgress", Rect(progress.gameObject, "OldProgress"));
+        Set(card, "NewProgress", Rect(progress.gameObject, "NewProgress"));
+        Set(card, "Division", Add<TextMeshProUGUI>(progress.gameObject, "Division"));
     }
 
     private static RechargeButton RechargeOf(GameObject parent, string name, UserProfileMenu profile, GameObject coin)
@@ -575,18 +587,35 @@ public static partial class Program
         return tab;
     }
 
-    private static Popup BuildOtherUserProfile(GameObject parent, SpriteDictionary flags, SpriteDictionary leagues, GameObject achivment)
+    /// <summary>
+    /// The other player's profile popup of both scenes, every view under its Container: the points
+    /// views nested as on the own card, the arrow in its container, each other view named after its
+    /// field. Its Avatar is not the scene's only one (the own card builds its own), so the filler
+    /// gives no other avatar field this one.
+    /// </summary>
+    private static Popup BuildOtherUserProfile(GameObject parent, SpriteDictionary flags, SpriteDictionary leagues, GameObject achivment,
+        AchivmentDescription description)
     {
         var popup = AddPopup<OtherUserProfile>(parent, PopupType.OtherUserProfile);
         var content = popup.Container.gameObject;
         popup.FlagsDict = flags;
         popup.LeaguesDict = leagues;
         popup.AchivmentPrefab = achivment;
+        popup.AchivmentDescription = description;
         popup.PromoSeries = PromoSeriesOf(content, "PromoSeries");
         popup.BoosterIcons = Row<Image>(content, "BoosterSlot", 3);
-        popup.ScreenNameMini = Add<TextMeshProUGUI>(content, "ScreenNameMini");
-        popup.RatingMini = Add<TextMeshProUGUI>(content, "RatingMini");
-        popup.CountryMini = Add<Image>(content, "CountryMini");
+        PointsViews(popup, content);
+        popup.ProfileArrowContainer = Node("ProfileArrowContainer", content);
+        popup.ProfileArrow = Rect(popup.ProfileArrowContainer, "ProfileArrow");
+        foreach (var field in typeof(OtherUserProfile).GetFields())
+        {
+            var type = field.FieldType;
+            if (field.GetValue(popup) == null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            {
+                var view = Node(field.Name, content);
+                field.SetValue(popup, type == typeof(GameObject) ? view : type == typeof(RectTransform) ? view.transform : view.AddComponent(type));
+            }
+        }
         return popup;
     }
 

@@ -79,6 +79,7 @@ public class MenuTests
         run.Until(() => Text("Canvas/Popups/OtherUserProfile/Container/ScreenNameMini") == "Anna");
         Host.RunFor(0.3f);
         Host.Execute("send Canvas/Popups/OtherUserProfile Hide");
+        run.Until(() => Find("Canvas/Popups/OtherUserProfile").GetComponentsInChildren<Transform>().Length == 1);
         Host.Execute("send Canvas HallOfFameToProfile");
         run.Until(() => !Find("Canvas/HallOfFame").activeSelf);
         Host.RunFor(0.2f);
