@@ -590,8 +590,8 @@ public static partial class Program
     /// <summary>
     /// The other player's profile popup of both scenes, every view under its Container: the points
     /// views nested as on the own card, the arrow in its container, each other view named after its
-    /// field. Its Avatar is not the scene's only one (the own card builds its own), so the filler
-    /// gives no other avatar field this one.
+    /// field. Its Avatar is not the scene's only one (the own card and the seats build theirs), so
+    /// the filler gives no other avatar field this one.
     /// </summary>
     private static Popup BuildOtherUserProfile(GameObject parent, SpriteDictionary flags, SpriteDictionary leagues, GameObject achivment,
         AchivmentDescription description)

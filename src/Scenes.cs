@@ -96,7 +96,9 @@ public static partial class Program
 
         var popups = BuildPopups(canvas, new[] { PopupType.SaveScoreListSuccess, PopupType.EatGameDescription,
             PopupType.EatGameSuccess });
-        popups.popups.Add(AddPopup<OtherUserProfile>(popups.gameObject, PopupType.OtherUserProfile));
+        var dictionaries = Node("Dictionaries", canvas);
+        popups.popups.Add(BuildOtherUserProfile(popups.gameObject, Sprites(dictionaries, "Flags", CountryCodes),
+            Sprites(dictionaries, "Leagues", LeagueSpriteNames()), AchivmentPrefab(), BuildAchivmentDescription(canvas)));
         var shop = AddPopup<PopupShop>(popups.gameObject, PopupType.Shop);
         shop.TabGroup = shop.gameObject.AddComponent<TabGroup>();
         shop.TabSwitchers = new[] { Add<TabSwitcher>(shop.gameObject, "Coins"), Add<TabSwitcher>(shop.gameObject, "Goods") };
@@ -156,6 +158,7 @@ public static partial class Program
     {
         var player = Add<PlayerView>(canvas, SeatNames[(int)anchor]);
         player.Anchor = anchor;
+        player.Avatar = Add<SpriteNormalizer>(player.gameObject, "Avatar");
         player.Hand = Add<PlayerHand>(player.gameObject, "Hand");
         player.Hand.Anchor = anchor;
         player.Hand.IsMainHand = anchor == Anchor.Bot;

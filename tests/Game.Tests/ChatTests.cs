@@ -42,8 +42,16 @@ public class ChatTests
     {
         using var run = GamePlayTests.EnterGame(new ServerOptions { TurnTimeout = TimeSpan.FromSeconds(60) });
         var profile = (OtherUserProfile)PopupController.instance.GetPopup(PopupType.OtherUserProfile);
+        lock (Store.Instance.Lock)
+        {
+            Store.Instance.FindUser(JokerGame.Instance.Players[2].UserItem.Uid).Medals.Add(new Medal { Codename = "first_win", MedalSize = 1 });
+        }
         Host.Execute("send Game/Top/TouchAvatar OpenProfile");
         Assert.True(profile.IsOpen);
         run.Until(() => profile.ScreenNameMini.text == JokerGame.Instance.Players[2].UserItem.ScreenName);
+        Assert.Equal(1, profile.AchivmentsProfileRoot.childCount);
+        Host.RunFor(0.3f);
+        Host.Execute("send Game/Popups/OtherUserProfile Hide");
+        run.Until(() => profile.GetComponentsInChildren<Transform>().Length == 1);
     }
 }
