@@ -122,13 +122,15 @@ public static partial class Program
     }
 
     /// <summary>
-    /// A UI prefab that holds a T, kept at a Resources path as the project's prefab files are.
+    /// A UI prefab that holds a T, kept at a Resources path as the project's prefab files are;
+    /// setup sets the T's fields before the filler fills the rest.
     /// </summary>
-    private static T UiPrefab<T>(string path) where T : Component
+    private static T UiPrefab<T>(string path, Action<T> setup = null) where T : Component
     {
         var prefab = Host.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
         prefab.AddComponent<RectTransform>();
         var component = prefab.AddComponent<T>();
+        setup?.Invoke(component);
         Host.RegisterPrefab(path, prefab);
         return component;
     }

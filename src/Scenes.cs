@@ -254,9 +254,8 @@ public static partial class Program
         chat.PhrasesTab.PhrasePrefab = phrase;
         chat.PhrasesTab.TabSwitcher = chat.PhrasesTab.gameObject.AddComponent<ChatTabSwitcher>();
         chat.SmilesTab = Add<SmilesChatTab>(chat.gameObject, "SmilesChatTab");
-        var smile = UiPrefab<PhraseView>("GamePlay/Smile");
-        smile.Smiles = Sprites(smile.gameObject, "Smiles", SmileCodenames);
-        chat.SmilesTab.SmilePrefab = smile.gameObject;
+        chat.SmilesTab.SmilePrefab = UiPrefab<PhraseView>("GamePlay/Smile",
+            smile => smile.Smiles = Sprites(smile.gameObject, "Smiles", SmileCodenames)).gameObject;
         chat.SmilesTab.gameObject.AddComponent<ChatTabSwitcher>();
         chat.PodarkiTab = Add<GiftChatTab>(chat.gameObject, "PodarkiChatTab");
         chat.PodarkiTab.PhrasePrefab = phrase;
