@@ -101,28 +101,36 @@ public static partial class Program
     }
 
     /// <summary>
-    /// A loading screen: a root object that survives the scene change, hidden until LounchLoading;
-    /// its Animator's "show" clip ends with the LoadingGamePlay event.
+    /// A loading screen: a root object that survives the scene change, hidden until LounchLoading.
+    /// Its Animator's "show" clip runs the progress to 100, loads the scene (LoadingGamePlay), then
+    /// calls HideLoadingScreen; the "hide" clip ends with OnHideLoadingScreenComplete.
     /// </summary>
     private static LoadingScreenLogic LoadingScreen(string name)
     {
         var screen = Node(name).AddComponent<LoadingScreenLogic>();
         var animator = screen.gameObject.AddComponent<Animator>();
-        var show = new AnimationClip { name = "show", length = 1f };
+        var show = new AnimationClip { name = "show" };
+        show.SetCurve("", typeof(LoadingScreenLogic), "ProgressBarValue", AnimationCurve.Linear(0f, 0f, 1f, 100f));
         show.AddEvent(new AnimationEvent { time = 1f, functionName = "LoadingGamePlay" });
+        show.AddEvent(new AnimationEvent { time = 1.5f, functionName = "HideLoadingScreen" });
         animator.AddClip("show", show);
+        var hide = new AnimationClip { name = "hide" };
+        hide.AddEvent(new AnimationEvent { time = 0.5f, functionName = "OnHideLoadingScreenComplete" });
+        animator.AddClip("hide", hide);
         screen.gameObject.SetActive(false);
         return screen;
     }
 
     /// <summary>
-    /// A UI prefab that holds a T, kept at a Resources path as the project's prefab files are.
+    /// A UI prefab that holds a T, kept at a Resources path as the project's prefab files are;
+    /// setup sets the T's fields before the filler fills the rest.
     /// </summary>
-    private static T UiPrefab<T>(string path) where T : Component
+    private static T UiPrefab<T>(string path, Action<T> setup = null) where T : Component
     {
         var prefab = Host.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
         prefab.AddComponent<RectTransform>();
         var component = prefab.AddComponent<T>();
+        setup?.Invoke(component);
         Host.RegisterPrefab(path, prefab);
         return component;
     }
@@ -148,7 +156,8 @@ public static partial class Program
     }
 
     /// <summary>
-    /// The sign-up, sign-in and recover panels, hidden until MenuInitiator opens them.
+    /// The sign-up, sign-in and recover panels, hidden until MenuInitiator opens them; sign-up
+    /// open as LoginScreenAnimator starts, the valid/invalid marks off until a Validate call.
     /// </summary>
     private static AuthScreen BuildAuthScreen(GameObject canvas)
     {
@@ -168,6 +177,12 @@ public static partial class Program
         authScreen.CountryRegistration = country;
         animator.ChooseCountry = country.ListRoot;
         country.ListRoot.gameObject.SetActive(false);
+        animator.LoginContainer = Panel(authScreen.gameObject, "LoginContainer", false);
+        animator.RecoverContainer = Panel(authScreen.gameObject, "RecoverContainer", false);
+        foreach (var mark in new[] { "EmailValid", "EmailInvalid", "NameValid", "NameInvalid", "PasswordValid", "PasswordInvalid" })
+        {
+            Set(authScreen, mark, Panel(authScreen.gameObject, mark, false).gameObject);
+        }
 
         authScreen.gameObject.SetActive(false);
         return authScreen;
@@ -296,7 +311,7 @@ public static partial class Program
         popups.popups.Add(BuildBoosters(popups.gameObject, profile));
         popups.popups.Add(BuildTablesAndDecks(popups.gameObject));
         popups.popups.Add(BuildShop(popups.gameObject));
-        popups.popups.Add(BuildOtherUserProfile(popups.gameObject, flags, leagues, achivment));
+        popups.popups.Add(BuildOtherUserProfile(popups.gameObject, flags, leagues, achivment, description));
     }
 
     private static UserProfileMenu BuildUserProfile(GameObject screen, SpriteDictionary flags, SpriteDictionary leagues,
@@ -305,20 +320,14 @@ public static partial class Program
         var mover = screen.AddComponent<ProfileMover>();
         mover.Container = (RectTransform)screen.transform;
         var profile = screen.AddComponent<UserProfileMenu>();
+        profile.Avatar = Add<SpriteNormalizer>(screen, "Avatar");
         profile.FlagsDict = flags;
         profile.LeaguesDict = leagues;
         profile.AchivmentPrefab = achivment;
         profile.AchivmentDescription = description;
         profile.PromoSeries = PromoSeriesOf(screen, "PromoSeries");
         profile.BoosterIcons = Row<Image>(screen, "BoosterSlot", 3);
-        profile.PointsChangeGO = Node("PointsChangeGO", screen);
-        profile.PointsChange = Add<TextMeshProUGUI>(profile.PointsChangeGO, "PointsChange");
-        profile.PointsChangeBackground = Add<Image>(profile.PointsChangeGO, "PointsChangeBackground");
-        profile.Progress = Rect(screen, "Progress");
-        profile.Progress.sizeDelta = new Vector2(420f, 20f);
-        profile.OldProgress = Rect(profile.Progress.gameObject, "OldProgress");
-        profile.NewProgress = Rect(profile.Progress.gameObject, "NewProgress");
-        profile.Division = Add<TextMeshProUGUI>(profile.Progress.gameObject, "Division");
+        PointsViews(profile, screen);
         profile.CoinsMini = Add<TextMeshProUGUI>(screen, "CoinsMini");
         profile.ChipsMini = Add<TextMeshProUGUI>(screen, "ChipsMini");
         var coin = UiPrefab<Image>("MainMenu/Currency").gameObject;
@@ -327,6 +336,24 @@ public static partial class Program
         PopupButton(screen, "ProfileSettingsButton", PopupType.Profile);
         PopupButton(screen, "BoostersButton", PopupType.VirtualProductInfo);
         return profile;
+    }
+
+    /// <summary>
+    /// A profile card's points change (PointsChange and its background under PointsChangeGO) and
+    /// division bar (OldProgress, NewProgress and Division under Progress), set by field name.
+    /// </summary>
+    private static void PointsViews(Component card, GameObject parent)
+    {
+        var change = Node("PointsChangeGO", parent);
+        Set(card, "PointsChangeGO", change);
+        Set(card, "PointsChange", Add<TextMeshProUGUI>(change, "PointsChange"));
+        Set(card, "PointsChangeBackground", Add<Image>(change, "PointsChangeBackground"));
+        var progress = Rect(parent, "Progress");
+        progress.sizeDelta = new Vector2(420f, 20f);
+        Set(card, "Progress", progress);
+        Set(card, "OldProgress", Rect(progress.gameObject, "OldProgress"));
+        Set(card, "NewProgress", Rect(progress.gameObject, "NewProgress"));
+        Set(card, "Division", Add<TextMeshProUGUI>(progress.gameObject, "Division"));
     }
 
     private static RechargeButton RechargeOf(GameObject parent, string name, UserProfileMenu profile, GameObject coin)
@@ -354,6 +381,8 @@ public static partial class Program
         var audio = settings.AddComponent<AudioSetSettings>();
         audio.MusicSlider = Add<Slider>(settings, "MusicSlider");
         audio.SoundSlider = Add<Slider>(settings, "SoundSlider");
+        audio.MusicSlider.onValueChanged.AddListener(value => audio.SetMusicVolume());
+        audio.SoundSlider.onValueChanged.AddListener(value => audio.SetSoundVolume());
         var quality = Add<SetQualityIndex>(settings, "Quality");
         quality.OnButton = Add<Button>(quality.gameObject, "OnButton");
         quality.OffButton = Add<Button>(quality.gameObject, "OffButton");
@@ -447,7 +476,9 @@ public static partial class Program
 
     /// <summary>
     /// Country and avatar settings; the country list (ListRoot) slides in through its own
-    /// LoginScreenAnimator.
+    /// LoginScreenAnimator. The picker shares the settings' CountryImage and sits beside the
+    /// Container, so its Start (the default flag) runs at scene load, before the settings show the
+    /// user's.
     /// </summary>
     private static Popup BuildProfileSettings(GameObject parent, UserProfileMenu profile, SpriteDictionary flags, SpriteDictionary leagues)
     {
@@ -456,8 +487,9 @@ public static partial class Program
         settings.UserProfile = profile;
         settings.FlagsDictionary = flags;
         settings.LeaguesDict = leagues;
-        var country = Add<ChooseCountry>(settings.gameObject, "ChooseCountry");
+        var country = Add<ChooseCountry>(popup.gameObject, "ChooseCountry");
         country.FlagsDictionary = flags;
+        country.CountryImage = settings.CountryImage = Add<Image>(settings.gameObject, "CountryImage");
         country.LoginScreenAnimator = settings.gameObject.AddComponent<LoginScreenAnimator>();
         country.ListRoot = Panel(country.gameObject, "ListRoot", false);
         country.LoginScreenAnimator.ChooseCountry = country.ListRoot;
@@ -557,18 +589,35 @@ public static partial class Program
         return tab;
     }
 
-    private static Popup BuildOtherUserProfile(GameObject parent, SpriteDictionary flags, SpriteDictionary leagues, GameObject achivment)
+    /// <summary>
+    /// The other player's profile popup of both scenes, every view under its Container: the points
+    /// views nested as on the own card, the arrow in its container, each other view named after its
+    /// field. Its Avatar is not the scene's only one (the own card and the seats build theirs), so
+    /// the filler gives no other avatar field this one.
+    /// </summary>
+    private static Popup BuildOtherUserProfile(GameObject parent, SpriteDictionary flags, SpriteDictionary leagues, GameObject achivment,
+        AchivmentDescription description)
     {
         var popup = AddPopup<OtherUserProfile>(parent, PopupType.OtherUserProfile);
         var content = popup.Container.gameObject;
         popup.FlagsDict = flags;
         popup.LeaguesDict = leagues;
         popup.AchivmentPrefab = achivment;
+        popup.AchivmentDescription = description;
         popup.PromoSeries = PromoSeriesOf(content, "PromoSeries");
         popup.BoosterIcons = Row<Image>(content, "BoosterSlot", 3);
-        popup.ScreenNameMini = Add<TextMeshProUGUI>(content, "ScreenNameMini");
-        popup.RatingMini = Add<TextMeshProUGUI>(content, "RatingMini");
-        popup.CountryMini = Add<Image>(content, "CountryMini");
+        PointsViews(popup, content);
+        popup.ProfileArrowContainer = Node("ProfileArrowContainer", content);
+        popup.ProfileArrow = Rect(popup.ProfileArrowContainer, "ProfileArrow");
+        foreach (var field in typeof(OtherUserProfile).GetFields())
+        {
+            var type = field.FieldType;
+            if (field.GetValue(popup) == null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            {
+                var view = Node(field.Name, content);
+                field.SetValue(popup, type == typeof(GameObject) ? view : type == typeof(RectTransform) ? view.transform : view.AddComponent(type));
+            }
+        }
         return popup;
     }
 

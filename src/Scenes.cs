@@ -10,6 +10,7 @@ using UnityEngine.UI;
 public static partial class Program
 {
     private static readonly string[] SeatNames = { "Bot", "Left", "Top", "Right" };
+    private static readonly string[] SmileCodenames = { "smile_happy", "smile_sad" };
 
     private static void RegisterGamePlay()
     {
@@ -95,7 +96,9 @@ public static partial class Program
 
         var popups = BuildPopups(canvas, new[] { PopupType.SaveScoreListSuccess, PopupType.EatGameDescription,
             PopupType.EatGameSuccess });
-        popups.popups.Add(AddPopup<OtherUserProfile>(popups.gameObject, PopupType.OtherUserProfile));
+        var dictionaries = Node("Dictionaries", canvas);
+        popups.popups.Add(BuildOtherUserProfile(popups.gameObject, Sprites(dictionaries, "Flags", CountryCodes),
+            Sprites(dictionaries, "Leagues", LeagueSpriteNames()), AchivmentPrefab(), BuildAchivmentDescription(canvas)));
         var shop = AddPopup<PopupShop>(popups.gameObject, PopupType.Shop);
         shop.TabGroup = shop.gameObject.AddComponent<TabGroup>();
         shop.TabSwitchers = new[] { Add<TabSwitcher>(shop.gameObject, "Coins"), Add<TabSwitcher>(shop.gameObject, "Goods") };
@@ -155,6 +158,7 @@ public static partial class Program
     {
         var player = Add<PlayerView>(canvas, SeatNames[(int)anchor]);
         player.Anchor = anchor;
+        player.Avatar = Add<SpriteNormalizer>(player.gameObject, "Avatar");
         player.Hand = Add<PlayerHand>(player.gameObject, "Hand");
         player.Hand.Anchor = anchor;
         player.Hand.IsMainHand = anchor == Anchor.Bot;
@@ -169,6 +173,8 @@ public static partial class Program
         player.Timer = Add<FilledTimer>(player.gameObject, "Timer");
         player.TouchAvatar = Add<TouchAvatarPanel>(player.gameObject, "TouchAvatar");
         player.TouchAvatar.gameObject.AddComponent<Animator>();
+        player.BalloonSmileAnimator = Add<BalloonSmileAnimator>(player.gameObject, "BalloonSmileAnimator");
+        player.BalloonSmileAnimator.Smiles = Sprites(player.BalloonSmileAnimator.gameObject, "Smiles", SmileCodenames);
         return player;
     }
 
@@ -252,7 +258,8 @@ public static partial class Program
         chat.PhrasesTab.PhrasePrefab = phrase;
         chat.PhrasesTab.TabSwitcher = chat.PhrasesTab.gameObject.AddComponent<ChatTabSwitcher>();
         chat.SmilesTab = Add<SmilesChatTab>(chat.gameObject, "SmilesChatTab");
-        chat.SmilesTab.SmilePrefab = UiPrefab<PhraseView>("GamePlay/Smile").gameObject;
+        chat.SmilesTab.SmilePrefab = UiPrefab<PhraseView>("GamePlay/Smile",
+            smile => smile.Smiles = Sprites(smile.gameObject, "Smiles", SmileCodenames)).gameObject;
         chat.SmilesTab.gameObject.AddComponent<ChatTabSwitcher>();
         chat.PodarkiTab = Add<GiftChatTab>(chat.gameObject, "PodarkiChatTab");
         chat.PodarkiTab.PhrasePrefab = phrase;

@@ -26,6 +26,11 @@ public class ChatTests
         run.Until(() => balloon.TextMesh2.text.Trim() == "Привет");
         Assert.Equal(game.Players[1].UserItem.ScreenName + ":", balloon.TextMesh1.text);
 
+        Host.Execute("send Game/ChatView/SmilesChatTab/Grid1/Smile(Clone) OnClick");
+        var smile = game.Players[0].BalloonSmileAnimator;
+        run.Until(() => smile.Smile.sprite != null);
+        Assert.Equal("smile_happy", smile.Smile.sprite.name);
+
         Store.Instance.FindUser(game.Players[0].UserItem.Uid).Coins = 0;
         var rose = GameRun.Managers.ProductList.ProductList.Podarki.First(p => p.codename == "gift_rose");
         game.SendChatMessage(rose, game.Players[2].UserItem.Position);
@@ -37,8 +42,16 @@ public class ChatTests
     {
         using var run = GamePlayTests.EnterGame(new ServerOptions { TurnTimeout = TimeSpan.FromSeconds(60) });
         var profile = (OtherUserProfile)PopupController.instance.GetPopup(PopupType.OtherUserProfile);
+        lock (Store.Instance.Lock)
+        {
+            Store.Instance.FindUser(JokerGame.Instance.Players[2].UserItem.Uid).Medals.Add(new Medal { Codename = "first_win", MedalSize = 1 });
+        }
         Host.Execute("send Game/Top/TouchAvatar OpenProfile");
         Assert.True(profile.IsOpen);
         run.Until(() => profile.ScreenNameMini.text == JokerGame.Instance.Players[2].UserItem.ScreenName);
+        Assert.Equal(1, profile.AchivmentsProfileRoot.childCount);
+        Host.RunFor(0.3f);
+        Host.Execute("send Game/Popups/OtherUserProfile Hide");
+        run.Until(() => profile.GetComponentsInChildren<Transform>().Length == 1);
     }
 }

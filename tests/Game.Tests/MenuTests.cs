@@ -79,6 +79,7 @@ public class MenuTests
         run.Until(() => Text("Canvas/Popups/OtherUserProfile/Container/ScreenNameMini") == "Anna");
         Host.RunFor(0.3f);
         Host.Execute("send Canvas/Popups/OtherUserProfile Hide");
+        run.Until(() => Find("Canvas/Popups/OtherUserProfile").GetComponentsInChildren<Transform>().Length == 1);
         Host.Execute("send Canvas HallOfFameToProfile");
         run.Until(() => !Find("Canvas/HallOfFame").activeSelf);
         Host.RunFor(0.2f);
@@ -176,14 +177,16 @@ public class MenuTests
         try
         {
             using var run = new GameRun();
-            var user = SignIn(run);
+            var user = SignIn(run, u => u.Country = "USA");
             const string settings = "Canvas/Popups/Profile/Container/ProfileSettings";
+            const string country = "Canvas/Popups/Profile/ChooseCountry";
             Host.Execute("send " + Profile + "/ProfileSettingsButton Show");
-            Assert.Equal("RUS", Get<Image>(settings + "/CountryImage").sprite.name);
+            Host.RunFor(0.1f);
+            Assert.Equal("USA", Get<Image>(settings + "/CountryImage").sprite.name);
 
-            Host.Execute("send " + settings + "/ChooseCountry Show");
-            run.Until(() => Active(settings + "/ChooseCountry/ListRoot/DEU"), 5);
-            Host.Execute("send " + settings + "/ChooseCountry/ListRoot/DEU SetCountry");
+            Host.Execute("send " + country + " Show");
+            run.Until(() => Active(country + "/ListRoot/DEU"), 5);
+            Host.Execute("send " + country + "/ListRoot/DEU SetCountry");
             run.Until(() => user.Country == "DEU" && Get<Image>(settings + "/CountryImage").sprite.name == "DEU");
             Host.Execute("send " + settings + " PickPhoto");
             run.Until(() => user.Photo != "0");
@@ -206,10 +209,11 @@ public class MenuTests
         var audio = GameRun.Managers.Audio;
         bool music = audio.MusicEnabled;
 
-        Get<Slider>("Canvas/Home/Settings/MusicSlider").value = 0.25f;
-        Host.Execute("send Canvas/Home/Settings SetMusicVolume");
+        Host.Execute("type Canvas/Home/Settings/MusicSlider 0.25");
+        Host.Execute("type Canvas/Home/Settings/SoundSlider 0.5");
         Host.Execute("send Canvas/Home/MusicOnOff SwitchMusic");
-        Assert.Equal((0.25f, !music), (GameRun.Managers.Preferences.MusicVolume, GameRun.Managers.Preferences.MusicEnabled));
+        var preferences = GameRun.Managers.Preferences;
+        Assert.Equal((0.25f, 0.5f, !music), (preferences.MusicVolume, preferences.SoundVolume, preferences.MusicEnabled));
         Assert.Equal(music ? "soundOff" : "soundOn", Get<Image>("Canvas/Home/MusicOnOff/image").sprite.name);
 
         Host.Execute("send Canvas/Home/Settings/Quality On");
