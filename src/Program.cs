@@ -436,13 +436,11 @@ public static partial class Program
 
     private static GameObject HallOfFameItemPrefab(string name)
     {
-        var prefab = Host.NewPrefab(name);
-        prefab.AddComponent<RectTransform>();
-        var item = prefab.AddComponent<HallOfFameItemView>();
-        item.FlagsDict = Sprites(prefab, "Flags", CountryCodes);
-        item.PromoSeriesView = PromoSeriesOf(prefab, "PromoSeriesView");
-        Host.RegisterPrefab("MainMenu/" + name, prefab);
-        return prefab;
+        return UiPrefab<HallOfFameItemView>("MainMenu/" + name, item =>
+        {
+            item.FlagsDict = Sprites(item.gameObject, "Flags", CountryCodes);
+            item.PromoSeriesView = PromoSeriesOf(item.gameObject, "PromoSeriesView");
+        }).gameObject;
     }
 
     private static void BuildTop20(GameObject screen)
@@ -454,24 +452,20 @@ public static partial class Program
 
     private static GameObject Top20ItemPrefab(string name)
     {
-        var prefab = Host.NewPrefab(name);
-        prefab.AddComponent<RectTransform>();
-        var item = prefab.AddComponent<Top20ItemView>();
-        item.FlagsDict = Sprites(prefab, "Flags", CountryCodes);
-        item.LeaguesDict = Sprites(prefab, "Leagues", LeagueSpriteNames());
-        Host.RegisterPrefab("MainMenu/" + name, prefab);
-        return prefab;
+        return UiPrefab<Top20ItemView>("MainMenu/" + name, item =>
+        {
+            item.FlagsDict = Sprites(item.gameObject, "Flags", CountryCodes);
+            item.LeaguesDict = Sprites(item.gameObject, "Leagues", LeagueSpriteNames());
+        }).gameObject;
     }
 
     private static GameObject AchivmentPrefab()
     {
-        var prefab = Host.NewPrefab("Achivment");
-        prefab.AddComponent<RectTransform>();
-        var view = prefab.AddComponent<AchivmentView>();
-        view.Achivment = prefab.AddComponent<Image>();
-        view.AchivmentsDict = Sprites(prefab, "Medals", MedalCodenames);
-        Host.RegisterPrefab("MainMenu/Achivment", prefab);
-        return prefab;
+        return UiPrefab<AchivmentView>("MainMenu/Achivment", view =>
+        {
+            view.Achivment = view.gameObject.AddComponent<Image>();
+            view.AchivmentsDict = Sprites(view.gameObject, "Medals", MedalCodenames);
+        }).gameObject;
     }
 
     /// <summary>

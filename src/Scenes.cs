@@ -97,8 +97,9 @@ public static partial class Program
         var popups = BuildPopups(canvas, new[] { PopupType.SaveScoreListSuccess, PopupType.EatGameDescription,
             PopupType.EatGameSuccess });
         var dictionaries = Node("Dictionaries", canvas);
+        var achivment = AchivmentPrefab();
         popups.popups.Add(BuildOtherUserProfile(popups.gameObject, Sprites(dictionaries, "Flags", CountryCodes),
-            Sprites(dictionaries, "Leagues", LeagueSpriteNames()), AchivmentPrefab(), BuildAchivmentDescription(canvas)));
+            Sprites(dictionaries, "Leagues", LeagueSpriteNames()), achivment, BuildAchivmentDescription(canvas)));
         var shop = AddPopup<PopupShop>(popups.gameObject, PopupType.Shop);
         shop.TabGroup = shop.gameObject.AddComponent<TabGroup>();
         shop.TabSwitchers = new[] { Add<TabSwitcher>(shop.gameObject, "Coins"), Add<TabSwitcher>(shop.gameObject, "Goods") };
@@ -148,7 +149,7 @@ public static partial class Program
         game.StatusBar = Add<StatusBar>(canvas, "StatusBar");
         game.StatusBar.StatusMessagePrefab = UiPrefab<StatusBarMessage>("GamePlay/StatusMessage").gameObject;
 
-        game.Podium = BuildPodium(canvas, game);
+        game.Podium = BuildPodium(canvas, game, achivment);
         game.PodiumPromoStart = BuildPromo(canvas, "PodiumPromoStart", game);
         game.PodiumPromoWin = BuildPromo(canvas, "PodiumPromoWin", game);
         game.PodiumPromoLose = BuildPromo(canvas, "PodiumPromoLose", game);
@@ -272,7 +273,7 @@ public static partial class Program
         return chat;
     }
 
-    private static PodiumView BuildPodium(GameObject canvas, JokerGame game)
+    private static PodiumView BuildPodium(GameObject canvas, JokerGame game, GameObject achivment)
     {
         var podium = Add<PodiumView>(canvas, "PodiumView");
         podium.Animation = podium.gameObject.AddComponent<Animation>();
@@ -298,7 +299,7 @@ public static partial class Program
         podium.JumpLeagueNames = Row<TextMeshProUGUI>(podium.gameObject, "JumpLeagueName", 4);
         podium.JumpLeagues = Row<Image>(podium.gameObject, "JumpLeague", 4);
         podium.JumpArrows = Row<Image>(podium.gameObject, "JumpArrow", 4);
-        podium.AchivmentPrefab = AchivmentPrefab();
+        podium.AchivmentPrefab = achivment;
         podium.LadderItemPrefab = UiPrefab<PodiumLadderItem>("GamePlay/LadderItem").gameObject;
         podium.ScoreView = game.ScoreListView;
         podium.ChatView = game.ChatView;

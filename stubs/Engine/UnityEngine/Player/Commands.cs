@@ -178,21 +178,13 @@ namespace UnityEngine
         /// <summary>What show answers for the path that starts the arguments: inactive, or not found.</summary>
         private static string Missing(string args)
         {
-            string path = args.StartsWith("\"") && args.IndexOf('"', 1) > 0 ? args.Substring(1, args.IndexOf('"', 1) - 1) : args;
-            string[] words = path.Split(' ');
-            for (int n = words.Length; n >= 1; n--)
-            {
-                string prefix = string.Join(" ", words.Take(n));
-                if (SceneObjects.FindByPath(prefix, true) != null)
-                {
-                    return prefix + " is inactive";
-                }
-            }
-            return "not found: " + words[0];
+            return SplitPath(args, out _, out string rest, true)
+                ? args.Substring(0, args.Length - rest.Length).Trim().Trim('"') + " is inactive"
+                : "not found: " + args.Split(' ')[0];
         }
 
-        /// <summary>Splits "path rest": a quoted path, or the longest run of words that names an active object.</summary>
-        private static bool SplitPath(string args, out GameObject target, out string rest)
+        /// <summary>Splits "path rest": a quoted path, or the longest run of words that names an active object (or any, with includeInactive).</summary>
+        private static bool SplitPath(string args, out GameObject target, out string rest, bool includeInactive = false)
         {
             target = null;
             rest = "";
@@ -203,14 +195,14 @@ namespace UnityEngine
                 {
                     return false;
                 }
-                target = SceneObjects.FindByPath(args.Substring(1, close - 1), false);
+                target = SceneObjects.FindByPath(args.Substring(1, close - 1), includeInactive);
                 rest = args.Substring(close + 1).Trim();
                 return target != null;
             }
             string[] words = args.Split(' ');
             for (int n = words.Length; n >= 1; n--)
             {
-                GameObject found = SceneObjects.FindByPath(string.Join(" ", words.Take(n)), false);
+                GameObject found = SceneObjects.FindByPath(string.Join(" ", words.Take(n)), includeInactive);
                 if (found != null)
                 {
                     target = found;
