@@ -41,22 +41,27 @@ public static partial class Program
         menuAnimator.UserProfile = Panel(canvas, "UserProfile", true);
         menuAnimator.Home = Panel(canvas, "Home", true);
 
+        var dictionaries = Node("Dictionaries", canvas);
+        var flags = Sprites(dictionaries, "Flags", CountryCodes);
+        var leagues = Sprites(dictionaries, "Leagues", LeagueSpriteNames());
+
         var initiator = canvas.AddComponent<MenuInitiator>();
         initiator.MenuAnimator = menuAnimator;
-        initiator.AuthScreen = BuildAuthScreen(canvas).gameObject;
+        initiator.AuthScreen = BuildAuthScreen(canvas, flags).gameObject;
 
         var popups = BuildPopups(canvas, new[] { PopupType.LoginError01, PopupType.LoginError02, PopupType.LoginError03,
             PopupType.PasswordReset, PopupType.PasswordResetError01 });
 
-        BuildMenuScreens(canvas, menuAnimator, popups);
-        BuildGameMenus(canvas, menuAnimator, popups);
-        BuildDebugTools(canvas);
+        BuildMenuScreens(canvas, menuAnimator, popups, flags, leagues);
+        BuildGameMenus(canvas, menuAnimator, popups, flags, leagues);
+        BuildDebugTools(canvas, flags, leagues);
     }
 
     /// <summary>
     /// The rating game, rooms, resume and loading screens of the main menu.
     /// </summary>
-    private static void BuildGameMenus(GameObject canvas, MenuAnimator menuAnimator, PopupController popups)
+    private static void BuildGameMenus(GameObject canvas, MenuAnimator menuAnimator, PopupController popups, SpriteDictionary flags,
+        SpriteDictionary leagues)
     {
         canvas.AddComponent<MenuWebInterface>();
         var loadingScreen = LoadingScreen("LoadingScreen");
@@ -77,18 +82,18 @@ public static partial class Program
         var waiting = menuAnimator.PrepareGame.gameObject.AddComponent<RatingGameWaiting>();
         waiting.LoadingScreen = loadingScreen;
         waiting.LoadingScreenWithoutLoading = loadingScreenWithoutLoading;
-        waiting.UserItemViews = Row<WaitingItem>(waiting.gameObject, "Seat", 4);
+        waiting.UserItemViews = Seats<WaitingItem>(waiting.gameObject, flags, leagues);
 
         menuAnimator.RoomsWaiting = Panel(canvas, "RoomsWaiting", false);
         var roomView = menuAnimator.RoomsWaiting.gameObject.AddComponent<RoomView>();
         roomView.LoadingScreenWithoutLoading = loadingScreenWithoutLoading;
-        roomView.RoomViewItems = Row<RoomViewItem>(roomView.gameObject, "Seat", 4);
+        roomView.RoomViewItems = Seats<RoomViewItem>(roomView.gameObject, flags, leagues);
 
         menuAnimator.RoomsList = Panel(canvas, "RoomsList", false);
         var roomJoin = menuAnimator.RoomsList.gameObject.AddComponent<RoomJoin>();
         RulesTabs(roomJoin.gameObject, out roomJoin.ClassicTab, out roomJoin.YardTab, out roomJoin.NegativeTab);
         var roomItem = Add<RoomJoinItem>(roomJoin.gameObject, "RoomItem");
-        roomItem.Players = Row<UserItemAvatarView>(roomItem.gameObject, "Player", 4);
+        roomItem.Players = Seats<UserItemAvatarView>(roomItem.gameObject, flags, leagues, "Player");
         roomItem.gameObject.SetActive(false);
         roomJoin.RoomPrefab = roomItem.gameObject;
 
@@ -136,6 +141,21 @@ public static partial class Program
     }
 
     /// <summary>
+    /// Four seats of a waiting or room screen, showing flags and leagues from the scene's
+    /// dictionaries.
+    /// </summary>
+    private static T[] Seats<T>(GameObject parent, SpriteDictionary flags, SpriteDictionary leagues, string name = "Seat") where T : Component
+    {
+        var seats = Row<T>(parent, name, 4);
+        foreach (var seat in seats)
+        {
+            Set(seat, "FlagDictionary", flags);
+            Set(seat, "LeagueDictionary", leagues);
+        }
+        return seats;
+    }
+
+    /// <summary>
     /// Children name1..nameN, each with a T: the arrays the code indexes.
     /// </summary>
     private static T[] Row<T>(GameObject parent, string name, int count) where T : Component
@@ -159,7 +179,7 @@ public static partial class Program
     /// The sign-up, sign-in and recover panels, hidden until MenuInitiator opens them; sign-up
     /// open as LoginScreenAnimator starts, the valid/invalid marks off until a Validate call.
     /// </summary>
-    private static AuthScreen BuildAuthScreen(GameObject canvas)
+    private static AuthScreen BuildAuthScreen(GameObject canvas, SpriteDictionary flags)
     {
         var authScreen = Add<AuthScreen>(canvas, "AuthScreen");
         var animator = authScreen.gameObject.AddComponent<LoginScreenAnimator>();
@@ -167,8 +187,9 @@ public static partial class Program
 
         var country = Add<ChooseCountry>(authScreen.gameObject, "CountryRegistration");
         country.LoginScreenAnimator = animator;
+        country.FlagsDictionary = flags;
         country.ListRoot = Rect(country.gameObject, "ListRoot");
-        foreach (var code in new[] { "RUS", "UKR", "BLR", "KAZ", "USA", "DEU" })
+        foreach (var code in CountryCodes)
         {
             var item = Add<ChooseCountyItem>(country.ListRoot.gameObject, code);
             item.ChooseCountry = country;
@@ -286,11 +307,9 @@ public static partial class Program
     /// <summary>
     /// The profile, hall of fame, top 20, shop, settings and their popups in the main menu.
     /// </summary>
-    private static void BuildMenuScreens(GameObject canvas, MenuAnimator menuAnimator, PopupController popups)
+    private static void BuildMenuScreens(GameObject canvas, MenuAnimator menuAnimator, PopupController popups, SpriteDictionary flags,
+        SpriteDictionary leagues)
     {
-        var dictionaries = Node("Dictionaries", canvas);
-        var flags = Sprites(dictionaries, "Flags", CountryCodes);
-        var leagues = Sprites(dictionaries, "Leagues", LeagueSpriteNames());
         var achivment = AchivmentPrefab();
 
         var description = BuildAchivmentDescription(canvas);
@@ -662,11 +681,11 @@ public static partial class Program
     /// The developer tools beside the menu: the debug button bar, the API test panel, the debug
     /// rooms and the online mark.
     /// </summary>
-    private static void BuildDebugTools(GameObject canvas)
+    private static void BuildDebugTools(GameObject canvas, SpriteDictionary flags, SpriteDictionary leagues)
     {
         var apiTest = Add<ApiTestHttp>(canvas, "ApiTestHttp");
         apiTest.Screen = apiTest.gameObject;
-        apiTest.Rooms = BuildDebugRooms(canvas);
+        apiTest.Rooms = BuildDebugRooms(canvas, flags, leagues);
         Add<Button>(apiTest.gameObject, "Close").onClick.AddListener(() => apiTest.SetActive(false));
         apiTest.gameObject.SetActive(false);
 
@@ -680,11 +699,11 @@ public static partial class Program
     /// <summary>
     /// The Rooms panel: RoomList with its row template, and RoomWaiting, which a joined row opens.
     /// </summary>
-    private static GameObject BuildDebugRooms(GameObject canvas)
+    private static GameObject BuildDebugRooms(GameObject canvas, SpriteDictionary flags, SpriteDictionary leagues)
     {
         var rooms = Panel(canvas, "Rooms", false).gameObject;
         var waiting = Add<RoomWaiting>(rooms, "RoomWaiting");
-        waiting.UserItemViews = Row<WaitingItem>(waiting.gameObject, "Seat", 4);
+        waiting.UserItemViews = Seats<WaitingItem>(waiting.gameObject, flags, leagues);
         waiting.gameObject.SetActive(false);
 
         var list = Add<RoomList>(rooms, "RoomList");

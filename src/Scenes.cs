@@ -11,6 +11,9 @@ public static partial class Program
 {
     private static readonly string[] SeatNames = { "Bot", "Left", "Top", "Right" };
     private static readonly string[] SmileCodenames = { "smile_happy", "smile_sad" };
+    private static readonly string[] GiftCodenames = { "gift_rose", "gift_beer" };
+    private static readonly string[] TauntCodenames = { "izdevka_tomato" };
+    private static readonly Vector3[] AvatarPositions = { new Vector3(0f, -350f), new Vector3(-800f, 0f), new Vector3(0f, 350f), new Vector3(800f, 0f) };
 
     private static void RegisterGamePlay()
     {
@@ -97,9 +100,10 @@ public static partial class Program
         var popups = BuildPopups(canvas, new[] { PopupType.SaveScoreListSuccess, PopupType.EatGameDescription,
             PopupType.EatGameSuccess });
         var dictionaries = Node("Dictionaries", canvas);
+        var flags = Sprites(dictionaries, "Flags", CountryCodes);
+        var leagues = Sprites(dictionaries, "Leagues", LeagueSpriteNames());
         var achivment = AchivmentPrefab();
-        popups.popups.Add(BuildOtherUserProfile(popups.gameObject, Sprites(dictionaries, "Flags", CountryCodes),
-            Sprites(dictionaries, "Leagues", LeagueSpriteNames()), achivment, BuildAchivmentDescription(canvas)));
+        popups.popups.Add(BuildOtherUserProfile(popups.gameObject, flags, leagues, achivment, BuildAchivmentDescription(canvas)));
         var shop = AddPopup<PopupShop>(popups.gameObject, PopupType.Shop);
         shop.TabGroup = shop.gameObject.AddComponent<TabGroup>();
         shop.TabSwitchers = new[] { Add<TabSwitcher>(shop.gameObject, "Coins"), Add<TabSwitcher>(shop.gameObject, "Goods") };
@@ -114,9 +118,10 @@ public static partial class Program
         game.UserMissedBlock.ChatView = game.ChatView;
 
         game.Players = new PlayerView[4];
+        var message = UiPrefab<Image>("GamePlay/GiftMessage").gameObject;
         for (int i = 0; i < 4; i++)
         {
-            game.Players[i] = BuildPlayer(canvas, (Anchor)i);
+            game.Players[i] = BuildPlayer(canvas, (Anchor)i, leagues, message);
         }
 
         game.Deck = Add<Deck>(canvas, "Deck");
@@ -149,17 +154,25 @@ public static partial class Program
         game.StatusBar = Add<StatusBar>(canvas, "StatusBar");
         game.StatusBar.StatusMessagePrefab = UiPrefab<StatusBarMessage>("GamePlay/StatusMessage").gameObject;
 
-        game.Podium = BuildPodium(canvas, game, achivment);
-        game.PodiumPromoStart = BuildPromo(canvas, "PodiumPromoStart", game);
-        game.PodiumPromoWin = BuildPromo(canvas, "PodiumPromoWin", game);
-        game.PodiumPromoLose = BuildPromo(canvas, "PodiumPromoLose", game);
+        game.Podium = BuildPodium(canvas, game, achivment, flags, leagues);
+        game.PodiumPromoStart = BuildPromo(canvas, "PodiumPromoStart", game, leagues);
+        game.PodiumPromoWin = BuildPromo(canvas, "PodiumPromoWin", game, leagues);
+        game.PodiumPromoLose = BuildPromo(canvas, "PodiumPromoLose", game, leagues);
     }
 
-    private static PlayerView BuildPlayer(GameObject canvas, Anchor anchor)
+    /// <summary>
+    /// A seat. Its avatar sits at the table's edge; the gift and taunt animators under it fly
+    /// their messages in the canvas from there to the receiver's avatar.
+    /// </summary>
+    private static PlayerView BuildPlayer(GameObject canvas, Anchor anchor, SpriteDictionary leagues, GameObject message)
     {
         var player = Add<PlayerView>(canvas, SeatNames[(int)anchor]);
         player.Anchor = anchor;
+        player.LeaguesDict = leagues;
         player.Avatar = Add<SpriteNormalizer>(player.gameObject, "Avatar");
+        player.Avatar.transform.localPosition = AvatarPositions[(int)anchor];
+        player.GiftMessageAnimator = MessageAnimator(player.Avatar.gameObject, "GiftMessageAnimator", message, GiftCodenames);
+        player.IzdevkiMessageAnimator = MessageAnimator(player.Avatar.gameObject, "IzdevkiMessageAnimator", message, TauntCodenames);
         player.Hand = Add<PlayerHand>(player.gameObject, "Hand");
         player.Hand.Anchor = anchor;
         player.Hand.IsMainHand = anchor == Anchor.Bot;
@@ -177,6 +190,15 @@ public static partial class Program
         player.BalloonSmileAnimator = Add<BalloonSmileAnimator>(player.gameObject, "BalloonSmileAnimator");
         player.BalloonSmileAnimator.Smiles = Sprites(player.BalloonSmileAnimator.gameObject, "Smiles", SmileCodenames);
         return player;
+    }
+
+    private static GiftMessageAnimator MessageAnimator(GameObject avatar, string name, GameObject message, string[] codenames)
+    {
+        var animator = Add<GiftMessageAnimator>(avatar, name);
+        animator.MessagePrefab = message;
+        animator.RootTransform = (RectTransform)avatar.transform.root;
+        animator.SmilesDict = Sprites(animator.gameObject, "Sprites", codenames);
+        return animator;
     }
 
     private static OrderPanel BuildOrderPanel(GameObject canvas)
@@ -273,9 +295,11 @@ public static partial class Program
         return chat;
     }
 
-    private static PodiumView BuildPodium(GameObject canvas, JokerGame game, GameObject achivment)
+    private static PodiumView BuildPodium(GameObject canvas, JokerGame game, GameObject achivment, SpriteDictionary flags, SpriteDictionary leagues)
     {
         var podium = Add<PodiumView>(canvas, "PodiumView");
+        podium.FlagsDict = flags;
+        podium.LeaguesDict = leagues;
         podium.Animation = podium.gameObject.AddComponent<Animation>();
         foreach (var clip in new[] { "podium show", "podium show promo win", "podium show rooms", "podium show score list", "podium hide score list" })
         {
@@ -300,16 +324,18 @@ public static partial class Program
         podium.JumpLeagues = Row<Image>(podium.gameObject, "JumpLeague", 4);
         podium.JumpArrows = Row<Image>(podium.gameObject, "JumpArrow", 4);
         podium.AchivmentPrefab = achivment;
-        podium.LadderItemPrefab = UiPrefab<PodiumLadderItem>("GamePlay/LadderItem").gameObject;
+        podium.LadderItemPrefab = UiPrefab<PodiumLadderItem>("GamePlay/LadderItem",
+            item => item.FlagsDict = Sprites(item.gameObject, "Flags", CountryCodes)).gameObject;
         podium.ScoreView = game.ScoreListView;
         podium.ChatView = game.ChatView;
         podium.UserMissedBlock = game.UserMissedBlock;
         return podium;
     }
 
-    private static PodiumPromoWin BuildPromo(GameObject canvas, string name, JokerGame game)
+    private static PodiumPromoWin BuildPromo(GameObject canvas, string name, JokerGame game, SpriteDictionary leagues)
     {
         var promo = Add<PodiumPromoWin>(canvas, name);
+        promo.LeaguesDict = leagues;
         promo.Animation = promo.gameObject.AddComponent<Animation>();
         promo.ShowClip = new AnimationClip { name = name + " show", length = 1f };
         promo.HideClip = new AnimationClip { name = name + " hide", length = 1f };

@@ -31,6 +31,13 @@ public class ChatTests
         run.Until(() => smile.Smile.sprite != null);
         Assert.Equal("smile_happy", smile.Smile.sprite.name);
 
+        Host.Execute("send Game/Top/TouchAvatar OpenChatJokes");
+        Host.RunFor(0.1f);
+        Host.Execute("send Game/ChatView SendChatMessageClick");
+        run.Until(() => Host.Execute("show Game").Contains("GiftMessage(Clone) [Image: sprite gift_rose]"));
+        run.Until(() => balloon.TextMesh1.text == game.Players[2].UserItem.ScreenName + ":");
+        run.Until(() => !Host.Execute("show Game").Contains("GiftMessage(Clone)"), 10f);
+
         Store.Instance.FindUser(game.Players[0].UserItem.Uid).Coins = 0;
         var rose = GameRun.Managers.ProductList.ProductList.Podarki.First(p => p.codename == "gift_rose");
         game.SendChatMessage(rose, game.Players[2].UserItem.Position);
