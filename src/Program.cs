@@ -185,19 +185,7 @@ public static partial class Program
         var animator = authScreen.gameObject.AddComponent<LoginScreenAnimator>();
         authScreen.LoginScreenAnimator = animator;
 
-        var country = Add<ChooseCountry>(authScreen.gameObject, "CountryRegistration");
-        country.LoginScreenAnimator = animator;
-        country.FlagsDictionary = flags;
-        country.ListRoot = Rect(country.gameObject, "ListRoot");
-        foreach (var code in CountryCodes)
-        {
-            var item = Add<ChooseCountyItem>(country.ListRoot.gameObject, code);
-            item.ChooseCountry = country;
-            item.CountryCode = code;
-        }
-        authScreen.CountryRegistration = country;
-        animator.ChooseCountry = country.ListRoot;
-        country.ListRoot.gameObject.SetActive(false);
+        authScreen.CountryRegistration = CountryPicker(authScreen.gameObject, "CountryRegistration", animator, flags);
         animator.LoginContainer = Panel(authScreen.gameObject, "LoginContainer", false);
         animator.RecoverContainer = Panel(authScreen.gameObject, "RecoverContainer", false);
         foreach (var mark in new[] { "EmailValid", "EmailInvalid", "NameValid", "NameInvalid", "PasswordValid", "PasswordInvalid" })
@@ -500,20 +488,30 @@ public static partial class Program
         settings.UserProfile = profile;
         settings.FlagsDictionary = flags;
         settings.LeaguesDict = leagues;
-        var country = Add<ChooseCountry>(popup.gameObject, "ChooseCountry");
-        country.FlagsDictionary = flags;
+        var country = CountryPicker(popup.gameObject, "ChooseCountry", settings.gameObject.AddComponent<LoginScreenAnimator>(), flags);
         country.CountryImage = settings.CountryImage = Add<Image>(settings.gameObject, "CountryImage");
-        country.LoginScreenAnimator = settings.gameObject.AddComponent<LoginScreenAnimator>();
+        settings.ChooseCountry = country;
+        return popup;
+    }
+
+    /// <summary>
+    /// A country picker: its list (ListRoot) with an item for each country, hidden until the
+    /// animator slides it in.
+    /// </summary>
+    private static ChooseCountry CountryPicker(GameObject parent, string name, LoginScreenAnimator animator, SpriteDictionary flags)
+    {
+        var country = Add<ChooseCountry>(parent, name);
+        country.FlagsDictionary = flags;
+        country.LoginScreenAnimator = animator;
         country.ListRoot = Panel(country.gameObject, "ListRoot", false);
-        country.LoginScreenAnimator.ChooseCountry = country.ListRoot;
+        animator.ChooseCountry = country.ListRoot;
         foreach (var code in CountryCodes)
         {
             var item = Add<ChooseCountyItem>(country.ListRoot.gameObject, code);
             item.ChooseCountry = country;
             item.CountryCode = code;
         }
-        settings.ChooseCountry = country;
-        return popup;
+        return country;
     }
 
     /// <summary>
