@@ -255,6 +255,6 @@ public class GamePlayTests
         run.Until(() => profile.Points.text == "1234");
         Assert.Equal("Leo", profile.ScreenNameMini.text);
         Assert.Null(GameObject.Find("SplashScreen"));
-        Assert.All(channels, channel => Assert.Null(socket.IdentifierFor(channel, gameId)));
+        run.Until(() => channels.All(channel => socket.IdentifierFor(channel, gameId) == null));
     }
 }

@@ -88,7 +88,7 @@ public class MenuTests
             Store.Instance.Users.ForEach(u => u.Photo = "/uploads/none.png");
         }
         Host.Execute("send Canvas MainMenuToTop20");
-        run.Until(() => Active("Canvas/Top20/Rich20Root/Rich20Item(Clone)"));
+        run.Until(() => Active("Canvas/Top20/Rich20Root/Rich20Item(Clone)") && Active("Canvas/Top20/Top20Root/Top20Item(Clone)"));
         Assert.Equal(("Dina", "GoldSprite"), (Text("Canvas/Top20/Top20Root/Top20Item(Clone)/ScreenName"), Get<Image>("Canvas/Top20/Top20Root/Top20Item(Clone)/Background").sprite.name));
         Assert.False(Find(Profile).activeSelf);
     }

@@ -54,8 +54,8 @@ public class ShopTests
         Assert.True(Active(Tables + "/Tables/table_green/InstalledLabel") && Active(Tables + "/Tables/table_sand/BuyButton"));
 
         Host.Execute("send " + Tables + "/Tables/table_sand Buy");
-        run.Until(() => Active(Tables + "/Tables/table_sand/InstallButton"));
-        Assert.Equal((50, "50"), (user.Coins, Text("Canvas/UserProfile/CoinsMini")));
+        run.Until(() => Active(Tables + "/Tables/table_sand/InstallButton") && Text("Canvas/UserProfile/CoinsMini") == "50");
+        Assert.Equal(50, user.Coins);
         Host.Execute("send " + Tables + "/Tables/table_sand Install");
         Assert.Equal("table_sand", GameRun.Managers.Preferences.CurrentTable);
         Assert.True(Active(Tables + "/Tables/table_sand/InstalledLabel") && Active(Tables + "/Tables/table_green/InstallButton"));
