@@ -36,7 +36,7 @@ public class ChatTests
         Host.Execute("send Game/ChatView SendChatMessageClick");
         run.Until(() => Host.Execute("show Game").Contains("GiftMessage(Clone) [Image: sprite gift_rose]"));
         run.Until(() => balloon.TextMesh1.text == game.Players[2].UserItem.ScreenName + ":");
-        run.Until(() => !Host.Execute("show Game").Contains("GiftMessage(Clone)"), 10f);
+        run.Until(() => GameObject.Find("GiftMessage(Clone)") == null);
 
         Store.Instance.FindUser(game.Players[0].UserItem.Uid).Coins = 0;
         var rose = GameRun.Managers.ProductList.ProductList.Podarki.First(p => p.codename == "gift_rose");
