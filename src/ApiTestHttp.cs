@@ -90,10 +90,12 @@ public class ApiTestHttp : MonoBehaviour
     {
         string league = LeagueInput.text;
         
-        // int.TryParse writes 0 on failure, so this default of 1 is overwritten. An empty or
-        // non-numeric division is sent as 0, not 1.
-        int division = 1;
-        int.TryParse(DivisionInput.text, out division);
+        // An empty or non-numeric division is sent as 1.
+        int division;
+        if (!int.TryParse(DivisionInput.text, out division))
+        {
+            division = 1;
+        }
 
         // Without a league no request is made and Output is left unchanged.
         if (string.IsNullOrEmpty(league))

@@ -54,6 +54,6 @@ public struct CurrencyDTO
 	public string ToString(string modificator)
 	{
 		if (_node == null) return "null";
-		return _node.ToString(string.Empty);
+		return _node.ToString(modificator);
 	}
 }

@@ -31,6 +31,6 @@ public struct GameListDTO
 	public string ToString(string modificator)
 	{
 		if (_node == null) return "null";
-		return _node.ToString(string.Empty);
+		return _node.ToString(modificator);
 	}
 }

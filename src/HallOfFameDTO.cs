@@ -91,7 +91,7 @@ public struct HallOfFameDTO
 	public string ToString(string modificator)
 	{
 		if (_node == null) return "null";
-		return _node.ToString(string.Empty);
+		return _node.ToString(modificator);
 	}
 }
 

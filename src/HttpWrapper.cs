@@ -52,7 +52,7 @@ public class HttpWrapper : MonoBehaviour, IManager
     protected string path_set_chips_tests_only = "/api/admin/chips";
     protected string path_set_coins_tests_only = "/api/admin/coins";
     protected string path_set_medal_tests_only = "/api/admin/medal";
-    protected string path_set_bot_tests_only = "/api/admin/medal";
+    protected string path_set_bot_tests_only = "/api/admin/bot";
     protected string path_admin_recalculate_podium = "/api/admin/recalculate_podium";
     protected string path_admin_finish_game = "/api/admin/finish_game";
     protected string path_admin_eat_game = "/api/admin/eat_game";
@@ -171,7 +171,7 @@ public class HttpWrapper : MonoBehaviour, IManager
                 request.AddField("password_confirmation", loginParams.password);
                 request.AddField("screen_name", loginParams.screen_name);
                 if (loginParams.avatar != null)
-                    request.AddBinaryData("photo", loginParams.avatar, "avatar.jpg", "image/png");
+                    request.AddBinaryData("photo", loginParams.avatar, "avatar.jpg", "image/jpeg");
 
                 break;
         }
@@ -321,12 +321,7 @@ public class HttpWrapper : MonoBehaviour, IManager
     public void PutProfileProperties(byte[] avatar, Action<bool, string> callback)
     {
         var fields = new Dictionary<string, string>();
-        // These form values are fixed and do not come from the caller. The request goes as a PUT
-        // to the sign-up path.
-        fields.Add("country", "USA");
-        fields.Add("password", "123123123");
-        fields.Add("password_confirmation", "123123123");
-        avatar = null;
+        // The avatar goes as the photo file of a PUT to the sign-up path.
 
         string url = this._host + path_sign_up;
 
@@ -343,7 +338,7 @@ public class HttpWrapper : MonoBehaviour, IManager
                 callback.Invoke(true, response);
             return;
 
-        }, fields, null, null, null);
+        }, fields, null, "photo", avatar);
     }
 
     public void ResetPassword(string email, string redirectUrl, Action<bool, string> callback)

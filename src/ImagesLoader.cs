@@ -151,13 +151,24 @@ public class ImagesLoader : Singleton<ImagesLoader>
                 _currentTask.Normalizer.Normalize(data.texture);
             }
         }
+        data.Dispose();
 
         NextTask();
     }
 
     private void LoadFromDisk(string url)
     {
-        var bytes = File.ReadAllBytes(url);
+        byte[] bytes;
+        try
+        {
+            bytes = File.ReadAllBytes(url);
+        }
+        catch (Exception e)
+        {
+            JDebug.LogError("Error loading avatar from disk: " + e.Message);
+            NextTask();
+            return;
+        }
         // The 4x4 size is only initial; LoadImage resizes the texture to the image.
         var tex = new Texture2D(4, 4, TextureFormat.RGB24, false, false);
         tex.LoadImage(bytes);
@@ -203,8 +214,7 @@ public class ImagesLoader : Singleton<ImagesLoader>
             return;
         }
 
-        Texture2D tex = new Texture2D(4, 4, TextureFormat.RGB24, false, false);
-        tex = request.Response.DataAsTexture2D;
+        Texture2D tex = request.Response.DataAsTexture2D;
 
         if (tex != null)
         {

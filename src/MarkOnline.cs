@@ -8,12 +8,12 @@ public class MarkOnline : MonoBehaviour {
 
     void Awake()
     {
-        // Outside debug mode the object is queued for destruction, but Destroy only takes effect
-        // at frame end, so the rest of Awake still runs and still registers as instance and
-        // subscribes.
+        // Outside debug mode the object is queued for destruction and neither registers as
+        // instance nor subscribes.
         if (!Singleton<Managers>.Instance.Settings.DebugMode) {
             Destroy(this);
             Destroy(gameObject);
+            return;
         }
         // Only the first copy survives a scene reload; later duplicates are removed before they
         // can subscribe to the socket events a second time.

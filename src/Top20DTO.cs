@@ -101,6 +101,6 @@ public struct Top20DTO
     public string ToString(string modificator)
     {
         if (_node == null) return "null";
-        return _node.ToString(string.Empty);
+        return _node.ToString(modificator);
     }
 }

@@ -98,6 +98,6 @@ public struct UserProfile
 
 	public string ToString(string modificator)
 	{
-		return this._node.ToString(string.Empty);
+		return this._node.ToString(modificator);
 	}
 }

@@ -112,6 +112,6 @@ public struct UserRating
     public string ToString(string modificator)
     {
         if (_node == null) return "null";
-        return _node.ToString(string.Empty);
+        return _node.ToString(modificator);
     }
 }

@@ -75,6 +75,6 @@ public struct UsersInfo
 		{
 			return "null";
 		}
-		return this._node.ToString(string.Empty);
+		return this._node.ToString(modificator);
 	}
 }

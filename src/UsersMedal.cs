@@ -12,7 +12,7 @@ public struct UsersMedal
 		Name = node ["name"].Value;
 		MedalSize = node ["medal_size"].AsInt;
 		Notify = node ["notify"].AsBool;
-		Visible = node ["codename"].AsInt;
+		Visible = node ["visible"].AsInt;
 	}
 
 	/// <summary>

@@ -84,6 +84,7 @@ public class WsWrapper : MonoBehaviour, IManager {
         // change the URL.
         string url = _host + "?uid=" + _session.Uid + "&client=" + _session.Client + "&access-token=" + _session.AccessToken;
         JDebug.Log("Try Connect WS: " + _host);
+        DeleteWebSocket();
         _webSocket = new WebSocket(new Uri(url));
         string userAgent = "Joker" + " " + _platform + " " + _version;
         _webSocket.InternalRequest.SetHeader("User-Agent", userAgent);

@@ -11,7 +11,8 @@ public static class AdminEndpoints
         app.MapPost("/api/admin/vip", Handler.Signed(Vip));
         app.MapPost("/api/admin/coins", Handler.Signed((user, fields) => Amount(user, fields, (u, amount) => u.Coins = amount)));
         app.MapPost("/api/admin/chips", Handler.Signed((user, fields) => Amount(user, fields, (u, amount) => u.Chips = amount)));
-        app.MapPost("/api/admin/medal", Handler.Signed(MedalOrBot));
+        app.MapPost("/api/admin/medal", Handler.Signed(Medal));
+        app.MapPost("/api/admin/bot", Handler.Signed(Bot));
         app.MapGet("/api/admin/recalculate_podium", Handler.Signed(MatchEndpoints.GetPodium));
         app.MapPost("/api/admin/finish_game", Handler.Signed(FinishGame));
         app.MapPost("/api/admin/eat_game", Handler.Signed(EatGame));
@@ -49,27 +50,31 @@ public static class AdminEndpoints
         }
     }
 
-    private static IResult MedalOrBot(User user, Fields fields)
+    private static IResult Medal(User user, Fields fields)
     {
         Store store = Store.Instance;
         lock (store.Lock)
         {
-            if (fields.Has("codename"))
+            string codename = fields["codename"];
+            if (!store.MedalKinds.Any(k => k.Codename == codename))
             {
-                string codename = fields["codename"];
-                if (!store.MedalKinds.Any(k => k.Codename == codename))
-                {
-                    return Reply.Error("medal not found", 404);
-                }
-                Settlement.Award(user, codename);
-                return Reply.Json(new JsonObject { ["medals"] = UserJson.Medals(user.Medals) });
+                return Reply.Error("medal not found", 404);
             }
-            if (fields.Has("type"))
-            {
-                user.AutoPlay = fields.Int("type");
-                return Reply.Json(new JsonObject { ["bot"] = user.AutoPlay });
-            }
-            return Reply.Error("codename or type is required");
+            Settlement.Award(user, codename);
+            return Reply.Json(new JsonObject { ["medals"] = UserJson.Medals(user.Medals) });
+        }
+    }
+
+    private static IResult Bot(User user, Fields fields)
+    {
+        if (!fields.Has("type"))
+        {
+            return Reply.Error("type is required");
+        }
+        lock (Store.Instance.Lock)
+        {
+            user.AutoPlay = fields.Int("type");
+            return Reply.Json(new JsonObject { ["bot"] = user.AutoPlay });
         }
     }
 

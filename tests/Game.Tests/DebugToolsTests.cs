@@ -31,7 +31,7 @@ public class DebugToolsTests
     public void ApiTestPanelOpensInDebugModeAndWritesRepliesToOutput()
     {
         using var run = DebugRun("Debby");
-        Assert.Contains("label \"Online\"", Host.Execute("show MarkOnline"));
+        run.Until(() => Host.Execute("show MarkOnline").Contains("label \"Online\""), 10);
         Assert.Null(GameObject.Find(Panel));
         Host.Execute("send Canvas/DebugMode/Container/ApiTest Press");
         Assert.NotNull(GameObject.Find(Panel));
@@ -42,6 +42,14 @@ public class DebugToolsTests
         Assert.Equal("{\"coins\":77,\"chips\":500}", Send(run, "SetCoins", () => Output.Contains("coins\":77")));
         Assert.Equal(77, Store.Instance.FindUserByEmail("debby@mail.example").Coins);
         Assert.Contains("/uploads/", Send(run, "SetAvatar", () => Output.Contains("photo")));
+        var debby = Store.Instance.FindUserByEmail("debby@mail.example");
+        var (photo, country) = (debby.Photo, debby.Country);
+        Assert.Contains("success", Send(run, "PutProfileProperties", () => Output.Contains("status")));
+        Assert.Equal(("secret123", country), (debby.Password, debby.Country));
+        Assert.NotEqual(photo, debby.Photo);
+        Host.Execute($"type {Panel}/BotInput 1");
+        Assert.Equal("{\"bot\":1}", Send(run, "SetBot", () => Output.Contains("bot")));
+        Assert.Equal(1, debby.AutoPlay);
         Assert.StartsWith("{\"pong\":", Send(run, "Ping", () => Output.Contains("pong")));
     }
 

@@ -97,6 +97,13 @@ public class DtoTests
     }
 
     [Fact]
+    public void MedalReadsVisibilityFromItsOwnKey()
+    {
+        var medal = new UsersMedal(JSON.Parse(@"{""codename"":""first_win"",""name"":""First win"",""medal_size"":2,""visible"":1}"));
+        Assert.Equal(("first_win", 2, 1), (medal.Codename, medal.MedalSize, medal.Visible));
+    }
+
+    [Fact]
     public void SessionAndProfileSurviveARestart()
     {
         string dataPath;

@@ -40,12 +40,14 @@ public class GamePlayTests
         return run;
     }
 
-    /// <summary>The server's socket of a user, as the stand-in hub keeps it.</summary>
-    private static CableConnection Socket(string uid)
+    /// <summary>The server's sockets of a user, as the stand-in hub keeps them.</summary>
+    private static CableConnection[] Sockets(string uid)
     {
         var connections = (System.Collections.Generic.List<CableConnection>)typeof(GameHub).GetField("_connections", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        return connections.ToArray().Last(c => c.User.Id == uid);
+        return connections.ToArray().Where(c => c.User.Id == uid).ToArray();
     }
+
+    private static CableConnection Socket(string uid) => Sockets(uid).Last();
 
     internal static Card[] Hand(JokerGame game)
     {
@@ -230,6 +232,10 @@ public class GamePlayTests
         game.Players[2].ScreenNameText.text = "";
         Socket(uid).Abort();
         run.Until(() => confirmed == 2 && updates > 0 && game.Players[2].ScreenNameText.text != "");
+        Assert.NotNull(Socket(uid).IdentifierFor(GameHub.GameChannel, game.GameId));
+
+        GameRun.Managers.WsWrapper.Connect();
+        run.Until(() => confirmed == 4 && Sockets(uid).Length == 1);
         Assert.NotNull(Socket(uid).IdentifierFor(GameHub.GameChannel, game.GameId));
     }
 

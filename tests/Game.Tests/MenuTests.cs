@@ -188,6 +188,12 @@ public class MenuTests
             run.Until(() => Active(country + "/ListRoot/DEU"), 5);
             Host.Execute("send " + country + "/ListRoot/DEU SetCountry");
             run.Until(() => user.Country == "DEU" && Get<Image>(settings + "/CountryImage").sprite.name == "DEU");
+            var loaded = new GameObject("Loaded").AddComponent<SpriteNormalizer>();
+            loaded.img = loaded.gameObject.AddComponent<Image>();
+            loaded.boundingBox = loaded.img.rectTransform;
+            Singleton<ImagesLoader>.Instance.LoadImg(png + ".missing", loaded);
+            Singleton<ImagesLoader>.Instance.LoadImg(png, loaded);
+            run.Until(() => loaded.CurrentSprite != null, 5);
             Host.Execute("send " + settings + " PickPhoto");
             run.Until(() => user.Photo != "0");
             Host.RunFor(0.5f);
