@@ -78,6 +78,7 @@ public class BoostersControl : MonoBehaviour
 
                         _updateProfile = true;
                     });
+                    break;
                 }
             }
         }

@@ -64,6 +64,10 @@ public class Card : MonoBehaviour
         {
             Sprite s = FindSprite(_value.GetCode());
             spriteRenderer.sprite = s;
+            if (s == null)
+            {
+                return;
+            }
             // Material slot 1 holds the card face. Reading materials returns per-renderer
             // instances, so this changes only this card.
             DoubleSidedBodyMeshRenderer.materials[1].mainTexture = s.texture;
@@ -82,6 +86,7 @@ public class Card : MonoBehaviour
                 if(s == null)
                 {
                     Debug.LogError("Card. sprite not found. code: " + _value.GetCode());
+                    return;
                 }
                 // The face texture is still assigned while the card is closed, so the double-sided
                 // mesh already shows the right face before it flips. The sprite renderer shows

@@ -88,7 +88,7 @@ public class CardAnimation : AnimationKiller
 
     public void DisableBend()
     {
-        Bend.ModEnabled = true;
+        Bend.ModEnabled = false;
         Bend.angle = 0;
         Bend.gizmoPos = Vector3.zero;
         Bend.gizmoRot = new Vector3(0f, 0f, 45f);
@@ -698,9 +698,8 @@ public class CardAnimation : AnimationKiller
         if (animationParams.OnComplete != null) sequence.OnComplete(animationParams.OnComplete);
 
         sequence.SetAutoKill();
-        // This sequence is not added through AddTweenInList, so a later KillAllAnimations call
-        // does not stop it.
         sequence.Play();
+        AddTweenInList(sequence);
     }
 
     public void PlayHitMainPlayer(CardAnimationParams animationParams)

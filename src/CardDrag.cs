@@ -66,6 +66,7 @@ public class CardDrag : MonoBehaviour
         float limitUp = limitDown + Card.HeigthInUnits * 0.5f;
         if (v.y < limitDown)
         {
+            Bend.angle = 0f;
             _thisTransform.position = new Vector3(_thisTransform.position.x, limitDown, _thisTransform.position.z);
         }
         else

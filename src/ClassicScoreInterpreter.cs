@@ -144,7 +144,8 @@ public class ClassicScoreInterpreter : ScoreInterpreter
                             Debug.Log("maxScoreIndex: " + indexOfMaxValue + ", maxScore: " + maxValue);
                         }
                         
-                        if (pointOfLine.Score == 0)
+                        // Zeros struck out by an earlier round are not counted again.
+                        if (pointOfLine.Score == 0 && !pointOfLine.Debited)
                         {
                             pointOfLine.HishtUsed = true;
                             pointOfLine.Debited = true;

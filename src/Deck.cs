@@ -301,7 +301,7 @@ public class Deck : MonoBehaviour
 			float rotZ1 = Random.Range(-5f, 5f);
 			// Adds a sine wobble to a half-unit spacing; both this offset and rotZ1 vary the
 			// spread.
-			float posX = counter / 2f + (0.1f * (counter * (Mathf.Sin((angle * counter) / Mathf.Deg2Rad) + 1)));
+			float posX = counter / 2f + (0.1f * (counter * (Mathf.Sin((angle * counter) * Mathf.Deg2Rad) + 1)));
 			float rotZ2 = Random.Range(-0.7f, 0.7f);
 
 			card.transform.parent = transform;

@@ -16,10 +16,12 @@ public class DistributionOnAce : AnimationKiller
     }
 
     /// <summary>
-    /// Starts a new round: cards from the previous round go back to the pool first.
+    /// Starts a new round: a pending take-away of the previous round is killed, and its cards go
+    /// back to the pool first.
     /// </summary>
     public void ReceiveFirstCard(Card card, Anchor dealerAnchor)
     {
+        KillAllAnimations();
         ReturnCardsToPool();
 
         _cards.Add(card);

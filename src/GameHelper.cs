@@ -62,15 +62,13 @@ public class GameHelper {
 				return false;
 			}
 		}
-		// Reached only when nextCard is not a joker with NoRule or PutUnder, so the result depends
-		// on nextCard's own Option. A joker that stands as the winner is kept, or is beaten,
-		// according to that Option.
+		// A joker that stands as the winner is kept, or is beaten, according to its own Option.
 		if( currentWonCard.Suit == CardSuit.J)
 		{
-			if (nextCard.Option == JokerOption.NoRule) {
+			if (currentWonCard.Option == JokerOption.NoRule) {
 				return false;
 			}
-			else if ( nextCard.Option == JokerOption.PutUnder ) {
+			else if ( currentWonCard.Option == JokerOption.PutUnder ) {
 				return true;
 			}
 		}

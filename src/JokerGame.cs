@@ -392,7 +392,7 @@ public class JokerGame : MonoBehaviour
             if (_trumpSuit == CardSuit.J)
             {
                 _position_player[tsPos].ShowBalloonPhrase(null, LocalizationManager.GetTermTranslation("StatusChatMessage/SuitOrderedJ"));
-                StatusBar.AddMessage(string.Format(LocalizationManager.GetTermTranslation("StatusBar/SuitOrderedJ"), _position_player[d_pos].UserItem.ScreenName));
+                StatusBar.AddMessage(string.Format(LocalizationManager.GetTermTranslation("StatusBar/SuitOrderedJ"), _position_player[tsPos].UserItem.ScreenName));
             }
             else
             {
@@ -403,7 +403,7 @@ public class JokerGame : MonoBehaviour
                 string text = LocalizationManager.GetTermTranslation("Common/Suit/Text/" + _trumpSuit);
 
                 _position_player[tsPos].ShowBalloonPhrase(null, string.Format(statusChatMsg, text, sprite));
-                StatusBar.AddMessage(string.Format(statusMsg, _position_player[d_pos].UserItem.ScreenName, text, sprite));
+                StatusBar.AddMessage(string.Format(statusMsg, _position_player[tsPos].UserItem.ScreenName, text, sprite));
             }
 
         }
@@ -1137,7 +1137,9 @@ public class JokerGame : MonoBehaviour
 
     void OnDestroy()
     {
-        _interface.Terminate();
+        // A copy that destroyed itself in Awake never ran Init.
+        if (_interface != null)
+            _interface.Terminate();
     }
 
     void OnApplicationPause(bool pauseStatus)

@@ -184,9 +184,8 @@ public class LastTrickHelper : MonoBehaviour
         }
 
         var sequence = DOTween.Sequence();
-        // The target is a world position passed to a local move, so it matches only when Mover's
-        // parent has no offset.
-        sequence.Append(Mover.DOLocalMove(destinationPosition, duration));
+        // The target is a world position, so the move is made in world space.
+        sequence.Append(Mover.DOMove(destinationPosition, duration));
 
         var sequence2 = DOTween.Sequence();
         sequence2.Append(Blackout.DOColor(new Vector4(0, 0, 0, 0), duration));

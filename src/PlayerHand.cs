@@ -32,7 +32,8 @@ public class PlayerHand : AnimationKiller {
 	}
 
 	void Start () {
-		_cards = new System.Collections.Generic.List<Card>();
+		// SetCards may have built the hand before Start runs; that hand is kept.
+		if (_cards == null) _cards = new System.Collections.Generic.List<Card>();
 		// The bottom hand spans the camera width minus 320 units; other anchors keep the width set
 		// in the inspector.
 		if (Anchor == Anchor.Bot) CardsBlockWidth = CameraScaler.WidhtInUnit - 320;
@@ -373,7 +374,10 @@ public class PlayerHand : AnimationKiller {
 	/// Rebuilds the hand instantly from a snapshot. Any leftover cards are logged and pooled first.
 	/// </summary>
 	public void SetCards(System.Collections.Generic.List<CardValue> cardValues, CardSuit trumpSuit) {
-		if (_cards != null && _cards.Count > 0) {
+		if (_cards == null) {
+			_cards = new System.Collections.Generic.List<Card>();
+		}
+		else if (_cards.Count > 0) {
 			Debug.LogError( string.Format("Hand.SetCards; _cards.Count > 0; ReturnCardsToPool"));
 			ReturnCardsToPool();
 		}

@@ -96,8 +96,7 @@ public class PodiumPromoWin : MonoBehaviour
 	{
 		Congratulations.text = string.Format(I2.Loc.LocalizationManager.GetTermTranslation("GamePlay/Podium/PromoLose"), user.ScreenName);
 		
-		// The series view is always given bronze and 1 here, whatever the player's own league.
-		PromoView.Set (promoDTO, JLeague.bronze, 1);
+		PromoView.Set (promoDTO, user.League, user.Division);
 	}
 	
 	public void Show () {

@@ -246,8 +246,9 @@ public class PodiumView : MonoBehaviour {
 		string beforeRatingString = _userRatingBeforeDebugForSave.ToString(string.Empty);
 		// Both files share one timestamp and game id. The 0 and 1 after the time sort the "before"
 		// file ahead of the podium file.
-		string beforeRatingFileName = "/" + DateTime.Now.ToString("yyyy-MM-dd--HH-mm-ss") + " 0 rating before " + JokerGame.Instance.GameId + ".txt";
-		string podiumFileName = "/" + DateTime.Now.ToString("yyyy-MM-dd--HH-mm-ss") + " 1 podium for " + JokerGame.Instance.GameId + ".txt";
+		string time = DateTime.Now.ToString("yyyy-MM-dd--HH-mm-ss");
+		string beforeRatingFileName = "/" + time + " 0 rating before " + JokerGame.Instance.GameId + ".txt";
+		string podiumFileName = "/" + time + " 1 podium for " + JokerGame.Instance.GameId + ".txt";
 		File.WriteAllText(Application.persistentDataPath + beforeRatingFileName, beforeRatingString);
 		File.WriteAllText(Application.persistentDataPath + podiumFileName, podiumString);
 		if (SavePodiumButtonDebug != null)
@@ -426,6 +427,12 @@ public class PodiumView : MonoBehaviour {
 					{
 						finishIndex = itemCount - 1;
 					}
+				}
+				// Rows of an earlier load are removed first, as the medals are.
+				int rows = LadderRoot.childCount;
+				for (int i = 0; i < rows; i++)
+				{
+					DestroyImmediate(LadderRoot.GetChild(0).gameObject);
 				}
 				_count = 0;
 				_position = 0;

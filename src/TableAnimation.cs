@@ -405,9 +405,9 @@ public class TableAnimation : MonoBehaviour {
 
         // Events
         AnimationEvent rdEnd = new AnimationEvent();
-        // One frame after the last key, so EndOfAnimation fires only once the motion is finished;
-        // it calls SetDefaultState, which pools the cards.
-        rdEnd.time = _timeShift + 39 * frame;
+        // At the last key, so EndOfAnimation fires as the motion ends, inside the clip; it calls
+        // SetDefaultState, which pools the cards.
+        rdEnd.time = _timeShift + 38 * frame;
         rdEnd.functionName = "EndOfAnimation";
         clip.AddEvent(rdEnd);
 

@@ -42,5 +42,8 @@ public class CardRulesTests
         jokerLeads[0] = new CardValue("j", 5, "5", "J", 0, (int)JokerOption.Take, "D");
         Assert.Equal("y", GameHelper.CalculateWinner(jokerLeads, CardSuit.S).Id);
         Assert.Equal("z", GameHelper.CalculateWinner(jokerLeads, CardSuit.C).Id);
+
+        jokerLeads[0] = new CardValue("j", 5, "5", "J", 0, (int)JokerOption.PutUnder, "0");
+        Assert.Equal("x", GameHelper.CalculateWinner(jokerLeads, CardSuit.S).Id);
     }
 }

@@ -215,6 +215,15 @@ public class GamePlayTests
             : game.PodiumPromoLose.Animation.isPlaying ? "lose" : null) != null);
         Assert.Equal(outcome, shown);
         Assert.Equal(place, record.Places[record.SeatOf(game.Players[0].UserItem.Uid)]);
+        if (outcome == "podium")
+        {
+            var ladder = game.Podium.LadderRoot;
+            run.Until(() => ladder.childCount > 0);
+            var (rows, first) = (ladder.childCount, ladder.GetChild(0));
+            Host.Execute("send Game/PodiumView ShowPromo");
+            run.Until(() => first == null);
+            Assert.Equal(rows, ladder.childCount);
+        }
     }
 
     [Fact]

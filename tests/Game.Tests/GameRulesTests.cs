@@ -129,4 +129,47 @@ public class GameRulesTests
         Assert.Equal(11, second.Count);
         Assert.Equal(ScoreLineType.TotalScore, second[10].Type);
     }
+
+    [Fact]
+    public void SixZerosStrikeTheHighestScoreBeforeEachThirdZero()
+    {
+        var scores = new[] { 150, 0, 0, 0, 300, 0, 0, 0 };
+        var sheet = new ClassicScoreInterpreter(new[] { 7 }).InterpreteScore(scores.Select(s => Row(s, 1, 1, 50, 1, 1, 50, 1, 1, 50, 1, 1)).ToList());
+
+        Assert.Equal(new[] { 0, 4 }, Enumerable.Range(0, 8).Where(i => sheet[i].ScorePoints[1].Debited && scores[i] > 0));
+        Assert.All(Enumerable.Range(0, 8).Where(i => scores[i] == 0), i => Assert.True(sheet[i].ScorePoints[1].HishtUsed));
+    }
+
+    [Fact]
+    public void CardsSurviveAStaleTakeAwayAnUnknownFaceAndAHandFilledBeforeItStarts()
+    {
+        using var run = new GameRun();
+        var game = LoadScene(run);
+        Card Pooled(string rank, string suit, int colour = 0)
+        {
+            var card = PoolManager.GetObject("Card").GetComponent<Card>();
+            card.SetDefaultState();
+            card.SetValue(new CardValue(rank + suit, 1, rank, suit, colour, 0, "0"));
+            return card;
+        }
+
+        game.DistributionOnAce.ReceiveFirstCard(Pooled("6", "H"), Anchor.Bot);
+        game.DistributionOnAce.TakeCardsAway(1f, 0.68f);
+        var dealt = Pooled("7", "S");
+        game.DistributionOnAce.ReceiveFirstCard(dealt, Anchor.Bot);
+        Host.RunFor(2f);
+        Assert.True(dealt.gameObject.activeSelf);
+        Assert.Equal(game.DistributionOnAce.transform, dealt.transform.parent);
+
+        var unknown = Pooled("5", "J", 2);
+        unknown.IsOpened = true;
+        Assert.Null(unknown.spriteRenderer.sprite);
+
+        var hand = new GameObject("Hand").AddComponent<PlayerHand>();
+        hand.CardsContainer = new GameObject("Cards").transform;
+        hand.CardsCenter = hand.transform;
+        hand.SetCards(new List<CardValue> { new CardValue("a", 3, "K", "H", 0, 0, "0") }, CardSuit.S);
+        Host.RunFor(0.1f);
+        Assert.Equal(1, hand.CardsCount);
+    }
 }

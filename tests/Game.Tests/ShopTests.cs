@@ -30,7 +30,12 @@ public class ShopTests
     public void BoostersInstallAndUninstallInTheOpenSlotAndLockSlotsAboveTheGroup()
     {
         using var run = NewRun();
-        var user = SignIn(run, u => Grants.AddBooster(u, Store.Instance.Boosters.First(b => b.Codename == "booster_protection_loose")));
+        var user = SignIn(run, u =>
+        {
+            var kind = Store.Instance.Boosters.First(b => b.Codename == "booster_protection_loose");
+            var owned = Grants.AddBooster(u, kind);
+            u.Boosters.Add(new UserBooster { Id = Store.Instance.NewId("ub"), UserId = u.Id, BoosterId = kind.Id, Size = owned.Size, EndDate = owned.EndDate });
+        });
         const string view = Boosters + "/booster_protection_loose";
         Host.Execute("send Canvas/UserProfile/BoostersButton Show");
         run.Until(() => Active(view + "/InstallButton"));
@@ -38,7 +43,8 @@ public class ShopTests
 
         Host.Execute("send " + view + " Install");
         run.Until(() => Active(view + "/InstalledLabel"));
-        Assert.Equal(1, user.Boosters[0].Active);
+        Host.RunUntilReal(() => false, 0.5f);
+        Assert.Equal(new[] { 1, 0 }, user.Boosters.Select(b => b.Active));
         Host.Execute("send " + view + " Uninstall");
         run.Until(() => Active(view + "/InstallButton"));
         Assert.Equal(0, user.Boosters[0].Active);
