@@ -125,9 +125,9 @@ public class AudioPlayer : MonoBehaviour
 				}
 			}
 		}
-		// Source volume is the requested or current level times the entry volume, e.g. 0.5 * 0.8 =
-		// 0.4.
-		this._audioSources[this._currentSource].volume = ((volume < 0f) ? this.Volume : volume) * audioClipInfo.volume;
+		// Source volume is the requested level, or full since the mixer group applies the current
+		// level, times the entry volume, e.g. 0.5 * 0.8 = 0.4.
+		this._audioSources[this._currentSource].volume = ((volume < 0f) ? 1f : volume) * audioClipInfo.volume;
 		this._audioSources[this._currentSource].clip = audioClip;
 		this._audioSources[this._currentSource].loop = audioClipInfo.loop;
 		this._audioSources[this._currentSource].time = playbackPosition;

@@ -92,6 +92,8 @@ public class AuthScreen : MonoBehaviour
         Debug.Log("Registration. country: " + countryCode + ", screenName: " + playerName + ", email: " + _email + ", _avatar: " + (_avatar == null));
 
         Singleton<Managers>.Instance.Login.SignUp(LoginType.ep, playerName, _email, _password, countryCode, _avatar);
+        Singleton<Managers>.Instance.Login.PassedAuthorization -= OnUserPassedAuthorization;
+        Singleton<Managers>.Instance.Login.FailedAuthorization -= OnUserFailedAuthorization;
         Singleton<Managers>.Instance.Login.PassedAuthorization += OnUserPassedAuthorization;
         Singleton<Managers>.Instance.Login.FailedAuthorization += OnUserFailedAuthorization;
     }
@@ -102,6 +104,8 @@ public class AuthScreen : MonoBehaviour
         _password = PasswordLoginInput.text;
         Singleton<Managers>.Instance.Login.SignIn(LoginType.ep, _email, _password);
 
+        Singleton<Managers>.Instance.Login.PassedAuthorization -= OnUserPassedAuthorization;
+        Singleton<Managers>.Instance.Login.FailedAuthorization -= OnUserFailedAuthorization;
         Singleton<Managers>.Instance.Login.PassedAuthorization += OnUserPassedAuthorization;
         Singleton<Managers>.Instance.Login.FailedAuthorization += OnUserFailedAuthorization;
     }

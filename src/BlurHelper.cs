@@ -106,7 +106,7 @@ public class BlurHelper : MonoBehaviour
             TranslucentImageSource.enabled = true;
             if (BlackoutImage != null)
             {
-                BlurGO.SetActive(BlackoutImage.gameObject.activeSelf);
+                BlurGO.SetActive(BlurGO.activeSelf || BlackoutImage.gameObject.activeSelf);
             }
 
             if (BlackoutImage != null) BlackoutImage.gameObject.SetActive(false);
@@ -115,7 +115,7 @@ public class BlurHelper : MonoBehaviour
         {
             if (BlackoutImage != null)
             {
-                BlackoutImage.gameObject.SetActive(BlurGO.activeSelf);
+                BlackoutImage.gameObject.SetActive(BlackoutImage.gameObject.activeSelf || BlurGO.activeSelf);
             }
 
             BlurGO.SetActive(false);

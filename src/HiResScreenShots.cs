@@ -78,6 +78,7 @@ public class HiResScreenShots : MonoBehaviour
             Destroy(rt);
             Debug.Log("Save screenshot");
             byte[] bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
 
             File.WriteAllBytes(Application.persistentDataPath + _localPatch, bytes);
             takeHiResShot = false;

@@ -87,6 +87,8 @@ public class MenuInitiator : MonoBehaviour
                 JDebug.Log("OnUserFailedAuthorization but Login with password");
                 //Если есть сохраненный пароль, входим по email и паролю
                 _trySavedPassword = true;
+                Singleton<Managers>.Instance.Login.PassedAuthorization -= OnUserPassedAuthorization;
+                Singleton<Managers>.Instance.Login.FailedAuthorization -= OnUserFailedAuthorization;
                 Singleton<Managers>.Instance.Login.PassedAuthorization += OnUserPassedAuthorization;
                 Singleton<Managers>.Instance.Login.FailedAuthorization += OnUserFailedAuthorization;
                 string email = Singleton<Managers>.Instance.Preferences.Email;

@@ -182,8 +182,8 @@ public class OtherUserProfile : Popup
             newPoints = Mathf.Clamp(newPoints, 0, deltaPoints);
             oldPoints = Mathf.Clamp(oldPoints, 0, deltaPoints);
 
-            var oldPos = oldPoints / deltaPoints;
-            var newPos = newPoints / deltaPoints;
+            var oldPos = deltaPoints > 0 ? oldPoints / deltaPoints : 0;
+            var newPos = deltaPoints > 0 ? newPoints / deltaPoints : 0;
 
             var rectWidth = Progress.rect.width;
             Debug.Log("Set Profile. Progress.rect.width: " + rectWidth);
@@ -204,9 +204,9 @@ public class OtherUserProfile : Popup
         var gt = rating.FirstPlace + rating.SecondPlace + rating.ThirdPlace + rating.ForthPlace;
         GamesTotal.text = gt.ToString();
         WinsTotal.text = rating.FirstPlace.ToString();
-        // With no wins the text reads 100%, which also avoids dividing by zero when no games are
+        // With no wins the text reads 0%, which also avoids dividing by zero when no games are
         // played. Otherwise 3 wins in 12 games gives 25%.
-        FirstPlace.text = rating.FirstPlace == 0 ? "100%" : Mathf.RoundToInt((100f * rating.FirstPlace / (float)(gt))).ToString() + "%";
+        FirstPlace.text = rating.FirstPlace == 0 ? "0%" : Mathf.RoundToInt((100f * rating.FirstPlace / (float)(gt))).ToString() + "%";
 
         // The old looping arrow tween is killed before a new one is created, so repeated updates
         // do not stack tweens.
@@ -276,6 +276,7 @@ public class OtherUserProfile : Popup
             var g = GameObject.Instantiate(achiv);
             g.GetComponent<AchivmentView>().Set(rating.Medals[i], AchivmentDescription);
             g.transform.SetParent(AchivmentsGratitudeRoot);
+            g.transform.localScale = Vector3.one;
             po = g.transform.localPosition;
             po.z = 0;
             g.transform.localPosition = po;

@@ -50,14 +50,10 @@ public class ProfileMover : MonoBehaviour
     {
         if (!TransitionAllowed)
             return;
-        if (_sequence != null && _sequence.IsPlaying())
-        {
-            return;
-        }
         Vector2 pos = Input.mousePosition;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(CanvasRectTransform, pos, CanvasCamera, out pos);
         // Records the grab point so the panel moves with the pointer instead of jumping its edge
-        // under the cursor.
+        // under the cursor, and the press time, also while a tween runs so that a tap is seen.
         _offsetX = Container.anchoredPosition.x - pos.x;
         _pointerDownTime = Time.time;
     }

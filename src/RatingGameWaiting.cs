@@ -70,8 +70,9 @@ public class RatingGameWaiting : MonoBehaviour
             }
 
             UpdateGameRepeating(true);
-            // Each confirmation adds the handlers again, so repeated confirmations before
-            // OnDisable deliver each event more than once.
+            // A repeated confirmation replaces the handlers instead of adding them again.
+            MenuWebInterface.UpdateGameReceivedEvent -= OnUpdateGameReceived;
+            MenuWebInterface.GameStartReceivedEvent -= OnGameStartReceived;
             MenuWebInterface.UpdateGameReceivedEvent += OnUpdateGameReceived;
             MenuWebInterface.GameStartReceivedEvent += OnGameStartReceived;
         }

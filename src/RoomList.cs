@@ -62,6 +62,10 @@ public class RoomList : MonoBehaviour
 
         Singleton<Managers>.Instance.HttpWrapper.PrepareRoom(gametype, name, bid, isShort, palcecard, (success, room) =>
         {
+            if (!success)
+            {
+                return;
+            }
             Debug.Log("PrepareRoom response: " + room.ToString(string.Empty));
 
             // Both channels and the update use the room id.

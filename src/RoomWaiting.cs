@@ -29,14 +29,15 @@ public class RoomWaiting : MonoBehaviour
 
     private void OnConfirmSubscriptionReceived(string channel, string gameId)
     {
-        // Every game channel confirmation adds the handlers again. A second confirmation while
-        // enabled makes each update run twice.
+        // A repeated game channel confirmation replaces the handlers instead of adding them again.
         if (channel.Equals("GameChannel"))
         {
             for (int i = 0; i < UserItemViews.Length; i++)
             {
                 UserItemViews[i].SetInitState();
             }
+            MenuWebInterface.UpdateGameReceivedEvent -= OnUpdateGameReceived;
+            MenuWebInterface.GameStartReceivedEvent -= OnGameStartReceived;
             MenuWebInterface.UpdateGameReceivedEvent += OnUpdateGameReceived;
             MenuWebInterface.GameStartReceivedEvent += OnGameStartReceived;
         }

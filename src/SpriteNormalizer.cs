@@ -44,10 +44,10 @@ public class SpriteNormalizer : MonoBehaviour
         switch (typeOfNormalize)
         {
             case TypeOfNormalize.height:
-                r = wr > hr ? wr : hr;
+                r = hr;
                 break;
             case TypeOfNormalize.width:
-                r = wr < hr ? wr : hr;
+                r = wr;
                 break;
             case TypeOfNormalize.inscribe:
                 r = Mathf.Min(wr, hr);

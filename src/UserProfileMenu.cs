@@ -268,9 +268,9 @@ public class UserProfileMenu : MonoBehaviour
             pos = Mathf.Clamp ( pos , 0 , len );
             oldPos = Mathf.Clamp ( oldPos , 0 , len );
 
-            // This divides by zero when DivisionMax equals DivisionMin.
-            float newPercent = pos / len;
-            float oldPercent = oldPos / len;
+            // A division whose maximum equals its minimum shows empty bars.
+            float newPercent = len > 0 ? pos / len : 0;
+            float oldPercent = len > 0 ? oldPos / len : 0;
 
             var rectWidth = Progress.rect.width;
 

@@ -103,6 +103,11 @@ public class DebugToolsTests
                 Host.Execute($"send {Rooms}/RoomList PrepareRoom");
                 run.Until(() => Store.Instance.Rooms.Any(r => r.Name == name));
             }
+            Host.Execute($"type {Rooms}/RoomList/BidInput 100000");
+            Host.Execute($"send {Rooms}/RoomList PrepareRoom");
+            run.Until(() => Logged().Contains("no chips"));
+            Host.Frame();
+            Assert.DoesNotContain("NullReferenceException", Logged());
             var den = Store.Instance.Rooms.Single(r => r.Name == "Den");
             var dom = Store.Instance.Rooms.Single(r => r.Name == "Dom");
             Assert.Equal("1234567890", den.Password);

@@ -75,8 +75,19 @@ public class MenuTests
         Host.Execute("send Canvas ProfileToHallOfFame");
         run.Until(() => Active("Canvas/HallOfFame/ItemsRoot/MainHallOfFameItem(Clone)"));
         Assert.Equal("Ann", Text("Canvas/HallOfFame/ItemsRoot/MainHallOfFameItem(Clone)/ScreenName"));
+        lock (Store.Instance.Lock)
+        {
+            var anna = Store.Instance.FindUser("u1");
+            anna.PlaceCounts[2] = 3;
+            anna.Medals.Add(new Medal { Codename = "first_win", MedalSize = 1 });
+        }
+        GameObject.Find("Canvas").transform.localScale = Vector3.one * 0.5f;
         Host.Execute("send Canvas/HallOfFame/ItemsRoot/HallOfFameItem(Clone) ShowProfile");
         run.Until(() => Text("Canvas/Popups/OtherUserProfile/Container/ScreenNameMini") == "Anna");
+        var other = UnityEngine.Object.FindObjectOfType<OtherUserProfile>();
+        Assert.Equal(("3", "0%"), (other.GamesTotal.text, other.FirstPlace.text));
+        Assert.Equal(Vector3.one, other.AchivmentsGratitudeRoot.GetChild(0).localScale);
+        GameObject.Find("Canvas").transform.localScale = Vector3.one;
         Host.RunFor(0.3f);
         Host.Execute("send Canvas/Popups/OtherUserProfile Hide");
         run.Until(() => Find("Canvas/Popups/OtherUserProfile").GetComponentsInChildren<Transform>().Length == 1);
@@ -194,6 +205,11 @@ public class MenuTests
             Singleton<ImagesLoader>.Instance.LoadImg(png + ".missing", loaded);
             Singleton<ImagesLoader>.Instance.LoadImg(png, loaded);
             run.Until(() => loaded.CurrentSprite != null, 5);
+            loaded.typeOfNormalize = SpriteNormalizer.TypeOfNormalize.height;
+            loaded.boundingBox = new GameObject("Box").AddComponent<RectTransform>();
+            loaded.boundingBox.sizeDelta = new Vector2(100, 100);
+            loaded.Normalize(new Texture2D(4, 8));
+            Assert.Equal(new Vector2(50, 100), loaded.img.rectTransform.sizeDelta);
             Host.Execute("send " + settings + " PickPhoto");
             run.Until(() => user.Photo != "0");
             Host.RunFor(0.5f);
@@ -225,6 +241,8 @@ public class MenuTests
         Host.Execute("send Canvas/Home/Settings/Quality On");
         Assert.Equal((1, false), (GameRun.Managers.Preferences.QualityIndex, Get<TranslucentImageSource>("Canvas/Blur/TranslucentImageSource").enabled));
         Host.Execute("send Canvas/Blur EnableBlur");
+        Assert.True(Active("Canvas/Blur/BlackoutImage"));
+        Host.Execute("send Canvas/Home/Settings/Quality On");
         Assert.True(Active("Canvas/Blur/BlackoutImage"));
         Host.Execute("send Canvas/Home/Settings/Quality Off");
         Assert.Equal((2, true, true), (QualitySettings.GetQualityLevel(), Active("Canvas/Blur/BlurGO"), Get<TranslucentImageSource>("Canvas/Blur/TranslucentImageSource").enabled));
