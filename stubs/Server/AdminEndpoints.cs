@@ -1,4 +1,4 @@
-// Stand-in for the game server's /api/admin paths: test switches for groups, currencies, medals, and finishing or erasing games.
+// Stand-in for the game server's /api/admin paths: test switches for groups, currencies, medals, bots, and finishing or erasing games.
 using System.Text.Json.Nodes;
 
 namespace StandInServer;
