@@ -320,7 +320,6 @@ public class HttpWrapper : MonoBehaviour, IManager
 
     public void PutProfileProperties(byte[] avatar, Action<bool, string> callback)
     {
-        var fields = new Dictionary<string, string>();
         // The avatar goes as the photo file of a PUT to the sign-up path.
 
         string url = this._host + path_sign_up;
@@ -338,7 +337,7 @@ public class HttpWrapper : MonoBehaviour, IManager
                 callback.Invoke(true, response);
             return;
 
-        }, fields, null, "photo", avatar);
+        }, null, null, "photo", avatar);
     }
 
     public void ResetPassword(string email, string redirectUrl, Action<bool, string> callback)

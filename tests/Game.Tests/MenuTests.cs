@@ -201,13 +201,12 @@ public class MenuTests
             run.Until(() => user.Country == "DEU" && Get<Image>(settings + "/CountryImage").sprite.name == "DEU");
             var loaded = new GameObject("Loaded").AddComponent<SpriteNormalizer>();
             loaded.img = loaded.gameObject.AddComponent<Image>();
-            loaded.boundingBox = loaded.img.rectTransform;
+            loaded.boundingBox = new GameObject("Box").AddComponent<RectTransform>();
+            loaded.boundingBox.sizeDelta = new Vector2(100, 100);
             Singleton<ImagesLoader>.Instance.LoadImg(png + ".missing", loaded);
             Singleton<ImagesLoader>.Instance.LoadImg(png, loaded);
             run.Until(() => loaded.CurrentSprite != null, 5);
             loaded.typeOfNormalize = SpriteNormalizer.TypeOfNormalize.height;
-            loaded.boundingBox = new GameObject("Box").AddComponent<RectTransform>();
-            loaded.boundingBox.sizeDelta = new Vector2(100, 100);
             loaded.Normalize(new Texture2D(4, 8));
             Assert.Equal(new Vector2(50, 100), loaded.img.rectTransform.sizeDelta);
             Host.Execute("send " + settings + " PickPhoto");
