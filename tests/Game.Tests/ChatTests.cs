@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Chat and the other player's profile from a seat's avatar (J29, J30).
+/// Chat and the other player's profile from a seat's avatar.
 /// </summary>
 public class ChatTests
 {

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The game scene as a user plays it against the stand-in server's bots (J22-J28, J31, J32).
+/// The game scene as a user plays it against the stand-in server's bots.
 /// </summary>
 public class GamePlayTests
 {
