@@ -103,27 +103,27 @@ public class AudioManager : MonoBehaviour, IManager
 		AudioManagerArgs audioManagerArgs = (AudioManagerArgs)args;
 		this._soundEnabled = audioManagerArgs.SoundsEnabled;
 		this._soundVolume = audioManagerArgs.SoundsVolume;
-		GameObject gameObject = new GameObject();
-		gameObject.name = "Sounds Player";
-		gameObject.transform.parent = base.transform;
-		this.SoundsPlayer = gameObject.AddComponent<AudioPlayer>();
-		GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(audioManagerArgs.SoundsAudioContainerPrefab);
-		gameObject2.name = "Audio Container Sounds";
-		gameObject2.transform.parent = gameObject.transform;
-		this.SoundsPlayer.SoundsContainer = gameObject2.GetComponent<AudioInfoContainer>();
+		GameObject soundsPlayerObject = new GameObject();
+		soundsPlayerObject.name = "Sounds Player";
+		soundsPlayerObject.transform.parent = base.transform;
+		this.SoundsPlayer = soundsPlayerObject.AddComponent<AudioPlayer>();
+		GameObject soundsContainerObject = UnityEngine.Object.Instantiate<GameObject>(audioManagerArgs.SoundsAudioContainerPrefab);
+		soundsContainerObject.name = "Audio Container Sounds";
+		soundsContainerObject.transform.parent = soundsPlayerObject.transform;
+		this.SoundsPlayer.SoundsContainer = soundsContainerObject.GetComponent<AudioInfoContainer>();
 		// Ten pooled sources, so at most ten effects overlap before the oldest is cut off.
 		this.SoundsPlayer.Init(10, audioManagerArgs.SoundsGroup, this._soundVolume, this._soundEnabled);
 		
 		this._musicEnabled = audioManagerArgs.MusicEnabled;
 		this._musicVolume = audioManagerArgs.MusicVolume;
-		GameObject gameObject3 = new GameObject();
-		gameObject3.name = "Music Player";
-		gameObject3.transform.parent = base.transform;
-		this.MusicPlayer = gameObject3.AddComponent<AudioMusicPlayer>();
-		GameObject gameObject4 = UnityEngine.Object.Instantiate<GameObject>(audioManagerArgs.MusicAudioContainerPrefab);
-		gameObject4.name = "Audio Container Music";
-		gameObject4.transform.parent = gameObject3.transform;
-		this.MusicPlayer.MusicContainer = gameObject4.GetComponent<AudioInfoContainer>();
+		GameObject musicPlayerObject = new GameObject();
+		musicPlayerObject.name = "Music Player";
+		musicPlayerObject.transform.parent = base.transform;
+		this.MusicPlayer = musicPlayerObject.AddComponent<AudioMusicPlayer>();
+		GameObject musicContainerObject = UnityEngine.Object.Instantiate<GameObject>(audioManagerArgs.MusicAudioContainerPrefab);
+		musicContainerObject.name = "Audio Container Music";
+		musicContainerObject.transform.parent = musicPlayerObject.transform;
+		this.MusicPlayer.MusicContainer = musicContainerObject.GetComponent<AudioInfoContainer>();
 		this.MusicPlayer.Init(audioManagerArgs.MusicGroup, this._musicVolume, this._musicEnabled);
 		// Scene-load hooks are attached one second later. Scenes loaded before then neither stop
 		// sounds nor switch music.

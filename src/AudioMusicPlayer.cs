@@ -114,7 +114,7 @@ public class AudioMusicPlayer : MonoBehaviour
 		{
 			return;
 		}
-		string text = null;
+		string clipName = null;
 		if (levelName != null)
 		{
 			if (!(levelName == "game play"))
@@ -122,22 +122,22 @@ public class AudioMusicPlayer : MonoBehaviour
 				if (levelName == "main menu")
 				{
 					this._isMenu = true;
-					text = this._menuClip;
+					clipName = this._menuClip;
 				}
 			}
 			else
 			{
 				this._isMenu = false;
-				text = this._gamePlayClip;
+				clipName = this._gamePlayClip;
 			}
 		}
 		if (this._currentTrack != null)
 		{
 			// The same clip keeps playing across scenes; a different clip crossfades.
-			if (!this._currentTrack.AudioSrc.clip.name.Equals(text))
+			if (!this._currentTrack.AudioSrc.clip.name.Equals(clipName))
 			{
 				base.StartCoroutine(this.FadeOut(this._currentTrack));
-				AudioClipInfo audioClipInfo = this.MusicContainer.GetAudioClipInfo(text);
+				AudioClipInfo audioClipInfo = this.MusicContainer.GetAudioClipInfo(clipName);
 				this._currentTrack = SoundTrack.PlaySound(audioClipInfo.clips[0], audioClipInfo.volume, 1f, 0f, 0f, this._mixerGroup);
 				this._currentTrack.destroy_action += new DestroySound(this.OnDestroySound);
 				// The track must survive the scene change so its fade can finish.
@@ -147,11 +147,11 @@ public class AudioMusicPlayer : MonoBehaviour
 		}
 		else
 		{
-			AudioClipInfo audioClipInfo2 = this.MusicContainer.GetAudioClipInfo(text);
-			this._currentTrack = SoundTrack.PlaySound(audioClipInfo2.clips[0], audioClipInfo2.volume, 1f, 0f, 0f, this._mixerGroup);
+			AudioClipInfo audioClipInfo = this.MusicContainer.GetAudioClipInfo(clipName);
+			this._currentTrack = SoundTrack.PlaySound(audioClipInfo.clips[0], audioClipInfo.volume, 1f, 0f, 0f, this._mixerGroup);
 			this._currentTrack.destroy_action += new DestroySound(this.OnDestroySound);
 			UnityEngine.Object.DontDestroyOnLoad(this._currentTrack);
-			base.StartCoroutine(this.FadeIn(this._currentTrack, audioClipInfo2.volume));
+			base.StartCoroutine(this.FadeIn(this._currentTrack, audioClipInfo.volume));
 		}
 	}
 

@@ -66,10 +66,10 @@ public class AudioPlayer : MonoBehaviour
 		this._audioSources = new AudioSource[sourcesCount];
 		for (int i = 0; i < sourcesCount; i++)
 		{
-			GameObject gameObject = new GameObject();
-			gameObject.name = "Audio Source";
-			gameObject.transform.SetParent(base.transform);
-			AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+			GameObject sourceObject = new GameObject();
+			sourceObject.name = "Audio Source";
+			sourceObject.transform.SetParent(base.transform);
+			AudioSource audioSource = sourceObject.AddComponent<AudioSource>();
 			audioSource.outputAudioMixerGroup = this._mixerGroup;
 			this._audioSources[i] = audioSource;
 		}
@@ -102,8 +102,8 @@ public class AudioPlayer : MonoBehaviour
 		}
 		AudioClipInfo audioClipInfo = this.SoundsContainer.GetAudioClipInfo(name);
 		// Picks one of the entry's clips at random, so the entry needs at least one clip.
-		int num = UnityEngine.Random.Range(0, audioClipInfo.clips.Length);
-		AudioClip audioClip = audioClipInfo.clips[num];
+		int clipIndex = UnityEngine.Random.Range(0, audioClipInfo.clips.Length);
+		AudioClip audioClip = audioClipInfo.clips[clipIndex];
 		// Solo entries never stack. A priority entry restarts its clip; others are skipped while
 		// the clip still plays.
 		if (audioClipInfo.solo)

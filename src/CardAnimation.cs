@@ -279,10 +279,10 @@ public class CardAnimation : AnimationKiller
         rotate.Append(transform.DORotate(endValueAngle, 0.24f).SetEase(_defaultCurve));
         rotate.Append(transform.DORotate(endValueAngle2, 0.2f).SetEase(_defaultCurve));
 
-        var moveShadow = DOTween.Sequence();
-        moveShadow.AppendInterval(0.24f);
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 45, 0.12f).SetEase(_defaultCurve));
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.12f).SetEase(_defaultCurve));
+        var bend = DOTween.Sequence();
+        bend.AppendInterval(0.24f);
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 45, 0.12f).SetEase(_defaultCurve));
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.12f).SetEase(_defaultCurve));
 
         var animationSeq = DOTween.Sequence();
         animationSeq.Insert(0, moveX);
@@ -291,7 +291,7 @@ public class CardAnimation : AnimationKiller
         animationSeq.Insert(0, scale);
         animationSeq.Insert(0, rotate);
 
-        animationSeq.Insert(0f, moveShadow);
+        animationSeq.Insert(0f, bend);
         // DisableBend runs both here and in OnComplete, so the bend is reset even if a later step
         // changes its settings.
         animationSeq.AppendCallback(DisableBend);
@@ -483,11 +483,11 @@ public class CardAnimation : AnimationKiller
         preAngles.Append(transform.DORotate(preValueAngle, 0.24f).SetEase(_defaultCurve));
         preAngles.Append(transform.DORotate(endValueAngle, 0.2f).SetEase(_defaultCurve));
 
-        var moveShadow = DOTween.Sequence();
+        var bend = DOTween.Sequence();
         // The bend runs from 0.64 to 0.88 s, peaking at 45 while the card is near the destination.
-        moveShadow.AppendInterval(0.64f);
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 45, 0.12f).SetEase(_defaultCurve));
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.12f).SetEase(_defaultCurve));
+        bend.AppendInterval(0.64f);
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 45, 0.12f).SetEase(_defaultCurve));
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.12f).SetEase(_defaultCurve));
 
         float startDelay = 0;
         startDelay = animationParams.Delay;
@@ -496,7 +496,7 @@ public class CardAnimation : AnimationKiller
         animationSeq.Insert(0f, preMoves);
         animationSeq.Insert(0f, scale);
         animationSeq.Insert(0f, preAngles);
-        animationSeq.Insert(0f, moveShadow);
+        animationSeq.Insert(0f, bend);
         animationSeq.AppendCallback(DisableBend);
         animationSeq.InsertCallback(0, EnableBend);
         animationSeq.InsertCallback(0, EnableProjectorShadow);
@@ -654,20 +654,20 @@ public class CardAnimation : AnimationKiller
         Bend.gizmoPos = new Vector3(0f, -115f, 0f);
         Bend.gizmoRot = new Vector3(0f, 0f, 90f);
 
-        var moveShadow = DOTween.Sequence();
-        moveShadow.AppendInterval(0.04f);
+        var bend = DOTween.Sequence();
+        bend.AppendInterval(0.04f);
         // The bend track also adds up to 0.48 s: 0.04 wait, two 0.08 s tweens to -51 and -55, a
         // 0.08 s wait, 0.08 s to -107, then 0.12 s back to 0.
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -51, 0.08f).SetEase(_defaultCurve));
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -55, 0.08f).SetEase(_defaultCurve));
-        moveShadow.AppendInterval(0.08f);
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -107, 0.08f).SetEase(_defaultCurve));
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.12f).SetEase(_defaultCurve));
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -51, 0.08f).SetEase(_defaultCurve));
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -55, 0.08f).SetEase(_defaultCurve));
+        bend.AppendInterval(0.08f);
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -107, 0.08f).SetEase(_defaultCurve));
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.12f).SetEase(_defaultCurve));
 
         var animationSeq = DOTween.Sequence();
         animationSeq.Insert(0f, move);
         animationSeq.Insert(0f, rotate);
-        animationSeq.Insert(0f, moveShadow);
+        animationSeq.Insert(0f, bend);
         animationSeq.OnComplete(DisableBend);
         animationSeq.SetAutoKill();
         animationSeq.Play();
@@ -725,14 +725,14 @@ public class CardAnimation : AnimationKiller
         Bend.gizmoPos = new Vector3(-0.4f, 0.78f, 0f);
         Bend.gizmoRot = new Vector3(0f, 0f, -45f);
 
-        var moveShadow = DOTween.Sequence();
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.099f * 2).SetEase(_defaultCurve));
+        var bend = DOTween.Sequence();
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.099f * 2).SetEase(_defaultCurve));
 
         var animationSeq = DOTween.Sequence();
         animationSeq.Insert(0f, move);
         animationSeq.Insert(0f, scale);
         animationSeq.Insert(0f, rotate);
-        animationSeq.Insert(0f, moveShadow);
+        animationSeq.Insert(0f, bend);
         animationSeq.InsertCallback(0, EnableProjectorShadow);
         animationSeq.InsertCallback(0.2f, () => { PlaySound("drop card main player"); });
         animationSeq.InsertCallback(0.2f, DisableProjectorShadow);
@@ -757,11 +757,11 @@ public class CardAnimation : AnimationKiller
         Bend.from = -100;
         Bend.to = 0;
 
-        var poolPos = transform.position;
-        poolPos.z = -140;
+        var start = transform.position;
+        start.z = -140;
 
         var move = DOTween.Sequence();
-        move.Append(transform.DOMove(poolPos, 0f).SetEase(_defaultCurve));
+        move.Append(transform.DOMove(start, 0f).SetEase(_defaultCurve));
         move.AppendInterval(0.396f);
         // The middle stop uses a fixed world point of x 0, y -160 at the destination z, not a
         // point relative to the card or the destination.
@@ -786,19 +786,19 @@ public class CardAnimation : AnimationKiller
         rotate.AppendInterval(0.396f + 0.396f / 3);
         rotate.Append(transform.DORotate(angleFull, 0.396f).SetEase(_defaultCurve));
 
-        var moveShadow = DOTween.Sequence();
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.396f * 2).SetEase(_defaultCurve));
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -50, 0.396f / 3).SetEase(_defaultCurve));
+        var bend = DOTween.Sequence();
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.396f * 2).SetEase(_defaultCurve));
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -50, 0.396f / 3).SetEase(_defaultCurve));
         // The bend reaches -50 at about 0.92 s and holds for 0.363 s. It then releases in 0.033 s,
         // which makes the bend track 1.32 s long.
-        moveShadow.AppendInterval(0.396f - 0.033f);
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.396f / 12).SetEase(_defaultCurve));
+        bend.AppendInterval(0.396f - 0.033f);
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.396f / 12).SetEase(_defaultCurve));
 
         var animationSeq = DOTween.Sequence();
         animationSeq.Insert(0f, move);
         animationSeq.Insert(0f, scale);
         animationSeq.Insert(0f, rotate);
-        animationSeq.Insert(0f, moveShadow);
+        animationSeq.Insert(0f, bend);
         animationSeq.InsertCallback(0, EnableProjectorShadow);
         animationSeq.InsertCallback(0.96f, () => { PlaySound("drop card main player"); });
         animationSeq.InsertCallback(1.2f, () => { PlaySound("card put under"); });
@@ -896,16 +896,16 @@ public class CardAnimation : AnimationKiller
         Bend.gizmoPos = new Vector3(-0.4f, 0.78f, 0f);
         Bend.gizmoRot = new Vector3(0f, 0f, -45f);
 
-        var moveShadow = DOTween.Sequence();
-        moveShadow.AppendInterval(0.136f * 2);
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 60, 0.017f * 2).SetEase(_defaultCurve));
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.17f * 2).SetEase(_defaultCurve));
+        var bend = DOTween.Sequence();
+        bend.AppendInterval(0.136f * 2);
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 60, 0.017f * 2).SetEase(_defaultCurve));
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.17f * 2).SetEase(_defaultCurve));
 
         var seq = DOTween.Sequence();
         seq.Insert(0f, move);
         seq.Insert(0f, scale);
         seq.Insert(0f, rotate);
-        seq.Insert(0f, moveShadow);
+        seq.Insert(0f, bend);
 
         seq.InsertCallback(0, () => { PlaySound("take card other"); });
         seq.InsertCallback(0.136f * 2, EnableProjectorShadow);
@@ -998,16 +998,16 @@ public class CardAnimation : AnimationKiller
         Bend.gizmoPos = new Vector3(-0.4f, 0.78f, 0f);
         Bend.gizmoRot = new Vector3(0f, 0f, -45f);
 
-        var moveShadow = DOTween.Sequence();
-        moveShadow.AppendInterval(0.136f * 2);
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 40, 0.017f * 2).SetEase(_defaultCurve));
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.17f * 2).SetEase(_defaultCurve));
+        var bend = DOTween.Sequence();
+        bend.AppendInterval(0.136f * 2);
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 40, 0.017f * 2).SetEase(_defaultCurve));
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.17f * 2).SetEase(_defaultCurve));
 
         var seq = DOTween.Sequence();
         seq.Insert(0f, move);
         seq.Insert(0f, scale);
         seq.Insert(0f, rotate);
-        seq.Insert(0f, moveShadow);
+        seq.Insert(0f, bend);
 
         seq.InsertCallback(0, () => { PlaySound("take card other"); });
         seq.InsertCallback(0.136f * 2, EnableProjectorShadow);
@@ -1111,18 +1111,18 @@ public class CardAnimation : AnimationKiller
         rotate.Append(transform.DORotate(angleMain, 0.17f * 2).SetEase(_defaultCurve));
         rotate.Append(transform.DORotate(angleRnd, 0.136f * 2).SetEase(_defaultCurve));
 
-        var moveShadow = DOTween.Sequence();
+        var bend = DOTween.Sequence();
         // The bend goes to -60 while lifting, holds for 0.612 s, then releases in 0.034 s, so the
         // track ends at 0.918 s along with the move.
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -60, 0.136f * 2).SetEase(_defaultCurve));
-        moveShadow.AppendInterval(0.136f * 2 + 0.17f * 2);
-        moveShadow.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.034f).SetEase(_defaultCurve));
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, -60, 0.136f * 2).SetEase(_defaultCurve));
+        bend.AppendInterval(0.136f * 2 + 0.17f * 2);
+        bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.034f).SetEase(_defaultCurve));
 
         var animationSeq = DOTween.Sequence();
         animationSeq.Insert(0f, move);
         animationSeq.Insert(0f, scale);
         animationSeq.Insert(0f, rotate);
-        animationSeq.Insert(0f, moveShadow);
+        animationSeq.Insert(0f, bend);
         animationSeq.InsertCallback(0, () => { PlaySound("take card other"); });
         animationSeq.InsertCallback(0.136f * 2 + 0.017f * 2, EnableProjectorShadow);
         animationSeq.InsertCallback(0.136f * 2 + 0.017f * 2, ChangeMeshStateToDoubleSided);

@@ -38,8 +38,8 @@ public class CardDrag : MonoBehaviour
 
         Vector2 point = Input.mousePosition;
         // Uses the card's own screen depth so the card stays at its current z during the drag.
-        float napr = _mainCam.WorldToScreenPoint(_thisTransform.position).z;
-        Vector3 v = _mainCam.ScreenToWorldPoint(new Vector3(point.x, point.y, napr));
+        float screenDepth = _mainCam.WorldToScreenPoint(_thisTransform.position).z;
+        Vector3 v = _mainCam.ScreenToWorldPoint(new Vector3(point.x, point.y, screenDepth));
         // Keeps the grab point under the cursor instead of snapping the card's centre to it.
         _offset = _thisTransform.position - v;
     }
@@ -57,8 +57,8 @@ public class CardDrag : MonoBehaviour
         }
 
         Vector2 point = Input.mousePosition;
-        float napr = _mainCam.WorldToScreenPoint(_thisTransform.position).z;
-        Vector3 v = _mainCam.ScreenToWorldPoint(new Vector3(point.x, point.y, napr)) + _offset;
+        float screenDepth = _mainCam.WorldToScreenPoint(_thisTransform.position).z;
+        Vector3 v = _mainCam.ScreenToWorldPoint(new Vector3(point.x, point.y, screenDepth)) + _offset;
 
         // The card cannot go below 12.2 units above the screen bottom. Above limitUp the card
         // bends, and releasing there plays it.

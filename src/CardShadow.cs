@@ -54,14 +54,14 @@ public class CardShadow : MonoBehaviour
 
         #region AspectRatio
 
-        float rotAngleRad = transformContainer.eulerAngles.z;
-        float stzirka = Mathf.Sin(rotAngleRad * Mathf.Deg2Rad);
+        float angleZDeg = transformContainer.eulerAngles.z;
+        float sinAngleZ = Mathf.Sin(angleZDeg * Mathf.Deg2Rad);
         float aspect = 0.0f;
         float projectorRotationAngleDeg = (transformContainer.eulerAngles.x + 360.0f) % 360.0f;
 
         // Near 90° or 270° on z the card is sideways, so x tilt narrows the shadow. Otherwise y
         // turn does. Both give aspect = 1 - |sin|, which is 1 when flat.
-        if (Mathf.Abs(stzirka) > 0.5f)
+        if (Mathf.Abs(sinAngleZ) > 0.5f)
         {
             aspect = Mathf.Sin(projectorRotationAngleDeg * Mathf.Deg2Rad);
             aspect = aspect > 0 ? 1f - aspect : aspect + 1f;

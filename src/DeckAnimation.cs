@@ -78,16 +78,16 @@ public class DeckAnimation : AnimationKiller
         }
 
         Vector3 tablePosition = new Vector3(posX, posY, -200f);
-        Vector3 tableScale = new Vector3(0f, 0f, 0f);
+        Vector3 startAngle = new Vector3(0f, 0f, 0f);
         Vector3 tableAngle = new Vector3(0f, 0f, rotZ);
 
         Vector3 deckScaleMain = 0.547f * Vector3.one;
         Vector3 deckScaleTable = 1.0f * Vector3.one;
 
         transform.position = new Vector3(770f, 0f, -250f);
-        // The rotation is built from tableScale, which is all zeros, so this just resets the
+        // The rotation is built from startAngle, which is all zeros, so this just resets the
         // rotation to identity.
-        transform.rotation = Quaternion.Euler(tableScale);
+        transform.rotation = Quaternion.Euler(startAngle);
         transform.localScale = deckScaleMain;
 
         Sequence seq = DOTween.Sequence();
@@ -176,10 +176,10 @@ public class DeckAnimation : AnimationKiller
     {
         KillAllAnimations();
         Vector3 pos = transform.position;
-        Tweener Hide = transform.DOMove(new Vector3(pos.x, 520f, 0f), 0.71999997f).SetEase(_defaultCurve);
-        Hide.SetAutoKill();
-        Hide.Play();
-        AddTweenInList(Hide);
+        Tweener hideTween = transform.DOMove(new Vector3(pos.x, 520f, 0f), 0.71999997f).SetEase(_defaultCurve);
+        hideTween.SetAutoKill();
+        hideTween.Play();
+        AddTweenInList(hideTween);
     }
 
     /// <summary>
@@ -248,11 +248,11 @@ public class DeckAnimation : AnimationKiller
         transform.position = startPos;
         transform.localScale = scale;
 
-        Tweener ace = transform.DOMove(endPos, 0.68f).SetEase(_defaultCurve);
-        ace.SetAutoKill();
-        ace.OnComplete(OnComplete);
-        ace.Play();
-        AddTweenInList(ace);
+        Tweener move = transform.DOMove(endPos, 0.68f).SetEase(_defaultCurve);
+        move.SetAutoKill();
+        move.OnComplete(OnComplete);
+        move.Play();
+        AddTweenInList(move);
     }
 
     /// <summary>
@@ -267,13 +267,13 @@ public class DeckAnimation : AnimationKiller
         float Amplitude_x = UnityEngine.Random.Range(6f, 12f);
         float Amplitude_y = UnityEngine.Random.Range(6f, 12f);
 
-        float delta_p = UnityEngine.Random.Range(-2f, -1f);
+        float extraTilt = UnityEngine.Random.Range(-2f, -1f);
 
         Vector3 posStart = new Vector3(0.0f, 0.0f, -200f);
         Vector3 posTable = TablePosition.position;
         Vector3 rotStart = new Vector3(0.0f, 0.0f, 0.0f);
         Vector3 rotTable = new Vector3(0.0f, 0.0f, -5.0f);
-        Vector3 rotTableCorrect = new Vector3(0.0f, 0.0f, -5.0f + delta_p);
+        Vector3 rotTableCorrect = new Vector3(0.0f, 0.0f, -5.0f + extraTilt);
 
         Sequence seq = DOTween.Sequence();
         seq.Insert(0f, transform.DOMove(posStart, 0.48f).SetEase(_defaultCurve));

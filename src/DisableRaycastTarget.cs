@@ -49,8 +49,8 @@ public class DisableRaycastTarget : MonoBehaviour
             // After this pass, text never blocks raycasts.
             text.raycastTarget = false;
         }
-        var numPadres = parent.childCount;
-        for (int i = 0; i < numPadres; i++)
+        var childCount = parent.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             var child = parent.GetChild(i);
             this.DisableRecursive(child);
@@ -85,8 +85,8 @@ public class DisableRaycastTarget : MonoBehaviour
             }
         }
 
-        var numPadres = parent.childCount;
-        for (int i = 0; i < numPadres; i++)
+        var childCount = parent.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             var child = parent.GetChild(i);
             this.EnableRecursive(child);

@@ -98,16 +98,16 @@ public class DistributionOnAce : AnimationKiller
 
         Vector3 destinationPosition = new Vector3(x, y, z);
 
-        var sequence1 = DOTween.Sequence();
-        sequence1.Append(transform.DOMove(destinationPosition, duration).SetEase(curve));
+        var sequence = DOTween.Sequence();
+        sequence.Append(transform.DOMove(destinationPosition, duration).SetEase(curve));
         // Cards return to the pool only when the move finishes; a killed tween leaves them to
         // SetDefaultState.
-        sequence1.OnComplete(ReturnCardsToPool);
-        sequence1.SetDelay(delay);
-        sequence1.SetAutoKill();
-        sequence1.Play();
+        sequence.OnComplete(ReturnCardsToPool);
+        sequence.SetDelay(delay);
+        sequence.SetAutoKill();
+        sequence.Play();
 
-        AddTweenInList(sequence1);
+        AddTweenInList(sequence);
     }
 
     private void ReturnCardsToPool()

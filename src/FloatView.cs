@@ -82,8 +82,8 @@ public class FloatView : MonoBehaviour
                 num3.transform.localPosition = new Vector2(3.3f, -7.5f);
                 num4.transform.localPosition = new Vector2(13.88f, 0);
 
-                var thousands = ((int)(num % 10000 / 1000));
-                num1.sprite = Sprites.GetSprite("p_" + thousands, imageIndex);
+                var tens = ((int)(num % 10000 / 1000));
+                num1.sprite = Sprites.GetSprite("p_" + tens, imageIndex);
 
                 var units = ((int)(num % 1000 / 100));
                 num2.sprite = Sprites.GetSprite("p_" + units, imageIndex);
@@ -109,11 +109,11 @@ public class FloatView : MonoBehaviour
                 num4.transform.localPosition = new Vector2(9.93f, -7.5f);
                 num5.transform.localPosition = new Vector2(21.25f, 0);
 
-                var tensOfThousands = ((int)(num % 100000 / 10000));
-                num1.sprite = Sprites.GetSprite("p_" + (tensOfThousands), imageIndex);
+                var hundreds = ((int)(num % 100000 / 10000));
+                num1.sprite = Sprites.GetSprite("p_" + (hundreds), imageIndex);
 
-                var thousands = ((int)(num % 10000 / 1000));
-                num2.sprite = Sprites.GetSprite("p_" + (thousands), imageIndex);
+                var tens = ((int)(num % 10000 / 1000));
+                num2.sprite = Sprites.GetSprite("p_" + (tens), imageIndex);
 
 
                 var units = ((int)(num % 1000 / 100));
@@ -196,8 +196,8 @@ public class FloatView : MonoBehaviour
 
                 num0.sprite = Sprites.GetSprite("minus", imageIndex);
 
-                var thousands = ((int)(num % 10000 / 1000));
-                num1.sprite = Sprites.GetSprite("p_" + thousands, imageIndex);
+                var tens = ((int)(num % 10000 / 1000));
+                num1.sprite = Sprites.GetSprite("p_" + tens, imageIndex);
 
                 var units = ((int)(num % 1000 / 100));
                 num2.sprite = Sprites.GetSprite("p_" + units, imageIndex);
@@ -227,12 +227,12 @@ public class FloatView : MonoBehaviour
                 num0.sprite = Sprites.GetSprite("minus", imageIndex);
 
 
-                var tensOfThousands = ((int)(num % 100000 / 10000));
-                num1.sprite = Sprites.GetSprite("p_" + (tensOfThousands), imageIndex);
+                var hundreds = ((int)(num % 100000 / 10000));
+                num1.sprite = Sprites.GetSprite("p_" + (hundreds), imageIndex);
 
 
-                var thousands = ((int)(num % 10000 / 1000));
-                num2.sprite = Sprites.GetSprite("p_" + (thousands), imageIndex);
+                var tens = ((int)(num % 10000 / 1000));
+                num2.sprite = Sprites.GetSprite("p_" + (tens), imageIndex);
 
 
                 var units = ((int)(num % 1000 / 100));

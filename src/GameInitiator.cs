@@ -25,11 +25,11 @@ public class GameInitiator : MonoBehaviour
 
         // The prefab path comes from the current table product; if Resources.Load finds nothing,
         // the cast gives null and Instantiate throws.
-        GameObject loadPrefab = Instantiate(
+        GameObject tableObject = Instantiate(
             Resources.Load(product.PrefabPath) as GameObject
         );
 
-        RectTransform newTable = loadPrefab.GetComponent<RectTransform>();
+        RectTransform newTable = tableObject.GetComponent<RectTransform>();
 
         // Parent first, then zero position and size so the table fills TablesRoot exactly.
         newTable.SetParent(TablesRoot);
@@ -38,20 +38,20 @@ public class GameInitiator : MonoBehaviour
         newTable.sizeDelta = Vector3.zero;
 
         // First sibling makes the table render behind everything else under TablesRoot.
-        loadPrefab.transform.SetAsFirstSibling();
+        tableObject.transform.SetAsFirstSibling();
     }
 
     private void InitPool()
     {
         VirtualProduct product = Singleton<Managers>.Instance.ProductList.CurrentDeck;
 
-        GameObject loadPrefab = Instantiate(
+        GameObject deckTemplate = Instantiate(
             Resources.Load(product.PrefabPath) as GameObject
         );
 
         // The deck template stays in the scene, so it is moved far off-screen to keep it from
         // showing.
-        loadPrefab.transform.position = new Vector3(-2000, 0, 0);
+        deckTemplate.transform.position = new Vector3(-2000, 0, 0);
         
         PoolManager.PoolPart cards;
         cards = new PoolManager.PoolPart();
@@ -59,7 +59,7 @@ public class GameInitiator : MonoBehaviour
         // Each pooled card is a deep copy of the deck template, so 50 copies are prepared up
         // front.
         cards.count = 50;
-        cards.prefab = loadPrefab.transform.GetOrAddComponent<PoolObject>();
+        cards.prefab = deckTemplate.transform.GetOrAddComponent<PoolObject>();
         cards.deepCopy = true;
         PoolSetup.AddPoolPart(cards);
 

@@ -159,7 +159,7 @@ public class HallOfFameScreen : MonoBehaviour
             count = 100;
         }
 
-        var side = false;
+        var mainFound = false;
         var position = -1;
 
         for (var i = 0; i < count; i++)
@@ -167,7 +167,7 @@ public class HallOfFameScreen : MonoBehaviour
             var main = Singleton<Managers>.Instance.Preferences.UserProfile.Uid.Equals(hallOfFameDTO.Items[i].Uid);
             if (main)
             {
-                side = true;
+                mainFound = true;
                 position = i;
             }
             
@@ -178,7 +178,7 @@ public class HallOfFameScreen : MonoBehaviour
             item.GetComponent<HallOfFameItemView>().Set(hallOfFameDTO.Items[i]);
         }
 
-        if (side)
+        if (mainFound)
         {
             StartCoroutine(ProcessFocusOnMain());
 

@@ -59,11 +59,11 @@ public class LoginScreenAnimator : MonoBehaviour
         if (RegistrationFields != null)
         {
             var registrations = DOTween.Sequence();
-            var loginLeftEnd = -200;
+            var registrationLeftEnd = -200;
 
             // The fields start after 0.4 s and stop at 0.76 s, after the picker has arrived.
             registrations.AppendInterval(10 * _maxFrameToSec);
-            registrations.Append(RegistrationFields.DOAnchorPosX(loginLeftEnd, 9 * _maxFrameToSec).SetEase(_defaultCurve));
+            registrations.Append(RegistrationFields.DOAnchorPosX(registrationLeftEnd, 9 * _maxFrameToSec).SetEase(_defaultCurve));
             _sequence.Insert(0, registrations);
         }
 
@@ -95,9 +95,9 @@ public class LoginScreenAnimator : MonoBehaviour
         if (RegistrationFields != null)
         {
             var registrations = DOTween.Sequence();
-            var loginLeftEnd = -0;
+            var registrationLeftEnd = 0;
 
-            registrations.Append(RegistrationFields.DOAnchorPosX(loginLeftEnd, 10 * _maxFrameToSec).SetEase(_defaultCurve));
+            registrations.Append(RegistrationFields.DOAnchorPosX(registrationLeftEnd, 10 * _maxFrameToSec).SetEase(_defaultCurve));
             _sequence.Insert(0, registrations);
         }
         

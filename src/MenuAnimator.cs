@@ -112,8 +112,8 @@ public class MenuAnimator : MonoBehaviour
 		}
 
 		Sequence HomeSequence = DOTween.Sequence();
-		float fromPosX = -CameraScaler.WidhtInUnit + MiniProfileWidth;
-		HomeSequence.Append(Home.DOAnchorPosX(fromPosX, 9 * _maxFrameToSec).SetEase(_defaultCurve));
+		float toPosX = -CameraScaler.WidhtInUnit + MiniProfileWidth;
+		HomeSequence.Append(Home.DOAnchorPosX(toPosX, 9 * _maxFrameToSec).SetEase(_defaultCurve));
 		HomeSequence.AppendCallback( () => {
 			Home.gameObject.SetActive(false);
 		});
@@ -145,15 +145,15 @@ public class MenuAnimator : MonoBehaviour
 		}
 
 		Sequence HomeSequence = DOTween.Sequence();
-		float fromPosX = 0;  // 0
+		float toPosX = 0;  // 0
 		HomeSequence.AppendCallback( () => {
 			Home.gameObject.SetActive(true);
 		});
-		HomeSequence.Append(Home.DOAnchorPosX(fromPosX, 9 * _maxFrameToSec).SetEase(_defaultCurve));
+		HomeSequence.Append(Home.DOAnchorPosX(toPosX, 9 * _maxFrameToSec).SetEase(_defaultCurve));
 
 		Sequence sgSequence = DOTween.Sequence();
-		float fromSelectGamePosX = CameraScaler.WidhtInUnit / 3;
-		sgSequence.Append(SelectGame.DOAnchorPosX(fromSelectGamePosX, 8 * _maxFrameToSec).SetEase(_defaultCurve));
+		float toSelectGamePosX = CameraScaler.WidhtInUnit / 3;
+		sgSequence.Append(SelectGame.DOAnchorPosX(toSelectGamePosX, 8 * _maxFrameToSec).SetEase(_defaultCurve));
 		sgSequence.AppendCallback( () => {
 			SelectGame.gameObject.SetActive(false);
 		});
@@ -201,12 +201,12 @@ public class MenuAnimator : MonoBehaviour
 		}
 		
 		Sequence HOFsequence = DOTween.Sequence();
-		float fromPosX = -CameraScaler.WidhtInUnit;
+		float toPosX = -CameraScaler.WidhtInUnit;
 		HOFsequence.AppendCallback(() => {
 			// OnClosed is sent before the screen starts sliding away, while it is still active.
 			HallOfFame.gameObject.SendMessage("OnClosed", SendMessageOptions.DontRequireReceiver);
 		});
-		HOFsequence.Append(HallOfFame.DOAnchorPosX(fromPosX, 12 * _maxFrameToSec).SetEase(_defaultCurve));
+		HOFsequence.Append(HallOfFame.DOAnchorPosX(toPosX, 12 * _maxFrameToSec).SetEase(_defaultCurve));
 		HOFsequence.AppendCallback( () => {
 			HallOfFame.gameObject.SetActive(false);
 		});
@@ -259,8 +259,8 @@ public class MenuAnimator : MonoBehaviour
 		}
 		
 		Sequence upSequence = DOTween.Sequence();
-		float fromUP = -CameraScaler.WidhtInUnit;
-		upSequence.Append(UserProfile.DOAnchorPosX(fromUP, 4 * _maxFrameToSec).SetEase(_defaultCurve));
+		float toUP = -CameraScaler.WidhtInUnit;
+		upSequence.Append(UserProfile.DOAnchorPosX(toUP, 4 * _maxFrameToSec).SetEase(_defaultCurve));
 		upSequence.AppendCallback( () => {
 			UserProfile.gameObject.SetActive(false);
 		});
@@ -304,8 +304,8 @@ public class MenuAnimator : MonoBehaviour
 		upSequence.Append(UserProfile.DOAnchorPosX(toUP, 4 * _maxFrameToSec).SetEase(_defaultCurve));
 		
 		Sequence sgSequence = DOTween.Sequence();
-		float fromSG = 0 ;  // 0f
-		sgSequence.Append(SelectGame.DOAnchorPosX(fromSG, 9 * _maxFrameToSec).SetEase(_defaultCurve));
+		float toSG = 0 ;  // 0f
+		sgSequence.Append(SelectGame.DOAnchorPosX(toSG, 9 * _maxFrameToSec).SetEase(_defaultCurve));
 		
 		Sequence rSequence = DOTween.Sequence();
 		float toR = CameraScaler.WidhtInUnit / 3;
@@ -431,22 +431,22 @@ public class MenuAnimator : MonoBehaviour
 
 
 
-		Sequence ttNSequence = DOTween.Sequence();
+		Sequence bottomSequence = DOTween.Sequence();
 		float fromBSY = -CameraScaler.HeightInUnit;
 		float toBSY = 0 ;  // 0f
 		// The screen is moved below the view over 1 frame and then held for 3 frames. Only after
 		// that is it activated, which lines its rise up with the 4-frame slide-out of the profile.
-		ttNSequence.Append(bottom.DOAnchorPosY(fromBSY, 1 * _maxFrameToSec));
+		bottomSequence.Append(bottom.DOAnchorPosY(fromBSY, 1 * _maxFrameToSec));
 		// The pause keeps the bottom screen hidden until the profile has left.
-		ttNSequence.AppendInterval(3 * _maxFrameToSec);
-		ttNSequence.AppendCallback( () => {
+		bottomSequence.AppendInterval(3 * _maxFrameToSec);
+		bottomSequence.AppendCallback( () => {
 			bottom.gameObject.SetActive(true);
 		});
-		ttNSequence.Append(bottom.DOAnchorPosY(toBSY, 6 * _maxFrameToSec).SetEase(_defaultCurve));
+		bottomSequence.Append(bottom.DOAnchorPosY(toBSY, 6 * _maxFrameToSec).SetEase(_defaultCurve));
 
 		_sequence = DOTween.Sequence();
 		_sequence.Insert(0, upSequence);
-		_sequence.Insert(0, ttNSequence);
+		_sequence.Insert(0, bottomSequence);
 		_sequence.OnComplete(() => {
 			bottom.gameObject.SendMessage("OnOpened", SendMessageOptions.DontRequireReceiver);
 		});
@@ -472,10 +472,10 @@ public class MenuAnimator : MonoBehaviour
 		upSequence.Append(UserProfile.DOAnchorPosX(toUP, 4 * _maxFrameToSec).SetEase(_defaultCurve));
 
 
-		Sequence ttNSequence = DOTween.Sequence();
-		float toTtnY = -CameraScaler.HeightInUnit;
-		ttNSequence.Append(bottom.DOAnchorPosY(toTtnY, 6 * _maxFrameToSec).SetEase(_defaultCurve));
-		ttNSequence.AppendCallback( () => {
+		Sequence bottomSequence = DOTween.Sequence();
+		float toBSY = -CameraScaler.HeightInUnit;
+		bottomSequence.Append(bottom.DOAnchorPosY(toBSY, 6 * _maxFrameToSec).SetEase(_defaultCurve));
+		bottomSequence.AppendCallback( () => {
 			bottom.gameObject.SetActive(false);
 		});
 
@@ -486,7 +486,7 @@ public class MenuAnimator : MonoBehaviour
 		});
 
 		_sequence.Insert(0, upSequence);
-		_sequence.Insert(0, ttNSequence);
+		_sequence.Insert(0, bottomSequence);
 		
 		_sequence.SetAutoKill();
 		_sequence.Play();

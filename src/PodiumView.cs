@@ -354,15 +354,15 @@ public class PodiumView : MonoBehaviour {
 			}	
 		if (medals.Count == 0) return;
 		for (int k = 0; k < medals.Count; k++) {
-					var AchivmentView = Instantiate(AchivmentPrefab);
-					AchivmentView.SetActive(true);
-				AchivmentView.transform.SetParent(achivmentsParent);
-					AchivmentView.transform.localScale = Vector3.one;
-				var localPos = AchivmentView.transform.localPosition;
+					var achivmentObject = Instantiate(AchivmentPrefab);
+					achivmentObject.SetActive(true);
+				achivmentObject.transform.SetParent(achivmentsParent);
+					achivmentObject.transform.localScale = Vector3.one;
+				var localPos = achivmentObject.transform.localPosition;
 				// Resets z after reparenting so the medal stays in the canvas plane.
 				localPos.z = 0;
-				AchivmentView.transform.localPosition = localPos;
-					var achivment = AchivmentView.GetComponent<AchivmentView>();
+				achivmentObject.transform.localPosition = localPos;
+					var achivment = achivmentObject.GetComponent<AchivmentView>();
 				achivment.Set(medals[k], this.AchivmentDescription);
 				} 
 	}

@@ -13,7 +13,7 @@ public static class PoolManager
         public PoolObject prefab;
         public int count;
         public bool deepCopy;
-        public ObjectPooling ferula;
+        public ObjectPooling pooling;
     }
 
     private static PoolPart[] _poolParts = new PoolPart[0];
@@ -24,8 +24,8 @@ public static class PoolManager
         var root = new GameObject("Pool").transform;
         for (int i = 0; i < _poolParts.Length; i++)
         {
-            _poolParts[i].ferula = new ObjectPooling();
-            _poolParts[i].ferula.Initialize(_poolParts[i].count, _poolParts[i].prefab, root, _poolParts[i].deepCopy);
+            _poolParts[i].pooling = new ObjectPooling();
+            _poolParts[i].pooling.Initialize(_poolParts[i].count, _poolParts[i].prefab, root, _poolParts[i].deepCopy);
         }
     }
 
@@ -38,7 +38,7 @@ public static class PoolManager
         {
             if (_poolParts[i].name == name)
             {
-                var result = _poolParts[i].ferula.GetObject().gameObject;
+                var result = _poolParts[i].pooling.GetObject().gameObject;
                 result.SetActive(true);
                 return result;
             }

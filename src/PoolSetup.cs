@@ -25,14 +25,14 @@ public class PoolSetup : MonoBehaviour
         var poolParts = PoolManager.GetPoolParts();
         for (int j = 0; j < poolParts.Length; j++)
         {
-            var poolObj = poolParts[j].ferula.GetAllObjects();
+            var poolObjects = poolParts[j].pooling.GetAllObjects();
 
-            for (int i = 0; i < poolObj.Count; i++)
+            for (int i = 0; i < poolObjects.Count; i++)
             {
-                Object.Destroy(poolObj[i]);
-                poolObj[i] = null;
+                Object.Destroy(poolObjects[i]);
+                poolObjects[i] = null;
             }
-            poolObj = null;
+            poolObjects = null;
         }
     }
 }

@@ -53,9 +53,9 @@ public class StatusBar : MonoBehaviour
         // Setting parent instead of SetParent keeps the world position. localPosition is set right
         // after, so the final spot is the same.
         clone.transform.parent = ContainerTransform;
-        StatusBarMessage overheadLabel = clone.GetComponent<StatusBarMessage>();
-        overheadLabel.StatusBar = this;
-        overheadLabel.ThisTransform.localPosition = newPos;
-        return overheadLabel;
+        StatusBarMessage statusMessage = clone.GetComponent<StatusBarMessage>();
+        statusMessage.StatusBar = this;
+        statusMessage.ThisTransform.localPosition = newPos;
+        return statusMessage;
     }
 }

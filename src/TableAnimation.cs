@@ -237,22 +237,22 @@ public class TableAnimation : MonoBehaviour {
 
         // X path: held still for 12 frames, swings by 60% of dist, back past zero by 40%, then
         // ends at dist_x at frame 38. Top/Bot move on Y to dist_back instead.
-        Keyframe keyframe4 = new Keyframe(_timeShift + 0 * frame, 0);
+        Keyframe keyframe0 = new Keyframe(_timeShift + 0 * frame, 0);
         Keyframe keyframe12 = new Keyframe(_timeShift + 12 * frame, 0);
         Keyframe keyframe16 = new Keyframe(_timeShift + 16 * frame, dist * 0.6f);
         Keyframe keyframe25 = new Keyframe(_timeShift + 25 * frame, -dist * 0.4f);
         Keyframe keyframe38 = new Keyframe(_timeShift + 38 * frame, dist_x);
 
-        AnimationCurve curveX = new AnimationCurve(keyframe4, keyframe12, keyframe16, keyframe25, keyframe38);
+        AnimationCurve curveX = new AnimationCurve(keyframe0, keyframe12, keyframe16, keyframe25, keyframe38);
 
 
-        Keyframe keyframe4_y = new Keyframe(_timeShift + 0 * frame, 0);
+        Keyframe keyframe0_y = new Keyframe(_timeShift + 0 * frame, 0);
         Keyframe keyframe12_y = new Keyframe(_timeShift + 12 * frame, 0);
         Keyframe keyframe16_y = new Keyframe(_timeShift + 16 * frame, dist_y * 0.6f);
         Keyframe keyframe25_y = new Keyframe(_timeShift + 25 * frame, -dist_y * 0.4f);
         Keyframe keyframe38_y = new Keyframe(_timeShift + 38 * frame, dist_back);
 
-        AnimationCurve curveY = new AnimationCurve(keyframe4_y, keyframe12_y, keyframe16_y, keyframe25_y, keyframe38_y);
+        AnimationCurve curveY = new AnimationCurve(keyframe0_y, keyframe12_y, keyframe16_y, keyframe25_y, keyframe38_y);
 
 
         // Each quaternion component is keyed as its own curve; Unity interpolates them separately,
@@ -356,15 +356,15 @@ public class TableAnimation : MonoBehaviour {
 
 
 
-        // Bend angle peaks at +/-60 at frame 18 and returns to 0 by frame 23; it shares keyframe4
+        // Bend angle peaks at +/-60 at frame 18 and returns to 0 by frame 23; it shares keyframe0
         // with curveX, so it starts at 0 at _timeShift.
         Keyframe keyframe_12_any = new Keyframe(_timeShift + 12 * frame, 0.0f);
         Keyframe keyframe_18_any = new Keyframe(_timeShift + 18 * frame, 60.0f);
         Keyframe keyframe_18_m_any = new Keyframe(_timeShift + 18 * frame, -60.0f);
         Keyframe keyframe_23_any = new Keyframe(_timeShift + 23 * frame, 0.0f);
 
-        AnimationCurve animation_two_p = new AnimationCurve(keyframe4, keyframe_12_any, keyframe_18_any, keyframe_23_any);
-        AnimationCurve animation_two_p_m = new AnimationCurve(keyframe4, keyframe_12_any, keyframe_18_m_any, keyframe_23_any);
+        AnimationCurve animation_two_p = new AnimationCurve(keyframe0, keyframe_12_any, keyframe_18_any, keyframe_23_any);
+        AnimationCurve animation_two_p_m = new AnimationCurve(keyframe0, keyframe_12_any, keyframe_18_m_any, keyframe_23_any);
 
         // Empty path targets the object carrying this component, so the whole container moves and
         // rotates along with the per-anchor turns.
@@ -404,17 +404,17 @@ public class TableAnimation : MonoBehaviour {
         clip.SetCurve("Right/Card/2-sided", typeof(MegaBend), "angle", _putUnderAnchor.Equals("Right") ? animation_two_p_m : animation_two_p);
 
         // Events
-        AnimationEvent rdEnd = new AnimationEvent();
+        AnimationEvent endEvent = new AnimationEvent();
         // At the last key, so EndOfAnimation fires as the motion ends, inside the clip; it calls
         // SetDefaultState, which pools the cards.
-        rdEnd.time = _timeShift + 38 * frame;
-        rdEnd.functionName = "EndOfAnimation";
-        clip.AddEvent(rdEnd);
+        endEvent.time = _timeShift + 38 * frame;
+        endEvent.functionName = "EndOfAnimation";
+        clip.AddEvent(endEvent);
 
-        AnimationEvent redStart = new AnimationEvent();
-        redStart.time = _timeShift;
-        redStart.functionName = "PlaySound1";
-        clip.AddEvent(redStart);
+        AnimationEvent soundEvent = new AnimationEvent();
+        soundEvent.time = _timeShift;
+        soundEvent.functionName = "PlaySound1";
+        clip.AddEvent(soundEvent);
 
         // Re-adding under the same name swaps out the clip from the previous trick.
         GetComponent<Animation>().AddClip(clip, "Cards Clean");

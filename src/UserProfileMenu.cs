@@ -77,11 +77,11 @@ public class UserProfileMenu : MonoBehaviour
 
         Managers.Instance.InApp.SubscribeProductPurchasedEvent( ProcessProductPurchased );
         Managers.Instance.InApp.VirtualProductPurchased += ProcessVirtualProductPurchased;
-        float scale = ( float ) Screen.width / ( float ) Screen.height;
+        float aspect = ( float ) Screen.width / ( float ) Screen.height;
         // The arrow container is hidden on screens narrower than 1.49 to 1, and left as it is
         // otherwise.
-        if ( scale < 1.49f ) {
-            ProfileArrowContainer.SetActive ( scale > 1.49f );
+        if ( aspect < 1.49f ) {
+            ProfileArrowContainer.SetActive ( aspect > 1.49f );
         }
     }
 

@@ -109,7 +109,7 @@ public class GamePlayTests
         using var run = EnterGame(new ServerOptions { TurnTimeout = TimeSpan.FromSeconds(20), StoreReceiptPays = true });
         var game = JokerGame.Instance;
         var pool = PoolManager.GetPoolParts().Single(p => p.name == "Card");
-        Assert.Equal(50, pool.ferula.GetAllObjects().Count);
+        Assert.Equal(50, pool.pooling.GetAllObjects().Count);
         Assert.Equal("table_green(Clone)", GameObject.Find("Game").GetComponent<GameInitiator>().TablesRoot.GetChild(0).name);
         Assert.Equal("Tester", game.Players[0].UserItem.ScreenName);
         Assert.All(game.Players, p => Assert.False(string.IsNullOrEmpty(p.ScreenNameText.text)));
