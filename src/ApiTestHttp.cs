@@ -560,18 +560,18 @@ public class ApiTestHttp : MonoBehaviour
         Debug.Log("Finish Short Game");
         // Fixed eight-round table. Each entry holds four-element order and won arrays. The
         // position argument is not used.
-        JSONNode consequence = JSONNode.Parse("[]");
-        consequence.Add(JSONNode.Parse("{ order: [0, 3, 2, 4], won: [0, 4, 4, 1] }"));
-        consequence.Add(JSONNode.Parse("{ order: [0, 4, 2, 1], won: [1, 4, 4, 1] }"));
-        consequence.Add(JSONNode.Parse("{ order: [3, 2, 4, 2], won: [3, 2, 3, 2] }"));
-        consequence.Add(JSONNode.Parse("{ order: [2, 0, 1, 4], won: [2, 2, 1, 4] }"));
-        consequence.Add(JSONNode.Parse("{ order: [4, 0, 1, 6], won: [4, 2, 0, 3] }"));
-        consequence.Add(JSONNode.Parse("{ order: [3, 2, 2, 3], won: [3, 3, 2, 2] }"));
-        consequence.Add(JSONNode.Parse("{ order: [0, 0, 1, 1], won: [0, 7, 1, 1] }"));
-        consequence.Add(JSONNode.Parse("{ order: [3, 3, 1, 1], won: [2, 3, 1, 2] }"));
-        Debug.Log($"Finish Short Game. table:\n {consequence.ToString(string.Empty)}");
+        JSONNode table = JSONNode.Parse("[]");
+        table.Add(JSONNode.Parse("{ order: [0, 3, 2, 4], won: [0, 4, 4, 1] }"));
+        table.Add(JSONNode.Parse("{ order: [0, 4, 2, 1], won: [1, 4, 4, 1] }"));
+        table.Add(JSONNode.Parse("{ order: [3, 2, 4, 2], won: [3, 2, 3, 2] }"));
+        table.Add(JSONNode.Parse("{ order: [2, 0, 1, 4], won: [2, 2, 1, 4] }"));
+        table.Add(JSONNode.Parse("{ order: [4, 0, 1, 6], won: [4, 2, 0, 3] }"));
+        table.Add(JSONNode.Parse("{ order: [3, 2, 2, 3], won: [3, 3, 2, 2] }"));
+        table.Add(JSONNode.Parse("{ order: [0, 0, 1, 1], won: [0, 7, 1, 1] }"));
+        table.Add(JSONNode.Parse("{ order: [3, 3, 1, 1], won: [2, 3, 1, 2] }"));
+        Debug.Log($"Finish Short Game. table:\n {table.ToString(string.Empty)}");
         // ToString() without an indent argument sends the compact form.
-        Singleton<Managers>.Instance.HttpWrapper.FinishGame(FinishGameIdInput.text, consequence.ToString(), (success, responce) =>
+        Singleton<Managers>.Instance.HttpWrapper.FinishGame(FinishGameIdInput.text, table.ToString(), (success, responce) =>
         {
             if (success)
             {

@@ -202,28 +202,28 @@ public class BoostersControl : MonoBehaviour
         foreach (var view in BoosterViews)
         {
             var product = Singleton<Managers>.Instance.Settings.GetBoosterByCodename(view.Codename);
-            var side = false;
+            var stateSet = false;
 
             // Collect same boosters
-            var ub = new List<UsersBooster>();
+            var sameBoosters = new List<UsersBooster>();
 
             foreach (var item in usersBoosters.Boosters)
             {
                 if (item.BoosterId.Equals(product.ProductId))
                 {
-                    ub.Add(item);
+                    sameBoosters.Add(item);
                 }
             }
 
             // Update item state 
-            if (ub.Count > 0)
+            if (sameBoosters.Count > 0)
             {
                 // If one of user boosters is active
-                foreach (var item in ub)
+                foreach (var item in sameBoosters)
                 {
                     if (item.Active > 0)
                     {
-                        side = true;
+                        stateSet = true;
 
                         var state = VirtualProductView.ItemState.installed;
 
@@ -241,8 +241,8 @@ public class BoostersControl : MonoBehaviour
 
                             case LimitType.time:
                                 var span = item.EndDate - System.DateTime.UtcNow;
-                                var d_day = LocalizationManager.GetTermTranslation("Common/Time/DayGenitive");
-                                secondStateParams = new[] { string.Format("({0} {1})", span.Days, d_day) };
+                                var dayWord = LocalizationManager.GetTermTranslation("Common/Time/DayGenitive");
+                                secondStateParams = new[] { string.Format("({0} {1})", span.Days, dayWord) };
 
                                 break;
                         }
@@ -255,9 +255,9 @@ public class BoostersControl : MonoBehaviour
                 }
 
                 // If boosters is not active
-                if (!side && ub.Count > 0)
+                if (!stateSet && sameBoosters.Count > 0)
                 {
-                    foreach (var item in ub)
+                    foreach (var item in sameBoosters)
                     {
                         var active = false;
                         switch (product.LimitType)
@@ -284,7 +284,7 @@ public class BoostersControl : MonoBehaviour
 
                         if (active)
                         {
-                            side = true;
+                            stateSet = true;
 
                             var state = item.Active > 0 ? VirtualProductView.ItemState.installed : VirtualProductView.ItemState.opened;
 
@@ -301,8 +301,8 @@ public class BoostersControl : MonoBehaviour
 
                                 case LimitType.time:
                                     var span = item.EndDate - System.DateTime.UtcNow;
-                                    var d_day = LocalizationManager.GetTermTranslation("Common/Time/DayGenitive");
-                                    secondStateParams = new[] { string.Format("({0} {1})", span.Days, d_day) };
+                                    var dayWord = LocalizationManager.GetTermTranslation("Common/Time/DayGenitive");
+                                    secondStateParams = new[] { string.Format("({0} {1})", span.Days, dayWord) };
 
                                     break;
                             }
@@ -317,7 +317,7 @@ public class BoostersControl : MonoBehaviour
             }
 
             // If none active nor opened
-            if (!side)
+            if (!stateSet)
             {
                 var secondStateParams = new[] { string.Empty };
 

@@ -184,25 +184,25 @@ public class ClassicScoreInterpreter : ScoreInterpreter
                 if (summarizingScorePoint.TakenSuccess)
                 {
                     // pointIndex % 4 + 1 gives the next player, wrapping so 4 goes to 1.
-                    var isNextPointTaken = pointIndex + 1;
-                    isNextPointTaken = (isNextPointTaken - 1) % 4 + 1;
+                    var nextPointIndex = pointIndex + 1;
+                    nextPointIndex = (nextPointIndex - 1) % 4 + 1;
                     // A player who took every line, beside a next player who did not, strikes out
                     // that next player's highest remaining score of 100 or more. The last line is
                     // never considered.
-                    if (!summarizingScoreLine.ScorePoints[isNextPointTaken].TakenSuccess)
+                    if (!summarizingScoreLine.ScorePoints[nextPointIndex].TakenSuccess)
                     {
                         var indexOfMaxValue = -1;
                         var maxValue = 0;
                         //Ищем максимальное значение очков трезвых игроков 
                         for (int lineIndex = 0; lineIndex < lines.Count - 1; lineIndex++)
                         {
-                            if (!lines[lineIndex].ScorePoints[isNextPointTaken].Debited)
+                            if (!lines[lineIndex].ScorePoints[nextPointIndex].Debited)
                             {
-                                if (lines[lineIndex].ScorePoints[isNextPointTaken].Score >= 100)
+                                if (lines[lineIndex].ScorePoints[nextPointIndex].Score >= 100)
                                 {
-                                    if (lines[lineIndex].ScorePoints[isNextPointTaken].Score >= maxValue)
+                                    if (lines[lineIndex].ScorePoints[nextPointIndex].Score >= maxValue)
                                     {
-                                        maxValue = lines[lineIndex].ScorePoints[isNextPointTaken].Score;
+                                        maxValue = lines[lineIndex].ScorePoints[nextPointIndex].Score;
                                         indexOfMaxValue = lineIndex;
                                     } 
                                 }
@@ -210,11 +210,11 @@ public class ClassicScoreInterpreter : ScoreInterpreter
                         }
                         if (indexOfMaxValue >= 0)
                         {
-                            var maxValuePoint = lines[indexOfMaxValue].ScorePoints[isNextPointTaken];
+                            var maxValuePoint = lines[indexOfMaxValue].ScorePoints[nextPointIndex];
 
                             maxValuePoint.Debited = true;
 
-                            lines[indexOfMaxValue].ScorePoints[isNextPointTaken] = maxValuePoint;
+                            lines[indexOfMaxValue].ScorePoints[nextPointIndex] = maxValuePoint;
                         }
                     }
                 }
@@ -233,10 +233,10 @@ public class ClassicScoreInterpreter : ScoreInterpreter
             if (isPoolComplete && summarizingScorePoint.TakenSuccess)
             {
                 // This yields the previous player, wrapping so 1 goes to 4 and 2 goes to 1.
-                var isNextPointTaken = (pointIndex) - 1 + 4;
-                    isNextPointTaken = (isNextPointTaken - 1) % 4 + 1;
+                var previousPointIndex = (pointIndex) - 1 + 4;
+                    previousPointIndex = (previousPointIndex - 1) % 4 + 1;
                 Debug.Log("Выписывание взятки");
-                if (!summarizingScoreLine.ScorePoints[isNextPointTaken].TakenSuccess)
+                if (!summarizingScoreLine.ScorePoints[previousPointIndex].TakenSuccess)
                 {
                     //Ищем максимальное значение очков трезвых игроков 
                     for (int lineIndex = 0; lineIndex < lines.Count - 1; lineIndex++)
@@ -266,11 +266,11 @@ public class ClassicScoreInterpreter : ScoreInterpreter
 
             if (isPoolComplete && summarizingScorePoint.TakenSuccess && premiumIndex >= 0)
             {
-                var granularPremimumScorePoint = lines[premiumIndex].ScorePoints[pointIndex];
+                var premiumPoint = lines[premiumIndex].ScorePoints[pointIndex];
 
-                granularPremimumScorePoint.Premium = true;
+                premiumPoint.Premium = true;
 
-                lines[premiumIndex].ScorePoints[pointIndex] = granularPremimumScorePoint;
+                lines[premiumIndex].ScorePoints[pointIndex] = premiumPoint;
                 sumValue += premiumValue;
             }
 

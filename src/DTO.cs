@@ -92,7 +92,7 @@ public class PrepareGameDTO : DTO
 {
 	public string Error;										// текст ошибки, если была
 	public string GameId;										// id игры
-	public GameState SameState;									// состояние игры
+	public GameState GameState;									// состояние игры
 	public string UserName;										// имя пользователя
 	public int Position;										// позиция в игре
 	public System.Collections.Generic.List<UserItem> UserList;	// список игроков
@@ -117,7 +117,7 @@ public class PrepareGameDTO : DTO
 		else 
 		{
 			GameId = _node ["gameid"].Value;
-			SameState = (GameState)_node ["gamestate"].AsInt;
+			GameState = (GameState)_node ["gamestate"].AsInt;
 			UserName = _node ["username"].Value;
 			Position = _node ["position"].AsInt;
 			UserList = new System.Collections.Generic.List<UserItem> ();
@@ -296,16 +296,16 @@ public class UpdateGameDTO : DTO
 			WonList = new int[count];
 			for (int i = 0; i < count; ++i) 
 			{
-				int num = _node ["message"] ["won"] [i].AsInt;
-				WonList [i] = num;
+				int position = _node ["message"] ["won"] [i].AsInt;
+				WonList [i] = position;
 				// number = user.Position([1;4])
-				if (Takens.ContainsKey (num)) 
+				if (Takens.ContainsKey (position)) 
 				{
-					Takens [num] = Takens [num] + 1;
+					Takens [position] = Takens [position] + 1;
 				}
 				else 
 				{
-					Takens.Add (num, 1);
+					Takens.Add (position, 1);
 				}
 			}
 		}

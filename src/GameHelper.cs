@@ -17,14 +17,14 @@ public class GameHelper {
 			return null;
 		}
 
-		CardValue winnerCard = cardValues[0];
-		CardValue fakeCard = winnerCard;
+		CardValue leadCard = cardValues[0];
+		CardValue fakeCard = leadCard;
 
-		if (winnerCard.Option == JokerOption.TakeMax) {
-			fakeCard = new CardValue (winnerCard.Id, winnerCard.Status, "16", winnerCard.OptionSuit + "", winnerCard.Colour, 0, "0");
+		if (leadCard.Option == JokerOption.TakeMax) {
+			fakeCard = new CardValue (leadCard.Id, leadCard.Status, "16", leadCard.OptionSuit + "", leadCard.Colour, 0, "0");
 		}
-		if (winnerCard.Option == JokerOption.Take) {
-			fakeCard = new CardValue (winnerCard.Id, winnerCard.Status, "4", winnerCard.OptionSuit + "", winnerCard.Colour, 0, "0");
+		if (leadCard.Option == JokerOption.Take) {
+			fakeCard = new CardValue (leadCard.Id, leadCard.Status, "4", leadCard.OptionSuit + "", leadCard.Colour, 0, "0");
 		}
 
 		// Cards are compared in table order, index 0 being the lead; each later card is tested
@@ -36,9 +36,9 @@ public class GameHelper {
 			}
 		}
 			
-		if( fakeCard.Id.Equals(winnerCard.Id) )
+		if( fakeCard.Id.Equals(leadCard.Id) )
 		{
-			return winnerCard;
+			return leadCard;
 		}
 		else
 		{
@@ -396,73 +396,73 @@ public class GameHelper {
 	/// high to low. The input list is altered: jokers and trumps are removed from it.
 	/// </summary>
 	public static List<CardValue> SortCards(List<CardValue> cards, CardSuit trumpSuit) {
-		List<CardValue> jockerCards = new List<CardValue>();
+		List<CardValue> sortedCards = new List<CardValue>();
 
 		foreach (CardValue c in cards) {
 			if (c.Suit == CardSuit.J) {
-				jockerCards.Add (c);
+				sortedCards.Add (c);
 			}
 		}
 
 		// Jokers are removed first so a trump suit of J cannot collect them a second time.
-		foreach (CardValue c in jockerCards) {
+		foreach (CardValue c in sortedCards) {
 			cards.Remove (c);
 		}
 
 
-		List<CardValue> seciSortedCards = new List<CardValue> ();
+		List<CardValue> suitCards = new List<CardValue> ();
 		foreach (CardValue c in cards) {
 			if (c.Suit == trumpSuit) {
-				seciSortedCards.Add (c);
+				suitCards.Add (c);
 			}
 		}
 
-		seciSortedCards = SortCardValuesByRank(seciSortedCards);
-		jockerCards.AddRange (seciSortedCards);
+		suitCards = SortCardValuesByRank(suitCards);
+		sortedCards.AddRange (suitCards);
 		// Trump cards are taken out so the plain-suit passes below skip them. A trump already
 		// listed is never added twice.
-		foreach (CardValue c in jockerCards) {
+		foreach (CardValue c in sortedCards) {
 			cards.Remove (c);
 		}
 
 
-		seciSortedCards = new List<CardValue> ();
+		suitCards = new List<CardValue> ();
 		foreach (CardValue c in cards) {
 			if (c.Suit == CardSuit.H) {
-				seciSortedCards.Add (c);
+				suitCards.Add (c);
 			}
 		}
-		seciSortedCards = SortCardValuesByRank(seciSortedCards);
-		jockerCards.AddRange (seciSortedCards);
+		suitCards = SortCardValuesByRank(suitCards);
+		sortedCards.AddRange (suitCards);
 
-		seciSortedCards = new List<CardValue> ();
+		suitCards = new List<CardValue> ();
 		foreach (CardValue c in cards) {
 			if (c.Suit == CardSuit.D) {
-				seciSortedCards.Add (c);
+				suitCards.Add (c);
 			}
 		}
-		seciSortedCards = SortCardValuesByRank(seciSortedCards);
-		jockerCards.AddRange (seciSortedCards);
+		suitCards = SortCardValuesByRank(suitCards);
+		sortedCards.AddRange (suitCards);
 
-		seciSortedCards = new List<CardValue> ();
+		suitCards = new List<CardValue> ();
 		foreach (CardValue c in cards) {
 			if (c.Suit == CardSuit.S) {
-				seciSortedCards.Add (c);
+				suitCards.Add (c);
 			}
 		}
-		seciSortedCards = SortCardValuesByRank(seciSortedCards);
-		jockerCards.AddRange (seciSortedCards);
+		suitCards = SortCardValuesByRank(suitCards);
+		sortedCards.AddRange (suitCards);
 
-		seciSortedCards = new List<CardValue> ();
+		suitCards = new List<CardValue> ();
 		foreach (CardValue c in cards) {
 			if (c.Suit == CardSuit.C) {
-				seciSortedCards.Add (c);
+				suitCards.Add (c);
 			}
 		}
-		seciSortedCards = SortCardValuesByRank(seciSortedCards);
-		jockerCards.AddRange (seciSortedCards);
+		suitCards = SortCardValuesByRank(suitCards);
+		sortedCards.AddRange (suitCards);
 
-		return jockerCards;
+		return sortedCards;
 	}
 
 	/// <summary>
@@ -494,54 +494,54 @@ public class GameHelper {
 			return null;
 		}
 
-		List<int> numbers = new List<int>();
+		List<int> seats = new List<int>();
 		for (int i = 0; i < cardValues.Count; i++) {
 			CardValue card = cardValues[i];
 			// Status is folded into a seat number 1..4 by ((Status - 1) % 4) + 1, so statuses 1
 			// and 5 both give seat 1, and 3 and 7 both give seat 3.
-			int status = ((card.Status - 1) % 4) + 1;
-			numbers.Add(status);
+			int seat = ((card.Status - 1) % 4) + 1;
+			seats.Add(seat);
 		}
 
 
 		// Falls back to seat 1 when every seat on the table has its predecessor present too.
-		int firstNumber = 1;
-		foreach (int n  in numbers) {
+		int firstSeat = 1;
+		foreach (int n  in seats) {
 
 
 			// The leader is the seat whose previous seat in turn order has played no card; seat 1
 			// wraps to 4. Example: with seats {3,4,1} on the table, seat 2 is absent, so seat 3 is
 			// the first card.
-			int num = n - 1;
-			if (num <= 0) {
-				num = 4;
+			int previousSeat = n - 1;
+			if (previousSeat <= 0) {
+				previousSeat = 4;
 			}
 
 
 			bool contains = false;
-			foreach (int i in numbers) {
-				if (num == i) {
+			foreach (int i in seats) {
+				if (previousSeat == i) {
 					contains = true;
 					break;
 				}
 			}
 
 			if (!contains) {
-				firstNumber = n;
+				firstSeat = n;
 				break;
 			}
 		}
 
 		for (int i = 0; i < cardValues.Count; i++) {
 			CardValue card = cardValues[i];
-			int status = ((card.Status - 1) % 4) + 1;
+			int seat = ((card.Status - 1) % 4) + 1;
 
-			if (status == firstNumber) {
+			if (seat == firstSeat) {
 				return card;
 			}
 		}
 
-		// Reached only when no card maps to firstNumber, which happens with an empty table;
+		// Reached only when no card maps to firstSeat, which happens with an empty table;
 		// callers then get null.
 		return null;
 	}

@@ -379,10 +379,10 @@ public class HttpWrapper : MonoBehaviour, IManager
                 return;
             }
 
-            Top20DTO _top = new Top20DTO(response);
+            Top20DTO top = new Top20DTO(response);
 
             if (callback != null)
-                callback.Invoke(true, _top);
+                callback.Invoke(true, top);
             return;
 
         }, fields);
@@ -403,10 +403,10 @@ public class HttpWrapper : MonoBehaviour, IManager
                 return;
             }
 
-            Top20DTO _top = new Top20DTO(response);
+            Top20DTO top = new Top20DTO(response);
 
             if (callback != null)
-                callback.Invoke(true, _top);
+                callback.Invoke(true, top);
             return;
 
         }, fields);
@@ -429,10 +429,10 @@ public class HttpWrapper : MonoBehaviour, IManager
                 return;
             }
 
-            HallOfFameDTO _top = new HallOfFameDTO(response);
+            HallOfFameDTO hall = new HallOfFameDTO(response);
 
             if (callback != null)
-                callback.Invoke(true, _top);
+                callback.Invoke(true, hall);
             return;
 
         }, fields);
@@ -877,10 +877,10 @@ public class HttpWrapper : MonoBehaviour, IManager
             {
                 // The body is parsed to JSON here rather than inside the DTO, so PodiumDTO
                 // receives a node and not raw text.
-                JSONNode JdataResponse = JSONNode.Parse(response);
+                JSONNode json = JSONNode.Parse(response);
 
                 if (callback != null)
-                    callback.Invoke(success, new PodiumDTO(JdataResponse));
+                    callback.Invoke(success, new PodiumDTO(json));
             }
             else
             {

@@ -161,13 +161,13 @@ public class JokerGame : MonoBehaviour
         SelectJokerOptionPanelFirst.Hide();
         SelectJokerOptionPanel.Hide();
 
-        foreach (var rPl in updateGameDTO.UserList)
+        foreach (var user in updateGameDTO.UserList)
         {
-            if (rPl.Position == updateGameDTO.Position)
+            if (user.Position == updateGameDTO.Position)
             {
-                UserMissedBlock.SetOnline(rPl.Online);
+                UserMissedBlock.SetOnline(user.Online);
             }
-            _position_player[rPl.Position].SetUserInfo(rPl);
+            _position_player[user.Position].SetUserInfo(user);
         }
 
         this._rules = updateGameDTO.Rules;
@@ -426,10 +426,10 @@ public class JokerGame : MonoBehaviour
         {
             // The seat that just ordered is the one before WaitFor; e.g. WaitFor 1 gives (1+2)%4+1
             // = 4.
-            int nPos = (waitForDTO.WaitFor + 4 - 2) % 4 + 1;
-            _position_player[nPos].SetOrder(waitForDTO.Orders[nPos]);
-            _position_player[nPos].ShowBalloonOrder(waitForDTO.Orders[nPos]);
-            if (nPos == _position)
+            int prevPos = (waitForDTO.WaitFor + 4 - 2) % 4 + 1;
+            _position_player[prevPos].SetOrder(waitForDTO.Orders[prevPos]);
+            _position_player[prevPos].ShowBalloonOrder(waitForDTO.Orders[prevPos]);
+            if (prevPos == _position)
             {
                 OrderPanel.Hide();
             }
@@ -475,7 +475,7 @@ public class JokerGame : MonoBehaviour
         
 
         // Same previous-seat formula as for orders: the seat before WaitFor has just played.
-        int nPos = (waitForDTO.WaitFor + 4 - 2) % 4 + 1;
+        int prevPos = (waitForDTO.WaitFor + 4 - 2) % 4 + 1;
 
         int tableCount = waitForDTO.Table.Count;
         int lastTrickCount = waitForDTO.LastTrick.Count;
@@ -483,9 +483,9 @@ public class JokerGame : MonoBehaviour
         // is shown now.
         if (tableCount == 0 && lastTrickCount == 0)
         {
-            _position_player[nPos].SetOrder(waitForDTO.Orders[nPos]);
-            _position_player[nPos].ShowBalloonOrder(waitForDTO.Orders[nPos]);
-            if (nPos == _position)
+            _position_player[prevPos].SetOrder(waitForDTO.Orders[prevPos]);
+            _position_player[prevPos].ShowBalloonOrder(waitForDTO.Orders[prevPos]);
+            if (prevPos == _position)
             {
                 OrderPanel.Hide();
             }
@@ -534,8 +534,8 @@ public class JokerGame : MonoBehaviour
                 SelectJokerOptionPanel.Hide();
             }
 
-            // Status nPos + 4 picks the card that seat has on the current table.
-            _position_player[nPos].SetHit(GameHelper.GetFirstCardWithStatus(waitForDTO.Table, nPos + 4), _trumpSuit,  false);
+            // Status prevPos + 4 picks the card that seat has on the current table.
+            _position_player[prevPos].SetHit(GameHelper.GetFirstCardWithStatus(waitForDTO.Table, prevPos + 4), _trumpSuit,  false);
         }
 
 
@@ -596,12 +596,12 @@ public class JokerGame : MonoBehaviour
         LastTrickHelper.SetCards(resultsDTO.CardsOnTable, _position_player[resultsDTO.WonList[resultsDTO.WonList.Length - 1]].Anchor);
         ScoreListView.UpdateScoreListView(resultsDTO.ScoreList);
 
-        ScoreLine scoreList = resultsDTO.ScoreList[resultsDTO.ScoreList.Count - 1];
-        foreach (int pos in scoreList.ScorePoints.Keys)
+        ScoreLine lastScoreLine = resultsDTO.ScoreList[resultsDTO.ScoreList.Count - 1];
+        foreach (int pos in lastScoreLine.ScorePoints.Keys)
         {
-            int order = scoreList.ScorePoints[pos].Ordered;
-            int taken = scoreList.ScorePoints[pos].Taken;
-            int score = scoreList.ScorePoints[pos].Score;
+            int order = lastScoreLine.ScorePoints[pos].Ordered;
+            int taken = lastScoreLine.ScorePoints[pos].Taken;
+            int score = lastScoreLine.ScorePoints[pos].Score;
             // Messages cover bids 0 through 9 only; a matched bid above 9 adds no message.
             if (order == taken)
             {
@@ -1113,10 +1113,10 @@ public class JokerGame : MonoBehaviour
     {
         Debug.Log("JG GrabDistributedCards 2");
         // The hand to gather belongs to the seat after the dealer, wrapped into 1..4.
-        int d_pos = dealer + 1; 
-        d_pos = (d_pos - 1) % 4 + 1;
+        int nextPos = dealer + 1; 
+        nextPos = (nextPos - 1) % 4 + 1;
         
-        _position_player[d_pos].Hand.GrabDistributedCards(trumpSuit);
+        _position_player[nextPos].Hand.GrabDistributedCards(trumpSuit);
     }
 
     public void DistributionSplitDone(int dealer, CardSuit trumpSuit)

@@ -335,8 +335,8 @@ public class PlayerHand : AnimationKiller {
 		SetCardsToInvalidState();
 
 		foreach (Card card in _cards) {
-			foreach (CardValue tricks in tricksAvailable) {
-				if (card.Value.EqualsIdentity(tricks)) {
+			foreach (CardValue available in tricksAvailable) {
+				if (card.Value.EqualsIdentity(available)) {
 					card.IsValid = true;
 				}
 			}

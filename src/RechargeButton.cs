@@ -62,9 +62,9 @@ public class RechargeButton : MonoBehaviour
                 if ( currency.Amount < currency.Max ) {
                     Container.SetActive ( true );
 
-                    int refr = currency.Max - currency.Amount;
+                    int rechargeValue = currency.Max - currency.Amount;
 
-                    RefillLabel.text = refr.ToString ();
+                    RefillLabel.text = rechargeValue.ToString ();
 
                     Timer.Hide ();
                 }

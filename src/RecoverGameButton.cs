@@ -27,11 +27,11 @@ public class RecoverGameButton : MonoBehaviour
     {
         // The game id is stored and channels subscribed only after the server accepts the
         // recovery.
-        Singleton<Managers>.Instance.HttpWrapper.RecoverGame(_recoverGameid, (bool success, int dto) =>
+        Singleton<Managers>.Instance.HttpWrapper.RecoverGame(_recoverGameid, (bool success, int timeout) =>
         {
             if (success)
             {
-                UnityEngine.Debug.Log("PrepareGame result: " + dto);
+                UnityEngine.Debug.Log("PrepareGame result: " + timeout);
                 Singleton<Managers>.Instance.Preferences.GameId = _recoverGameid;
 
                 MenuWebInterface.SubscribeGameChannel(_recoverGameid);

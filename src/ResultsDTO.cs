@@ -79,18 +79,18 @@ public class ResultsDTO : DTO
             WonList[i] = _node["message"]["won"][i].AsInt;
         }
 
-        // Counts tricks per winner id the same way WaitForDTO does, so the two DTOs agree.
+        // Counts tricks per winner position the same way WaitForDTO does, so the two DTOs agree.
         for (int j = 0; j < nwon; ++j)
         {
-            int uid = _node["message"]["won"][j].AsInt;
+            int position = _node["message"]["won"][j].AsInt;
 
-            if (Takens.ContainsKey(uid))
+            if (Takens.ContainsKey(position))
             {
-                Takens[uid] = Takens[uid] + 1;
+                Takens[position] = Takens[position] + 1;
             }
             else
             {
-                Takens.Add(uid, 1);
+                Takens.Add(position, 1);
             }
         }
     }

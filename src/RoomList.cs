@@ -41,8 +41,8 @@ public class RoomList : MonoBehaviour
 
     private void CleanRoomList()
     {
-        int children = RoomListTransform.childCount;
-        for (int i = 0; i < children; ++i)
+        int childCount = RoomListTransform.childCount;
+        for (int i = 0; i < childCount; ++i)
         {
             // DestroyImmediate removes the child at once, so index 0 is always the next remaining
             // child. Deferred Destroy would keep the count unchanged and hit the same child
@@ -58,9 +58,9 @@ public class RoomList : MonoBehaviour
         string name = NameInput.text;
         int bid = int.Parse(BidInput.text);
         bool isShort = ShortToggle.isOn;
-        string palcecard = "1234567890"; 
+        string password = "1234567890"; 
 
-        Singleton<Managers>.Instance.HttpWrapper.PrepareRoom(gametype, name, bid, isShort, palcecard, (success, room) =>
+        Singleton<Managers>.Instance.HttpWrapper.PrepareRoom(gametype, name, bid, isShort, password, (success, room) =>
         {
             if (!success)
             {

@@ -191,7 +191,7 @@ public class ScoreView : MonoBehaviour
             Debug.Log("ScoreView ProcessProductPurchased: eat_score");
             // The server call uses the game id current when the purchase finishes, not when it
             // started.
-            Singleton<Managers>.Instance.HttpWrapper.EatGame(_gameId, (success, callback) => {
+            Singleton<Managers>.Instance.HttpWrapper.EatGame(_gameId, (success, response) => {
                 if(success)
                 {
                     Debug.Log("Eat Game Success!!!");

@@ -22,12 +22,12 @@ public class SmilesChatTab : MonoBehaviour
         get { return TabSwitcher.IsOpen; }
     }
 
-    public void Init(List<ServerProduct> phrases, Action<ServerProduct> callback)
+    public void Init(List<ServerProduct> smiles, Action<ServerProduct> callback)
     {
         _callback = callback;
         TabSwitcher.Init();
         int index = 1;
-        foreach (var product in phrases)
+        foreach (var product in smiles)
         {
             GameObject go = GameObject.Instantiate(SmilePrefab);
             go.SetActive(true);

@@ -132,20 +132,20 @@ public class WaitForDTO : DTO
             }
         }
 
-        // Each entry of "won" names the winner of one trick, so the count per id is that player's
-        // tricks taken. For example, won [2,3,2] gives Takens {2:2, 3:1}.
+        // Each entry of "won" names the winner of one trick, so the count per position is that
+        // player's tricks taken. For example, won [2,3,2] gives Takens {2:2, 3:1}.
         Takens = new Dictionary<int, int>();
         for (int j = 0; j < nwon; ++j)
         {
-            int uid = _node["message"]["won"][j].AsInt;
+            int position = _node["message"]["won"][j].AsInt;
 
-            if (Takens.ContainsKey(uid))
+            if (Takens.ContainsKey(position))
             {
-                Takens[uid] = Takens[uid] + 1;
+                Takens[position] = Takens[position] + 1;
             }
             else
             {
-                Takens.Add(uid, 1);
+                Takens.Add(position, 1);
             }
         }
     }
