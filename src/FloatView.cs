@@ -43,7 +43,7 @@ public class FloatView : MonoBehaviour
                 num1.sprite = Sprites.GetSprite("p_0", imageIndex);
                 num2.sprite = Sprites.GetSprite("p_zpt", imageIndex);
                 
-                var decimals = ((int)(num % 100 / 10));
+                var decimals = num % 100 / 10;
                 num3.sprite = Sprites.GetSprite("p_" + decimals, imageIndex);
             }
             else if (num <= 999)
@@ -59,13 +59,13 @@ public class FloatView : MonoBehaviour
                 num2.transform.localPosition = new Vector2(-6.16f, -7);
                 num3.transform.localPosition = new Vector2(4.72f, 0);
 
-                var units = ((int)(num % 1000 / 100));
+                var units = num % 1000 / 100;
                 num1.sprite = Sprites.GetSprite("p_" + units, imageIndex);
 
                 num2.sprite = Sprites.GetSprite("p_zpt", imageIndex);
 
 
-                var decimals = ((int)(num % 100 / 10));
+                var decimals = num % 100 / 10;
                 num3.sprite = Sprites.GetSprite("p_" + decimals, imageIndex);
             }
             else if (num <= 9999)
@@ -82,15 +82,15 @@ public class FloatView : MonoBehaviour
                 num3.transform.localPosition = new Vector2(3.3f, -7.5f);
                 num4.transform.localPosition = new Vector2(13.88f, 0);
 
-                var tens = ((int)(num % 10000 / 1000));
+                var tens = num % 10000 / 1000;
                 num1.sprite = Sprites.GetSprite("p_" + tens, imageIndex);
 
-                var units = ((int)(num % 1000 / 100));
+                var units = num % 1000 / 100;
                 num2.sprite = Sprites.GetSprite("p_" + units, imageIndex);
 
                 num3.sprite = Sprites.GetSprite("p_zpt", imageIndex);
 
-                var decimals = ((int)(num % 100 / 10));
+                var decimals = num % 100 / 10;
                 num4.sprite = Sprites.GetSprite("p_" + decimals, imageIndex);
             }
             else
@@ -109,19 +109,19 @@ public class FloatView : MonoBehaviour
                 num4.transform.localPosition = new Vector2(9.93f, -7.5f);
                 num5.transform.localPosition = new Vector2(21.25f, 0);
 
-                var hundreds = ((int)(num % 100000 / 10000));
+                var hundreds = num % 100000 / 10000;
                 num1.sprite = Sprites.GetSprite("p_" + (hundreds), imageIndex);
 
-                var tens = ((int)(num % 10000 / 1000));
+                var tens = num % 10000 / 1000;
                 num2.sprite = Sprites.GetSprite("p_" + (tens), imageIndex);
 
 
-                var units = ((int)(num % 1000 / 100));
+                var units = num % 1000 / 100;
                 num3.sprite = Sprites.GetSprite("p_" + (units), imageIndex);
 
                 num4.sprite = Sprites.GetSprite("p_zpt", imageIndex);
 
-                var decimals = ((int)(num % 100 / 10));
+                var decimals = num % 100 / 10;
                 num5.sprite = Sprites.GetSprite("p_" + (decimals), imageIndex);
             }
         }
@@ -150,7 +150,7 @@ public class FloatView : MonoBehaviour
                 num1.sprite = Sprites.GetSprite("p_0", imageIndex);
                 num2.sprite = Sprites.GetSprite("p_zpt", imageIndex);
 
-                var decimals = ((int)(num % 100 / 10));
+                var decimals = num % 100 / 10;
                 num3.sprite = Sprites.GetSprite("p_" + decimals, imageIndex);
             }
             else if (num <= 999)
@@ -170,13 +170,13 @@ public class FloatView : MonoBehaviour
 
                 num0.sprite = Sprites.GetSprite("minus", imageIndex);
 
-                var units = ((int)(num % 1000 / 100));
+                var units = num % 1000 / 100;
                 num1.sprite = Sprites.GetSprite("p_" + units, imageIndex);
 
                 num2.sprite = Sprites.GetSprite("p_zpt", imageIndex);
 
 
-                var decimals = ((int)(num % 100 / 10));
+                var decimals = num % 100 / 10;
                 num3.sprite = Sprites.GetSprite("p_" + decimals, imageIndex);
             }
             else if (num <= 9999)
@@ -196,16 +196,16 @@ public class FloatView : MonoBehaviour
 
                 num0.sprite = Sprites.GetSprite("minus", imageIndex);
 
-                var tens = ((int)(num % 10000 / 1000));
+                var tens = num % 10000 / 1000;
                 num1.sprite = Sprites.GetSprite("p_" + tens, imageIndex);
 
-                var units = ((int)(num % 1000 / 100));
+                var units = num % 1000 / 100;
                 num2.sprite = Sprites.GetSprite("p_" + units, imageIndex);
 
                 num3.sprite = Sprites.GetSprite("p_zpt", imageIndex);
 
 
-                var decimals = ((int)(num % 100 / 10));
+                var decimals = num % 100 / 10;
                 num4.sprite = Sprites.GetSprite("p_" + decimals, imageIndex);
             }
             else
@@ -227,20 +227,20 @@ public class FloatView : MonoBehaviour
                 num0.sprite = Sprites.GetSprite("minus", imageIndex);
 
 
-                var hundreds = ((int)(num % 100000 / 10000));
+                var hundreds = num % 100000 / 10000;
                 num1.sprite = Sprites.GetSprite("p_" + (hundreds), imageIndex);
 
 
-                var tens = ((int)(num % 10000 / 1000));
+                var tens = num % 10000 / 1000;
                 num2.sprite = Sprites.GetSprite("p_" + (tens), imageIndex);
 
 
-                var units = ((int)(num % 1000 / 100));
+                var units = num % 1000 / 100;
                 num3.sprite = Sprites.GetSprite("p_" + (units), imageIndex);
 
                 num4.sprite = Sprites.GetSprite("p_zpt", imageIndex);
 
-                var decimals = ((int)(num % 100 / 10));
+                var decimals = num % 100 / 10;
                 num5.sprite = Sprites.GetSprite("p_" + (decimals), imageIndex);
             }
         }

@@ -192,9 +192,9 @@ public class HallOfFameScreen : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         var ch = 80 * (float)(_count);
-        var lp = 40 + 80 * (float)_position - (float)ch / 2;
+        var lp = 40 + 80 * (float)_position - ch / 2;
         var vh = 528;
-        var verticalNormalizedPosition = (float)lp / ((float)ch / 2 - vh / 2);
+        var verticalNormalizedPosition = lp / (ch / 2 - vh / 2);
         verticalNormalizedPosition = (verticalNormalizedPosition + 1) / 2;
 
         Debug.Log("ScoreList set verticalNormalizedPosition: " + verticalNormalizedPosition);
@@ -207,7 +207,7 @@ public class HallOfFameScreen : MonoBehaviour
         var ch = 80 * count;
         var lp = position * 80 - (float)ch / 2;
         var vh = 528;
-        var verticalNormalizedPosition = (float)lp / ((float)ch / 2 - vh / 2);
+        var verticalNormalizedPosition = lp / ((float)ch / 2 - vh / 2);
         verticalNormalizedPosition = (verticalNormalizedPosition + 1) / 2;
 
         Debug.Log("ScoreList set verticalNormalizedPosition: " + verticalNormalizedPosition);

@@ -152,7 +152,7 @@ public class Managers : Singleton<Managers>
         DontDestroyOnLoad(gameObject);
         Input.multiTouchEnabled = false;
         Input.gyro.enabled = false;
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // All components are added before any Init runs, because LoginManager.Init and
         // ProductListManager.Init reach other managers through the getters.

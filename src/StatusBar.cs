@@ -49,7 +49,7 @@ public class StatusBar : MonoBehaviour
 
     private StatusBarMessage InstantiateStatusMessage(Vector2 newPos)
     {
-        GameObject clone = (GameObject)Instantiate(StatusMessagePrefab, transform.position, Quaternion.identity);
+        GameObject clone = Instantiate(StatusMessagePrefab, transform.position, Quaternion.identity);
         // Setting parent instead of SetParent keeps the world position. localPosition is set right
         // after, so the final spot is the same.
         clone.transform.parent = ContainerTransform;
