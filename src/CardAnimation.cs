@@ -489,9 +489,6 @@ public class CardAnimation : AnimationKiller
         bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 45, 0.12f).SetEase(_defaultCurve));
         bend.Append(DOTween.To(() => { return Bend.angle; }, x => Bend.angle = x, 0, 0.12f).SetEase(_defaultCurve));
 
-        float startDelay = 0;
-        startDelay = animationParams.Delay;
-
         var animationSeq = DOTween.Sequence();
         animationSeq.Insert(0f, preMoves);
         animationSeq.Insert(0f, scale);
@@ -507,7 +504,7 @@ public class CardAnimation : AnimationKiller
             () => { PlaySound("card drop on ace first"); });
         // The delay is set on the outer sequence, so every inserted callback time, such as 0.46
         // and 0.84, counts from the end of the delay.
-        animationSeq.SetDelay(startDelay);
+        animationSeq.SetDelay(animationParams.Delay);
         animationSeq.OnComplete(DisableBend);
         animationSeq.SetAutoKill();
         animationSeq.Play();

@@ -34,8 +34,7 @@ public class ChatMessageDTO : DTO
         {
             // The chat payload comes as a Base64 string holding its own JSON, so it is decoded
             // before its fields are read.
-            string agr = _node["message"]["message"].Value;
-            JSONNode message = JSONNode.LoadFromBase64(agr);
+            JSONNode message = JSONNode.LoadFromBase64(_node["message"]["message"].Value);
             Receiver = message["receiver"].AsInt;
             Sender = message["sender"].AsInt;
             Codename = message["codename"].Value;

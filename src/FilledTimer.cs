@@ -26,9 +26,7 @@ public class FilledTimer : MonoBehaviour
     {
         // Wall-clock UTC time keeps the countdown accurate across dropped frames and time scale
         // changes.
-        DateTime currentTime = DateTime.UtcNow;
-
-        _endTime = currentTime + duration;
+        _endTime = DateTime.UtcNow + duration;
         _duration = duration;
 
         FirstFilledImage.enabled = true;

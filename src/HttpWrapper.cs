@@ -814,8 +814,7 @@ public class HttpWrapper : MonoBehaviour, IManager
                 {
                     if (response != null)
                     {
-                        PrepareGameDTO _res = new PrepareGameDTO(response);
-                        callback.Invoke(false, _res);
+                        callback.Invoke(false, new PrepareGameDTO(response));
                     }
                     else
                     {

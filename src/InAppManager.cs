@@ -28,14 +28,12 @@ public class InAppManager : MonoBehaviour, IInAppManager,  IManager
     }
 
     public void InitPlatform() {
-        Purchaser smt = gameObject.AddComponent<Purchaser>();
-        ConcreteManager = smt;
+        ConcreteManager = gameObject.AddComponent<Purchaser>();
         // AddComponent on a live GameObject returns the new component, so this fallback does not
         // run in practice.
         if (ConcreteManager == null)
         {
-            GoogleInAppManager smt3 = gameObject.AddComponent<GoogleInAppManager>();
-            ConcreteManager = smt3;
+            ConcreteManager = gameObject.AddComponent<GoogleInAppManager>();
         }
         ConcreteManager.InitPlatform();
     }

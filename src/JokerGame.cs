@@ -364,10 +364,9 @@ public class JokerGame : MonoBehaviour
                 PickTrumpSuitPanel.Hide();
             }
 
-            List<CardValue> cardValues = updateGameDTO.Hands;
             // The first 12 entries belong to the part already dealt; the remaining 24 are the
             // second part. Hands must hold at least 36 entries or GetRange throws.
-            cardValues = cardValues.GetRange(12, 24);
+            List<CardValue> cardValues = updateGameDTO.Hands.GetRange(12, 24);
 
             _position_player[tsPos].Timer.Stop();
             LonelyTrump.PlayAnimationShow(updateGameDTO.TrumpSuit, _position_player[tsPos].Anchor);
@@ -572,8 +571,7 @@ public class JokerGame : MonoBehaviour
             sumTrick += order;
             _position_player[pos].Trick.SetTrick(order, taken);
         }
-        int resultTable = resultsDTO.CardsOnTable.Count;        
-        if (resultTable != 0)
+        if (resultsDTO.CardsOnTable.Count != 0)
         {
             if (_lastWaitFor == _position)
             {

@@ -16,10 +16,9 @@ public class PickTrumpSuitPanel : MonoBehaviour {
     }
 
     public void PickTrumpSuit(int value) {
-        CardSuit suit = CardSuit.I;
         // 0 picks a random suit in 1..5 (the upper bound of the int Random.Range is excluded); any
         // other value is cast to CardSuit unchecked.
-        suit = (CardSuit) (value == 0 ? Random.Range(1, 6) : value);
+        CardSuit suit = (CardSuit) (value == 0 ? Random.Range(1, 6) : value);
         JokerGame.Instance.SendTrump(suit);
         Hide();
     }

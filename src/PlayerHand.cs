@@ -244,8 +244,7 @@ public class PlayerHand : AnimationKiller {
 			}
 		}
 		
-		var go = CardsContainer.DOMove(DistributionDestination2.position, 0.76f).OnComplete(()=>CardsGrabed());
-		AddTweenInList(go);
+		AddTweenInList(CardsContainer.DOMove(DistributionDestination2.position, 0.76f).OnComplete(()=>CardsGrabed()));
 	}
 	
 	/// <summary>
@@ -279,8 +278,7 @@ public class PlayerHand : AnimationKiller {
 		
 		RebulidCards(false);
 		
-		var go = CardsContainer.DOMove(CardsCenter.position, 0.75f);
-		AddTweenInList(go);
+		AddTweenInList(CardsContainer.DOMove(CardsCenter.position, 0.75f));
 	}
 	
 	/// <summary>

@@ -142,10 +142,7 @@ public class PlayerView : MonoBehaviour
                 string str = (cardValue.OptionSuit == trumSuit) ? string.Format(LocalizationManager.GetTermTranslation("StatusChatMessage/JokerOptionTakeMaxTrump")) : 
                     string.Format(LocalizationManager.GetTermTranslation("StatusChatMessage/JokerOptionTakeMax"), cardSuitText, cardSuitSprite);
 
-                string str1 = str;
-
-                str1 = str;
-                ShowBalloonPhrase(null, str1);
+                ShowBalloonPhrase(null, str);
 				break;
 			}
 		}

@@ -51,11 +51,9 @@ public class ScoreLineView: MonoBehaviour
 
     private int ReOrder(int order)
     {
-        int gl = _gameLeader;
-
         // Example: with leader 1, column 4 gives 5, which wraps to player 1. The second check
         // covers sums up to 8.
-        int reordered = order + gl;
+        int reordered = order + _gameLeader;
 
         if (reordered > 4)
         {

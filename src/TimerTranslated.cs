@@ -46,8 +46,7 @@ public class TimerTranslated : MonoBehaviour
     /// </summary>
     public void SetTimeLeft(TimeSpan timeLeft)
     {
-        var utcNow = DateTime.UtcNow;
-        _endTime = utcNow + timeLeft;
+        _endTime = DateTime.UtcNow + timeLeft;
         if (TranslateTimeLabels)
         {
             _hText = I2.Loc.ScriptLocalization.Get(HourLabel);

@@ -216,10 +216,9 @@ public class UserProfileMenu : MonoBehaviour
                 BoosterIcons[i].sprite  =  AddBoosterSprite;
                 BoosterIcons[i].SetNativeSize ();
                 foreach ( UsersBooster booster in rating.Boosters ) {
-                    int ad = booster.Active;
                     // Booster.Active is a 1-based slot number, so slot i shows the booster whose
                     // Active equals i + 1; unused open slots keep the add sprite.
-                    if ( ad == ( i + 1 ) ) {
+                    if ( booster.Active == ( i + 1 ) ) {
                         VirtualProduct vp = Managers.Instance.Settings.GetBoosterByProductId ( booster.BoosterId );
                         BoosterIcons[i].sprite = vp.Sprite;
                         BoosterIcons[i].SetNativeSize ();

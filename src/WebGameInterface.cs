@@ -209,9 +209,9 @@ public class WebGameInterface : GameInterface
             return;
         }
         
-        UserMissedDTO waitFor = new UserMissedDTO(node);
+        UserMissedDTO userMissed = new UserMissedDTO(node);
 
-        JokerGame.Instance.UserMissed(waitFor);
+        JokerGame.Instance.UserMissed(userMissed);
     }
 
     protected void OnUserRecoveredReceived(JSONNode node)
@@ -220,16 +220,16 @@ public class WebGameInterface : GameInterface
             return;
         }
         
-        UserMissedDTO waitFor = new UserMissedDTO(node);
+        UserMissedDTO userMissed = new UserMissedDTO(node);
         
-        JokerGame.Instance.UserRecovered(waitFor);
+        JokerGame.Instance.UserRecovered(userMissed);
     }
 
     protected void OnDameDone(JSONNode node)
     {
-        GameDoneDTO results = new GameDoneDTO(node);
+        GameDoneDTO gameDone = new GameDoneDTO(node);
 
-        JokerGame.Instance.GameDone(results);
+        JokerGame.Instance.GameDone(gameDone);
     }
 
     /// <summary>
@@ -237,16 +237,16 @@ public class WebGameInterface : GameInterface
     /// </summary>
     protected void OnChatMessage(JSONNode node)
     {
-        ChatMessageDTO results = new ChatMessageDTO(node);
+        ChatMessageDTO chatMessage = new ChatMessageDTO(node);
 
-        JokerGame.Instance.ChatMessage(results);
+        JokerGame.Instance.ChatMessage(chatMessage);
     }
 
     protected void OnChannelError(JSONNode node)
     {
-        ChannelErrorDTO results = new ChannelErrorDTO(node);
+        ChannelErrorDTO channelError = new ChannelErrorDTO(node);
 
-        JokerGame.Instance.ChannelError(results);
+        JokerGame.Instance.ChannelError(channelError);
     }
     
     public override void UpdateGame()
