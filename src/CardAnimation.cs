@@ -49,7 +49,7 @@ public class CardAnimation : AnimationKiller
     private float _posYShiftLimit = 5f;
     private float _angleZShiftLimit = 4f;
     /// <summary>
-    /// The scale of cards in hand. The ace animations use the same 0.547 as a literal.
+    /// The scale of cards in hand.
     /// </summary>
     private float _handCardsScale = 0.547f;
 
@@ -265,7 +265,7 @@ public class CardAnimation : AnimationKiller
         moveZ.Append(transform.DOMoveZ(animationParams.DestinationPosition.z, 0.2f).SetEase(_defaultCurve));
         var scale = DOTween.Sequence();
         scale.AppendInterval(0.24f);
-        scale.Append(transform.DOScale(0.547f, 0.2f).SetEase(_defaultCurve));
+        scale.Append(transform.DOScale(_handCardsScale, 0.2f).SetEase(_defaultCurve));
 
         var startValueAngle = new Vector3(0f, 0f, angle);
         var endValueAngle = new Vector3(0f, 0f, angleChange);
@@ -471,7 +471,7 @@ public class CardAnimation : AnimationKiller
         var scale = DOTween.Sequence();
         // The scale starts at 0.76 and ends at 0.96, exactly when the move lands.
         scale.AppendInterval(0.76f);
-        scale.Append(transform.DOScale(0.547f, 0.2f).SetEase(_defaultCurve));
+        scale.Append(transform.DOScale(_handCardsScale, 0.2f).SetEase(_defaultCurve));
 
         var startValueAngle = new Vector3(0f, 0f, angle);
         var preValueAngle = new Vector3(0f, 0f, preAngle);

@@ -57,7 +57,7 @@ public class CardsOnTable : MonoBehaviour
         par.JokerOption = card.Value.Option;
         // A PutUnder joker is pushed 8 units deeper, so it draws under the cards that follow.
         par.DestinationPosition = _anchor_cardPosition[anchor].position + new Vector3(0, 0, card.Value.Option == JokerOption.PutUnder ? _cardDepth + 8f : _cardDepth);
-        par.DestinationScale = 0.52f;
+        par.DestinationScale = GameConstants.CardsOnTableScale052;
         card.CardAnimation.PlayAnimation(par);
         _cardDepth -= _cardDepthStep;
     }
@@ -85,7 +85,7 @@ public class CardsOnTable : MonoBehaviour
 
         int firstPosition = GameHelper.CalcFirstDroppedOnTableCardPosition(cardValues).Status;
         // Folds a Status into seat 1..4: for example 5 becomes 1 and 8 becomes 4.
-        firstPosition = (firstPosition - 1) % 4 + 1;
+        firstPosition = (firstPosition - 1) % GameConstants.PlayersCount + 1;
 
         _cards = new List<Card>();
         for (int i = 0; i < cardValues.Count; i++)
@@ -100,13 +100,13 @@ public class CardsOnTable : MonoBehaviour
             card.IsValid = false;
             card.CardAnimation.CurrentMeshState = CardAnimation.MeshState.DoubleSided;
 
-            int position = (value.Status - 1) % 4 + 1;
+            int position = (value.Status - 1) % GameConstants.PlayersCount + 1;
             Anchor anchor = JokerGame.Instance.GetPlayer(position).Anchor;
             card.transform.parent = _anchor_cardPosition[anchor];
             // A PutUnder joker lies face down, at y = 0 instead of 180.
             card.transform.localRotation = Quaternion.Euler(0f, card.Value.Option == JokerOption.PutUnder ? 0 : 180f, Random.Range(-4f, 4f));
-            card.transform.position = _anchor_cardPosition[anchor].position + new Vector3(0f, 0f, 10f + CalcDepth(position, firstPosition));
-            card.transform.localScale = Vector3.one * 0.52f;
+            card.transform.position = _anchor_cardPosition[anchor].position + new Vector3(0f, 0f, _cardDepthStart + CalcDepth(position, firstPosition));
+            card.transform.localScale = Vector3.one * GameConstants.CardsOnTableScale052;
 
             _cards.Add(card);
         }
@@ -128,7 +128,7 @@ public class CardsOnTable : MonoBehaviour
         }
         else
         {
-            return -(position + 4 - firstPosition) * _cardDepthStep;
+            return -(position + GameConstants.PlayersCount - firstPosition) * _cardDepthStep;
         }
     }
 

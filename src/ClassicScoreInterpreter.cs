@@ -47,7 +47,7 @@ public class ClassicScoreInterpreter : ScoreInterpreter
             // CalcPool always appends its summarizing line last, so the final element is the pool
             // sum.
             ScoreLine calculatedPoolScoreLine = calculatedPool[calculatedPool.Count - 1];
-            for (int pointIndex = 1; pointIndex <= 4; pointIndex++)
+            for (int pointIndex = 1; pointIndex <= GameConstants.PlayersCount; pointIndex++)
             {
                 var scorePoint = globalScoreLine.ScorePoints[pointIndex];
                 scorePoint.Score += calculatedPoolScoreLine.ScorePoints[pointIndex].Score;
@@ -59,7 +59,7 @@ public class ClassicScoreInterpreter : ScoreInterpreter
             if (poolIndex > 0 && !isLast)
             {
                 ScoreLine globalPoolScoreLine = new ScoreLine(false, ScoreLineType.TotalScore);
-                for (int pointIndex = 1; pointIndex <= 4; pointIndex++)
+                for (int pointIndex = 1; pointIndex <= GameConstants.PlayersCount; pointIndex++)
                 {
                     var scorePoint = globalPoolScoreLine.ScorePoints[pointIndex];
                     scorePoint.Score = globalScoreLine.ScorePoints[pointIndex].Score;
@@ -91,7 +91,7 @@ public class ClassicScoreInterpreter : ScoreInterpreter
         ScoreLine summarizingScoreLine = new ScoreLine(false, ScoreLineType.SupportingScore);
 
         //Розрахунок премій і непрямих
-        for (int pointIndex = 1; pointIndex <= 4; pointIndex++)
+        for (int pointIndex = 1; pointIndex <= GameConstants.PlayersCount; pointIndex++)
         {
             var summarizingScorePoint = summarizingScoreLine.ScorePoints[pointIndex];
             summarizingScorePoint.TakenSuccess = true;
@@ -176,7 +176,7 @@ public class ClassicScoreInterpreter : ScoreInterpreter
         }
 
         //Подсчет наличия взятки
-        for (int pointIndex = 1; pointIndex <= 4; pointIndex++)
+        for (int pointIndex = 1; pointIndex <= GameConstants.PlayersCount; pointIndex++)
         {
             var summarizingScorePoint = summarizingScoreLine.ScorePoints[pointIndex];
             if (isPoolComplete)
@@ -185,7 +185,7 @@ public class ClassicScoreInterpreter : ScoreInterpreter
                 {
                     // pointIndex % 4 + 1 gives the next player, wrapping so 4 goes to 1.
                     var nextPointIndex = pointIndex + 1;
-                    nextPointIndex = (nextPointIndex - 1) % 4 + 1;
+                    nextPointIndex = (nextPointIndex - 1) % GameConstants.PlayersCount + 1;
                     // A player who took every line, beside a next player who did not, strikes out
                     // that next player's highest remaining score of 100 or more. The last line is
                     // never considered.
@@ -224,7 +224,7 @@ public class ClassicScoreInterpreter : ScoreInterpreter
         }
 
         //Подсчет суммы очков
-        for (int pointIndex = 1; pointIndex <= 4; pointIndex++)
+        for (int pointIndex = 1; pointIndex <= GameConstants.PlayersCount; pointIndex++)
         {
             var summarizingScorePoint = summarizingScoreLine.ScorePoints[pointIndex];
             var premiumIndex = -1;
@@ -233,8 +233,8 @@ public class ClassicScoreInterpreter : ScoreInterpreter
             if (isPoolComplete && summarizingScorePoint.TakenSuccess)
             {
                 // This yields the previous player, wrapping so 1 goes to 4 and 2 goes to 1.
-                var previousPointIndex = (pointIndex) - 1 + 4;
-                    previousPointIndex = (previousPointIndex - 1) % 4 + 1;
+                var previousPointIndex = (pointIndex) - 1 + GameConstants.PlayersCount;
+                    previousPointIndex = (previousPointIndex - 1) % GameConstants.PlayersCount + 1;
                 Debug.Log("Выписывание взятки");
                 if (!summarizingScoreLine.ScorePoints[previousPointIndex].TakenSuccess)
                 {

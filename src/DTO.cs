@@ -273,13 +273,13 @@ public class UpdateGameDTO : DTO
 
 		// When the state is 0 or below, parsing stops after the players. Orders, cards, trump and
 		// the score table stay empty.
-		if ((int)GameState <= 0)
+		if (GameState <= GameState.None)
 			return;
 
 		if (_node ["message"] ["orders"] != null) 
 		{
 			// заполняем данные о заказах игроков
-			for (int i = 1; i <= 4; i++) 
+			for (int i = 1; i <= GameConstants.PlayersCount; i++) 
 			{
 				if (_node ["message"] ["orders"] [i.ToString ()] != null) 
 				{

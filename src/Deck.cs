@@ -47,7 +47,7 @@ public class Deck : MonoBehaviour
 		_firstCardOnAce = firstCardOnAce;
 		// Status is taken as 1-based and the dealer is the seat before the first card's, wrapping
 		// 1 to 4.
-		_dealerOnAcePosition = (table[0].Status - 1 - 1) % 4 + 1;
+		_dealerOnAcePosition = (table[0].Status - 1 - 1) % GameConstants.PlayersCount + 1;
 		_dealerAnchor = JokerGame.Instance.GetPlayer(_dealerOnAcePosition).Anchor;
 
 		GetCardsFromPool(_deckLength);
@@ -84,7 +84,7 @@ public class Deck : MonoBehaviour
 			c.IsOpened = false;
 			c.SetValue(cardValue);
 			// Maps Status onto seats 1..4, e.g. 6 -> 2.
-			int position = (cardValue.Status - 1) % 4 + 1;
+			int position = (cardValue.Status - 1) % GameConstants.PlayersCount + 1;
 			Anchor anchor = JokerGame.Instance.GetPlayer(position).Anchor;
 
 			JokerGame.Instance.DistributionOnAce.ReceiveCard(c, _dealerAnchor, anchor, additionalDelay);
@@ -157,7 +157,7 @@ public class Deck : MonoBehaviour
 		for (int i = 0; i < count; i++) {
 			computedPosition++;
 			// Wraps the seat to 1..4, e.g. dealer 4 gives seat 1.
-			computedPosition = (computedPosition - 1) % 4 + 1;
+			computedPosition = (computedPosition - 1) % GameConstants.PlayersCount + 1;
 			Card card = _cards.Dequeue();
 			// Returns null when that seat has no card left, so hands should hold equal counts per
 			// seat.

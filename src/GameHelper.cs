@@ -12,7 +12,7 @@ public class GameHelper {
 	{
 		// Winner resolution assumes a full trick of exactly four cards; anything else logs an
 		// error and returns null.
-		if (cardValues.Count != 4) {
+		if (cardValues.Count != GameConstants.PlayersCount) {
 			Debug.LogError ("GameHelper. Calculte winner error. cards count != 4");
 			return null;
 		}
@@ -29,7 +29,7 @@ public class GameHelper {
 
 		// Cards are compared in table order, index 0 being the lead; each later card is tested
 		// only against the card winning so far.
-		for (int i = 1; i < 4; i++) {
+		for (int i = 1; i < GameConstants.PlayersCount; i++) {
 
 			if (CoverCurrentWonCard (fakeCard,cardValues [i], trumpSuit)) {
 				fakeCard = cardValues [i];
@@ -489,7 +489,7 @@ public class GameHelper {
 	{
 		// Only a trick still in progress has a leader to find this way; with four cards every
 		// seat's predecessor is present, so the method refuses and returns null.
-		if ( cardValues.Count == 4) {
+		if ( cardValues.Count == GameConstants.PlayersCount) {
 			Debug.LogError ("Game Helper. CalcFirstDroppedOnTableCardPosition ошибка, карт на столе 4");
 			return null;
 		}
@@ -499,7 +499,7 @@ public class GameHelper {
 			CardValue card = cardValues[i];
 			// Status is folded into a seat number 1..4 by ((Status - 1) % 4) + 1, so statuses 1
 			// and 5 both give seat 1, and 3 and 7 both give seat 3.
-			int seat = ((card.Status - 1) % 4) + 1;
+			int seat = ((card.Status - 1) % GameConstants.PlayersCount) + 1;
 			seats.Add(seat);
 		}
 
@@ -514,7 +514,7 @@ public class GameHelper {
 			// the first card.
 			int previousSeat = n - 1;
 			if (previousSeat <= 0) {
-				previousSeat = 4;
+				previousSeat = GameConstants.PlayersCount;
 			}
 
 
@@ -534,7 +534,7 @@ public class GameHelper {
 
 		for (int i = 0; i < cardValues.Count; i++) {
 			CardValue card = cardValues[i];
-			int seat = ((card.Status - 1) % 4) + 1;
+			int seat = ((card.Status - 1) % GameConstants.PlayersCount) + 1;
 
 			if (seat == firstSeat) {
 				return card;

@@ -278,7 +278,7 @@ public class JokerGame : MonoBehaviour
             // the delay lets the hide animations finish.
             Debug.Log("GameDeal GetDistribution after 1.5 sec");
 			//оптимизация, в хороших случаях достаточно 1.5 сек
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < GameConstants.PlayersCount; i++)
 			{
 				Players [i].SetDefaultState();
 			}
@@ -301,7 +301,7 @@ public class JokerGame : MonoBehaviour
         // Dealer seat = leader shifted by phase - 1, wrapped into 1..4; e.g. leader 3 in phase 4
         // gives 6, which wraps to 2.
         int d_pos = updateGameDTO.GamePhase + updateGameDTO.GameLeader - 1; 
-        d_pos = (d_pos - 1) % 4 + 1;
+        d_pos = (d_pos - 1) % GameConstants.PlayersCount + 1;
         
         Anchor d_anchor = _position_player[d_pos].Anchor;
         int distributionCount = _lengthDistribution[updateGameDTO.GamePhase - 1];
@@ -357,7 +357,7 @@ public class JokerGame : MonoBehaviour
             // The player after the dealer picks the trump suit in a split deal; e.g. dealer 4
             // gives 5, which wraps to 1.
             int tsPos = d_pos + 1;
-            tsPos = (tsPos - 1) % 4 + 1;
+            tsPos = (tsPos - 1) % GameConstants.PlayersCount + 1;
 
             if (tsPos == _position)
             {
@@ -425,7 +425,7 @@ public class JokerGame : MonoBehaviour
         {
             // The seat that just ordered is the one before WaitFor; e.g. WaitFor 1 gives (1+2)%4+1
             // = 4.
-            int prevPos = (waitForDTO.WaitFor + 4 - 2) % 4 + 1;
+            int prevPos = (waitForDTO.WaitFor + GameConstants.PlayersCount - 2) % GameConstants.PlayersCount + 1;
             _position_player[prevPos].SetOrder(waitForDTO.Orders[prevPos]);
             _position_player[prevPos].ShowBalloonOrder(waitForDTO.Orders[prevPos]);
             if (prevPos == _position)
@@ -474,7 +474,7 @@ public class JokerGame : MonoBehaviour
         
 
         // Same previous-seat formula as for orders: the seat before WaitFor has just played.
-        int prevPos = (waitForDTO.WaitFor + 4 - 2) % 4 + 1;
+        int prevPos = (waitForDTO.WaitFor + GameConstants.PlayersCount - 2) % GameConstants.PlayersCount + 1;
 
         int tableCount = waitForDTO.Table.Count;
         int lastTrickCount = waitForDTO.LastTrick.Count;
@@ -492,7 +492,7 @@ public class JokerGame : MonoBehaviour
         }
 
         int sumTrick = 0;
-        for (int pos = 1; pos <= 4; pos++)
+        for (int pos = 1; pos <= GameConstants.PlayersCount; pos++)
         {
             int taken = 0;
             if (waitForDTO.Takens.ContainsKey(pos))
@@ -561,7 +561,7 @@ public class JokerGame : MonoBehaviour
             return;
         _gameState = GameState.Results;
         int sumTrick = 0;
-        for (int pos = 1; pos <= 4; pos++)
+        for (int pos = 1; pos <= GameConstants.PlayersCount; pos++)
         {
             int taken = 0;
             if (resultsDTO.Takens.ContainsKey(pos))
@@ -725,7 +725,7 @@ public class JokerGame : MonoBehaviour
     /// </summary>
     private void UpdateHands(UpdateGameDTO updateGameDTO)
     {
-        for (int pos = 1; pos <= 4; pos++)
+        for (int pos = 1; pos <= GameConstants.PlayersCount; pos++)
         {
             List<CardValue> cardValues = GameHelper.ExtractCardValuesWithStatus(updateGameDTO.Hands, pos);
             _position_player[pos].Hand.SetCards(cardValues, updateGameDTO.TrumpSuit);
@@ -741,7 +741,7 @@ public class JokerGame : MonoBehaviour
         {
             // The deck keeps what is left after four hands; e.g. Classic phase 3 gives 38 - 12 =
             // 26 cards.
-            Deck.SetCards(CurrentDeckSize - 4 * distributionCount, updateGameDTO.TrumpSuit, updateGameDTO.Trump);
+            Deck.SetCards(CurrentDeckSize - GameConstants.PlayersCount * distributionCount, updateGameDTO.TrumpSuit, updateGameDTO.Trump);
         }
         else if (updateGameDTO.TrumpSuit != CardSuit.I)
         {
@@ -762,7 +762,7 @@ public class JokerGame : MonoBehaviour
     private void UpdateTrick(UpdateGameDTO updateGameDTO)
     {
         int sumTrick = 0;
-        for (int pos = 1; pos <= 4; pos++)
+        for (int pos = 1; pos <= GameConstants.PlayersCount; pos++)
         {
             // -2 marks a seat that has not bid yet; it is still added into sumTrick, which is
             // shown only from Results on.
@@ -1101,7 +1101,7 @@ public class JokerGame : MonoBehaviour
     public void GrabDistributedCards(CardSuit trumpSuit)
     {
         Debug.Log("JG GrabDistributedCards");
-        for (int i = 1; i <= 4; i++)
+        for (int i = 1; i <= GameConstants.PlayersCount; i++)
         {
             Instance.GetPlayer(i).Hand.GrabDistributedCards(trumpSuit);
         }
@@ -1112,7 +1112,7 @@ public class JokerGame : MonoBehaviour
         Debug.Log("JG GrabDistributedCards 2");
         // The hand to gather belongs to the seat after the dealer, wrapped into 1..4.
         int nextPos = dealer + 1; 
-        nextPos = (nextPos - 1) % 4 + 1;
+        nextPos = (nextPos - 1) % GameConstants.PlayersCount + 1;
         
         _position_player[nextPos].Hand.GrabDistributedCards(trumpSuit);
     }
@@ -1120,7 +1120,7 @@ public class JokerGame : MonoBehaviour
     public void DistributionSplitDone(int dealer, CardSuit trumpSuit)
     {
         int tsPos = dealer + 1;
-        tsPos = (tsPos - 1) % 4 + 1;
+        tsPos = (tsPos - 1) % GameConstants.PlayersCount + 1;
 
         // After the first part the seat after the dealer chooses trump; only the local player gets
         // the panel.

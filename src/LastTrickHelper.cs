@@ -82,7 +82,7 @@ public class LastTrickHelper : MonoBehaviour
             cardScript.CardAnimation.CurrentMeshState = CardAnimation.MeshState.DoubleSided;
             
             // Status is mapped to a player index from 1 to 4; e.g. Status 6 gives ((6-1)%4)+1 = 2.
-            int playerIndex = ((cardvalue.Status - 1) % 4) + 1;
+            int playerIndex = ((cardvalue.Status - 1) % GameConstants.PlayersCount) + 1;
             Anchor anchor = JokerGame.Instance.GetPlayer(playerIndex).Anchor;
             // Each player gets its own depth layer, 2 units apart, so cards overlap in a fixed
             // player order.
@@ -94,7 +94,7 @@ public class LastTrickHelper : MonoBehaviour
             card.transform.localPosition = new Vector3(0, 0, cardScript.Value.Option == JokerOption.PutUnder ? z + 8 : z);
             // A small random tilt of up to 4 degrees keeps the pile from looking uniform.
             card.transform.localRotation = Quaternion.Euler(0, cardScript.Value.Option == JokerOption.PutUnder ? 0 : 180, Random.Range(-4f, 4f));
-            card.transform.localScale = Vector3.one*0.52f;
+            card.transform.localScale = Vector3.one * GameConstants.CardsOnTableScale052;
 
             _cards.Add(cardScript);
         }

@@ -19,7 +19,7 @@ public class LoginScreenAnimator : MonoBehaviour
     /// <summary>
     /// One animation frame is 1/25 s. So 10 frames take 0.4 s and 14 frames take 0.56 s.
     /// </summary>
-    private float _maxFrameToSec = (float)(1f / 25f);
+    private float _maxFrameToSec = GameConstants.AnimationFrame1;
     private Sequence _sequence;
 
     private AnimationCurve _defaultCurve;

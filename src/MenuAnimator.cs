@@ -28,7 +28,7 @@ public class MenuAnimator : MonoBehaviour
 	/// Each duration is a frame count times this value, so 9 frames play for 9 * 0.04 = 0.36
 	/// seconds. Changing it rescales every transition at once.
 	/// </summary>
-	private float _maxFrameToSec = 0.04f;
+	private float _maxFrameToSec = GameConstants.AnimationFrame1;
 	private AnimationCurve _defaultCurve;
 
 	private RectTransform _roomsLeftScreen;

@@ -145,7 +145,7 @@ public class PodiumDTO : DTO
         }
         // Result must hold seats 1 to 4, because GetPodiumPosition indexes it directly. A missing
         // seat is read as 0 by AsInt.
-        for (int i = 1; i <= 4; ++i)
+        for (int i = 1; i <= GameConstants.PlayersCount; ++i)
         {
             Result.Add(i, node["result"][i.ToString()].AsInt);
         }

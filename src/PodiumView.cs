@@ -129,7 +129,7 @@ public class PodiumView : MonoBehaviour {
 		PlaceLabel.text = LocalizationManager.GetTermTranslation("GamePlay/Podium/PlaceDescription/" + podium.Result[positionOnTableOfMainPlayer]);
 		// Table positions run 1 to 4. podium.Result maps a table position to a finishing place 1
 		// to 4, and place − 1 picks the UI slot, so each place fills its own slot.
-		for (int i = 1; i <= 4; i++) {
+		for (int i = 1; i <= GameConstants.PlayersCount; i++) {
 			float totalChange = 0;
 			int placePosition = podium.Result[i];
 			// If no user sits at this table position, an empty UserItem is used and nothing in the
@@ -212,7 +212,7 @@ public class PodiumView : MonoBehaviour {
 		ResultImage.sprite = positionOfMainPlayer == 1 ? VictoryLabel : FailLabel;
 		ResultImage.SetNativeSize();
 		PlaceLabel.text = LocalizationManager.GetTermTranslation("GamePlay/Podium/PlaceDescription/" + podium.Result[positionOnTableOfMainPlayer]);
-		for (int i = 1; i <= 4; i++) {
+		for (int i = 1; i <= GameConstants.PlayersCount; i++) {
 			int placePosition = podium.Result[i];
 			var user = new UserItem();
 			foreach (var item in users)

@@ -146,7 +146,7 @@ public static partial class Program
     /// </summary>
     private static T[] Seats<T>(GameObject parent, SpriteDictionary flags, SpriteDictionary leagues, string name = "Seat") where T : Component
     {
-        var seats = Row<T>(parent, name, 4);
+        var seats = Row<T>(parent, name, GameConstants.PlayersCount);
         foreach (var seat in seats)
         {
             Set(seat, "FlagDictionary", flags);

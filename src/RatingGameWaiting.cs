@@ -87,7 +87,7 @@ public class RatingGameWaiting : MonoBehaviour
 
         // Any state above zero means the game is already running, so gameplay opens directly
         // without the loading screen.
-        if ((int)updateGame.GameState > 0)
+        if (updateGame.GameState > GameState.None)
         {
             UpdateGameRepeating(false);
             Invoke("LounchGamePlayWithoutLoading", 0.5f);

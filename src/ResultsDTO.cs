@@ -27,7 +27,7 @@ public class ResultsDTO : DTO
         Orders = new Dictionary<int, int>();
         Takens = new Dictionary<int, int>();
         
-        for (int i = 1; i <= 4; ++i)
+        for (int i = 1; i <= GameConstants.PlayersCount; ++i)
         {
             if (_node["message"]["orders"][i.ToString()] != null)
             {

@@ -16,7 +16,7 @@ public class RoomMenu : MonoBehaviour
 
             // Group 1 or higher may create rooms; players without a rating always get the
             // placeholder.
-            if ((int)Singleton<Managers>.Instance.Preferences.UserRating.Group >= 1)
+            if (Singleton<Managers>.Instance.Preferences.UserRating.Group >= ProfileType.premium)
             {
                 ButtonPrepareRoom.SetActive(true);
                 FakeButtonPrepareRoom.SetActive(false);

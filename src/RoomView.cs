@@ -229,7 +229,7 @@ public class RoomView : MonoBehaviour
 
         // Only the master starts the match, and only when exactly four listed players are ready;
         // BlockUI stops input meanwhile.
-        if (_isMasterView && readyCount == 4)
+        if (_isMasterView && readyCount == GameConstants.PlayersCount)
         {
             BlockUI.SetActive(true);
             Invoke("StartRoom", 0.5f);
@@ -306,7 +306,7 @@ public class RoomView : MonoBehaviour
         JDebug.Log("OnUpdateGameReceived " + updateGameDTO.ToString(string.Empty));
         UpdateUserList(updateGameDTO.UserList, updateGameDTO.Confirm);
 
-        if ((int)updateGameDTO.GameState > 0)
+        if (updateGameDTO.GameState > GameState.None)
         {
             BlockUI.SetActive(true);
             Invoke("LounchGamePlayWithoutLoading", 0.5f);

@@ -117,9 +117,9 @@ public static partial class Program
         game.UserMissedBlock.ScoreView = scoreView;
         game.UserMissedBlock.ChatView = game.ChatView;
 
-        game.Players = new PlayerView[4];
+        game.Players = new PlayerView[GameConstants.PlayersCount];
         var message = UiPrefab<Image>("GamePlay/GiftMessage").gameObject;
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameConstants.PlayersCount; i++)
         {
             game.Players[i] = BuildPlayer(canvas, (Anchor)i, leagues, message);
         }
@@ -134,8 +134,8 @@ public static partial class Program
             game.LonelyTrump.SuitSprites[i] = Sprite.Create(new Texture2D(64, 64) { name = "suit " + (CardSuit)i }, new Rect(0, 0, 64, 64), Vector2.zero);
         }
         game.DistributionOnAce = Add<DistributionOnAce>(canvas, "DistributionOnAce");
-        game.DistributionOnAce.CardOnTablePositions = new Transform[4];
-        for (int i = 0; i < 4; i++)
+        game.DistributionOnAce.CardOnTablePositions = new Transform[GameConstants.PlayersCount];
+        for (int i = 0; i < GameConstants.PlayersCount; i++)
         {
             game.DistributionOnAce.CardOnTablePositions[i] = Rect(game.DistributionOnAce.gameObject, SeatNames[i]);
         }
@@ -235,11 +235,11 @@ public static partial class Program
     {
         var sheet = Add<ScoreSheet>(parent, name);
         sheet.HiResScreenShots = Add<HiResScreenShots>(sheet.gameObject, "HiResScreenShots");
-        sheet.Names = Row<TextMeshProUGUI>(sheet.gameObject, "Name", 4);
-        sheet.PlaceNames = Row<TextMeshProUGUI>(sheet.gameObject, "PlaceName", 4);
-        sheet.PlaceNumbers = Row<Image>(sheet.gameObject, "PlaceNumber", 4);
-        sheet.PlaceSprites = new Sprite[4];
-        for (int i = 0; i < 4; i++)
+        sheet.Names = Row<TextMeshProUGUI>(sheet.gameObject, "Name", GameConstants.PlayersCount);
+        sheet.PlaceNames = Row<TextMeshProUGUI>(sheet.gameObject, "PlaceName", GameConstants.PlayersCount);
+        sheet.PlaceNumbers = Row<Image>(sheet.gameObject, "PlaceNumber", GameConstants.PlayersCount);
+        sheet.PlaceSprites = new Sprite[GameConstants.PlayersCount];
+        for (int i = 0; i < GameConstants.PlayersCount; i++)
         {
             sheet.PlaceSprites[i] = Sprite.Create(new Texture2D(32, 32) { name = "place " + (i + 1) }, new Rect(0, 0, 32, 32), Vector2.zero);
         }
@@ -249,7 +249,7 @@ public static partial class Program
         for (int i = 0; i < lines; i++)
         {
             var line = Add<ScoreLineView>(container.gameObject, "Line" + (i + 1));
-            line.ScorePoints = Row<ScorePointView>(line.gameObject, "Point", 4);
+            line.ScorePoints = Row<ScorePointView>(line.gameObject, "Point", GameConstants.PlayersCount);
             sheet.ScoreLineViews.Add(line);
         }
         return sheet;
@@ -305,24 +305,24 @@ public static partial class Program
         {
             podium.Animation.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
         }
-        podium.RegularBlocks = MarksOf(podium.gameObject, "RegularBlock", 4, true);
-        podium.PromoBlocks = MarksOf(podium.gameObject, "PromoBlock", 4, true);
-        podium.JumpBlocks = MarksOf(podium.gameObject, "JumpBlock", 4, true);
-        podium.RegularNames = Row<TextMeshProUGUI>(podium.gameObject, "RegularName", 4);
-        podium.RegularPointsChanges = Row<TextMeshProUGUI>(podium.gameObject, "RegularPointsChange", 4);
-        podium.RegularPointsChangesMainPlayer = Row<TextMeshProUGUI>(podium.gameObject, "RegularPointsChangeMainPlayer", 4);
-        podium.PromoNames = Row<TextMeshProUGUI>(podium.gameObject, "PromoName", 4);
-        podium.PromoViews = new PromoSeriesView[4];
-        for (int i = 0; i < 4; i++)
+        podium.RegularBlocks = MarksOf(podium.gameObject, "RegularBlock", GameConstants.PlayersCount, true);
+        podium.PromoBlocks = MarksOf(podium.gameObject, "PromoBlock", GameConstants.PlayersCount, true);
+        podium.JumpBlocks = MarksOf(podium.gameObject, "JumpBlock", GameConstants.PlayersCount, true);
+        podium.RegularNames = Row<TextMeshProUGUI>(podium.gameObject, "RegularName", GameConstants.PlayersCount);
+        podium.RegularPointsChanges = Row<TextMeshProUGUI>(podium.gameObject, "RegularPointsChange", GameConstants.PlayersCount);
+        podium.RegularPointsChangesMainPlayer = Row<TextMeshProUGUI>(podium.gameObject, "RegularPointsChangeMainPlayer", GameConstants.PlayersCount);
+        podium.PromoNames = Row<TextMeshProUGUI>(podium.gameObject, "PromoName", GameConstants.PlayersCount);
+        podium.PromoViews = new PromoSeriesView[GameConstants.PlayersCount];
+        for (int i = 0; i < GameConstants.PlayersCount; i++)
         {
             podium.PromoViews[i] = PromoSeriesOf(podium.gameObject, "PromoView" + (i + 1));
         }
-        podium.RoomNames = Row<TextMeshProUGUI>(podium.gameObject, "RoomName", 4);
-        podium.RoomChipsChanges = Row<TextMeshProUGUI>(podium.gameObject, "RoomChipsChange", 4);
-        podium.JumpNames = Row<TextMeshProUGUI>(podium.gameObject, "JumpName", 4);
-        podium.JumpLeagueNames = Row<TextMeshProUGUI>(podium.gameObject, "JumpLeagueName", 4);
-        podium.JumpLeagues = Row<Image>(podium.gameObject, "JumpLeague", 4);
-        podium.JumpArrows = Row<Image>(podium.gameObject, "JumpArrow", 4);
+        podium.RoomNames = Row<TextMeshProUGUI>(podium.gameObject, "RoomName", GameConstants.PlayersCount);
+        podium.RoomChipsChanges = Row<TextMeshProUGUI>(podium.gameObject, "RoomChipsChange", GameConstants.PlayersCount);
+        podium.JumpNames = Row<TextMeshProUGUI>(podium.gameObject, "JumpName", GameConstants.PlayersCount);
+        podium.JumpLeagueNames = Row<TextMeshProUGUI>(podium.gameObject, "JumpLeagueName", GameConstants.PlayersCount);
+        podium.JumpLeagues = Row<Image>(podium.gameObject, "JumpLeague", GameConstants.PlayersCount);
+        podium.JumpArrows = Row<Image>(podium.gameObject, "JumpArrow", GameConstants.PlayersCount);
         podium.AchivmentPrefab = achivment;
         podium.LadderItemPrefab = UiPrefab<PodiumLadderItem>("GamePlay/LadderItem",
             item => item.FlagsDict = Sprites(item.gameObject, "Flags", CountryCodes)).gameObject;

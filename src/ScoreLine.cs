@@ -17,7 +17,7 @@ public struct ScoreLine
 		Type = type;
 
 		ScorePoints = new System.Collections.Generic.Dictionary<int, ScorePoint>();
-		for (int i = 1; i <= 4; i++) 
+		for (int i = 1; i <= GameConstants.PlayersCount; i++) 
 		{
 			ScorePoint point;
 
@@ -43,7 +43,7 @@ public struct ScoreLine
 		Empty = empty;
 		Type = type;
 		ScorePoints = new System.Collections.Generic.Dictionary<int, ScorePoint>();
-		for (int i = 1; i <= 4; i++) 
+		for (int i = 1; i <= GameConstants.PlayersCount; i++) 
 		{
             ScorePoint point;
             point = new ScorePoint ();
@@ -73,7 +73,7 @@ public struct ScoreLine
 		int premiumPos1 = node["17"].AsInt;
 		int premiumPos2 = node["18"].AsInt;
 
-		for (int i = 1; i <= 4; ++ i) 
+		for (int i = 1; i <= GameConstants.PlayersCount; ++ i) 
 		{
 			ScorePoint point;
 

@@ -34,7 +34,7 @@ public class ScoreLineView: MonoBehaviour
 
         // View column i shows player ReOrder(i), rotating the sheet so columns start after the
         // game leader.
-        for (int i = 1; i <= 4; i++)
+        for (int i = 1; i <= GameConstants.PlayersCount; i++)
         {
             ScorePoints[i - 1].Set(scoreLine.Type, scoreLine.ScorePoints[ReOrder(i)], imageIndex);
             imageIndex++;
@@ -55,14 +55,14 @@ public class ScoreLineView: MonoBehaviour
         // covers sums up to 8.
         int reordered = order + _gameLeader;
 
-        if (reordered > 4)
+        if (reordered > GameConstants.PlayersCount)
         {
-            reordered -= 4;
+            reordered -= GameConstants.PlayersCount;
         }
 
-        if (reordered > 4)
+        if (reordered > GameConstants.PlayersCount)
         {
-            reordered -= 4;
+            reordered -= GameConstants.PlayersCount;
         }
 
         return reordered;

@@ -192,7 +192,7 @@ public class ScoreSheet : MonoBehaviour
 
         ShowBackgroundEndOfGame();
 
-        for (int i = 1; i <= 4; i++)
+        for (int i = 1; i <= GameConstants.PlayersCount; i++)
         {
             PlaceNumbers[ReOrder(i) - 1].sprite = PlaceSprites[places[i] - 1];
 
@@ -207,18 +207,18 @@ public class ScoreSheet : MonoBehaviour
         // Inverse of the line view's rotation. Example: leader 2 and seat 1 give 1 - 2 + 4 = 3.
         order = order - _gameLeader;
 
-        order += 4;
+        order += GameConstants.PlayersCount;
 
        
 
-        if (order > 4)
+        if (order > GameConstants.PlayersCount)
         {
-            order = order - 4;
+            order = order - GameConstants.PlayersCount;
         }
 
-        if (order > 4)
+        if (order > GameConstants.PlayersCount)
         {
-            order = order - 4;
+            order = order - GameConstants.PlayersCount;
         }
 
         return order;

@@ -24,8 +24,8 @@ public class SelectGameView : MonoBehaviour
             {
                 // Each count is multiplied by 4, so 3 public games and 2 public rooms show as 20.
                 // On failure, the previous text is left as it was.
-                RatingGamesOnline.text = ((gameList.PublicGames + gameList.PublicRooms) * 4).ToString();
-                RoomsOnline.text = ((gameList.PrivateGames + gameList.PrivateRooms) * 4).ToString();
+                RatingGamesOnline.text = ((gameList.PublicGames + gameList.PublicRooms) * GameConstants.PlayersCount).ToString();
+                RoomsOnline.text = ((gameList.PrivateGames + gameList.PrivateRooms) * GameConstants.PlayersCount).ToString();
             }
         });
     }

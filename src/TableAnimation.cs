@@ -46,7 +46,7 @@ public class TableAnimation : MonoBehaviour {
         foreach (Card card in _cards) {
             // Folds Status into a player index 1..4, e.g. Status 6 gives (5 % 4) + 1 = 2; Status 0
             // would give 0, as C# % keeps the sign of (0 - 1).
-            int playerIndex = (card.Value.Status - 1) % 4 + 1;
+            int playerIndex = (card.Value.Status - 1) % GameConstants.PlayersCount + 1;
             Anchor anchor = JokerGame.Instance.GetPlayer(playerIndex).Anchor;
             // Each card is placed under its player's anchor, so the per-anchor paths in the clip
             // ("Bot/Card/2-sided" and so on) reach it; the card object must be named "Card" with a
@@ -58,7 +58,7 @@ public class TableAnimation : MonoBehaviour {
             // Делаем 2p карты изгибающимися и пивотим немного назад
             card.CardAnimation.Bend.enabled = true;
             card.CardAnimation.Bend.ModEnabled = true;
-            card.CardAnimation.Bend.gizmoPos = new Vector3(0, 0, 0);
+            card.CardAnimation.Bend.gizmoPos = Vector3.zero;
 
             // Only the last put-under card in the list decides _putUnderAnchor; that anchor bends
             // the opposite way (gizmo -25 and angle -60 instead of +25 and +60).
@@ -105,7 +105,7 @@ public class TableAnimation : MonoBehaviour {
 
         // Length of one frame in seconds; keyframes are placed as _timeShift + n * frame, so frame
         // 38 is 1.52 s after the shift.
-        float frame = 0.04f;
+        float frame = GameConstants.AnimationFrame1;
 
         // Настройки при перезапуске анимации
         float rotation_0 = 0;

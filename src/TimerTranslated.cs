@@ -94,7 +94,7 @@ public class TimerTranslated : MonoBehaviour
     {
         var timeLeft = _endTime - DateTime.UtcNow;
         // A zero or negative time left skips the loop and raises TimeOut at once.
-        while (timeLeft.CompareTo(new TimeSpan(0, 0, 0)) > 0)
+        while (timeLeft.CompareTo(TimeSpan.Zero) > 0)
         {
             if (lblTimer != null)
             {

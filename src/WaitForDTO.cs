@@ -40,7 +40,7 @@ public class WaitForDTO : DTO
 
         // Seats are keyed "1" to "4"; a seat with no bid is left out of Orders rather than stored
         // as zero.
-        for (int i = 1; i <= 4; ++i)
+        for (int i = 1; i <= GameConstants.PlayersCount; ++i)
         {
             if (_node["message"]["orders"][i.ToString()] != null)
             {
