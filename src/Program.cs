@@ -665,9 +665,13 @@ public static partial class Program
     private static SpriteDictionary Sprites(GameObject parent, string name, IEnumerable<string> names)
     {
         var dictionary = Add<SpriteDictionary>(parent, name);
-        Set(dictionary, "_allSprites", names.Select(n =>
-            Sprite.Create(new Texture2D(64, 64) { name = n }, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f))).ToArray());
+        Set(dictionary, "_allSprites", names.Select(BlankSprite).ToArray());
         return dictionary;
+    }
+
+    private static Sprite BlankSprite(string name)
+    {
+        return Sprite.Create(new Texture2D(64, 64) { name = name }, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
     }
 
     private static IEnumerable<string> LeagueSpriteNames()

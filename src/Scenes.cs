@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -223,15 +224,36 @@ public static partial class Program
     private static ScoreView BuildScoreView(GameObject canvas, string name)
     {
         var view = Add<ScoreView>(canvas, name);
-        view.NormalSheet = BuildScoreSheet(view.gameObject, "NormalSheet", 32);
-        view.ShortSheet = BuildScoreSheet(view.gameObject, "ShortSheet", 12);
+        var sprites = ScoreSprites(view.gameObject);
+        view.NormalSheet = BuildScoreSheet(view.gameObject, "NormalSheet", 32, sprites);
+        view.ShortSheet = BuildScoreSheet(view.gameObject, "ShortSheet", 12, sprites);
         view.SaveScrenshotButton = new[] { Node("SaveScreenshotButton", view.gameObject) };
         view.SaveScrenshotRealButton = new[] { Node("SaveScreenshotRealButton", view.gameObject) };
         view.EatScoreButton = new[] { Node("EatScoreButton", view.gameObject) };
         return view;
     }
 
-    private static ScoreSheet BuildScoreSheet(GameObject parent, string name, int lines)
+    /// <summary>
+    /// One blank sprite for each key that a score point and its sum look up: the pass and the
+    /// orders 1 to 9, the dash, every multiple of 10 up to 1000 either side, the marks and the
+    /// digits.
+    /// </summary>
+    private static SpriteArraysDictionary ScoreSprites(GameObject parent)
+    {
+        var keys = new[] { "pas", "shtanga", "delete", "premiya_galka", "premiya", "no_prem", "p_zpt", "minus" }
+            .Concat(Enumerable.Range(1, 9).Select(order => order.ToString()))
+            .Concat(Enumerable.Range(1, 100).SelectMany(tens => new[] { (tens * 10).ToString(), "neg_" + tens * 10 }))
+            .Concat(Enumerable.Range(0, 10).Select(digit => "p_" + digit));
+        var dictionary = Add<SpriteArraysDictionary>(parent, "ScoreSprites");
+        dictionary.SpriteArrays = keys.Select(key => new SpriteArraysDictionary.SpriteArray
+        {
+            CodeName = key,
+            Sprites = new[] { BlankSprite(key) }
+        }).ToArray();
+        return dictionary;
+    }
+
+    private static ScoreSheet BuildScoreSheet(GameObject parent, string name, int lines, SpriteArraysDictionary sprites)
     {
         var sheet = Add<ScoreSheet>(parent, name);
         sheet.HiResScreenShots = Add<HiResScreenShots>(sheet.gameObject, "HiResScreenShots");
@@ -249,7 +271,14 @@ public static partial class Program
         for (int i = 0; i < lines; i++)
         {
             var line = Add<ScoreLineView>(container.gameObject, "Line" + (i + 1));
-            line.ScorePoints = Row<ScorePointView>(line.gameObject, "Point", GameConstants.PlayersCount);
+            line.Container = Node("Container", line.gameObject);
+            line.ScorePoints = Row<ScorePointView>(line.Container, "Point", GameConstants.PlayersCount);
+            foreach (var point in line.ScorePoints)
+            {
+                point.SpriteDictionary = sprites;
+                point.Sum = Add<FloatView>(point.gameObject, "Sum");
+                point.Sum.Sprites = sprites;
+            }
             sheet.ScoreLineViews.Add(line);
         }
         return sheet;

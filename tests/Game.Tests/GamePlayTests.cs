@@ -129,8 +129,15 @@ public class GamePlayTests
                 Assert.False(game.LastTrickHelper.GamePlayLockCollider.activeSelf);
                 player.LastTrickSeen = true;
             }
-            if (!player.SheetSeen && game.ScoreListView.ShortSheet.ScoreLineViews[0].Container.activeSelf)
+            var firstLine = game.ScoreListView.ShortSheet.ScoreLineViews[0];
+            if (!player.SheetSeen && firstLine.Container.activeSelf && firstLine.ScoreLineType == ScoreLineType.Normal)
             {
+                var record = Store.Instance.FindGame(game.GameId);
+                int seat = record.SeatOf(game.Players[0].UserItem.Uid);
+                int order = (int)record.Table[0][(seat + 4).ToString()], score = (int)record.Table[0][seat.ToString()];
+                var point = firstLine.ScorePoints[Array.FindIndex(game.ScoreListView.ShortSheet.Names, n => n.text == "Tester")];
+                Assert.Equal(order == 0 ? "pas" : order.ToString(), point.Order.sprite.name);
+                Assert.Equal(score == 0 ? "shtanga" : score.ToString(), point.Score.sprite.name);
                 Host.Execute("send Game/ScoreListView Show");
                 Assert.True(game.ScoreListView.GameLock.activeSelf && game.ScoreListView.Animator.GetBool("open"));
                 Host.Execute("send Game/ScoreListView SaveToGalery");
